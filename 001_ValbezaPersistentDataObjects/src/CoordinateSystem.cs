@@ -1,0 +1,9 @@
+namespace Valbeza.PersistentDataObjects
+{
+    public enum CoordinateSystem
+    {
+        Cartesian,
+        Spherical,
+        Cylindrical
+    }
+}

@@ -1,0 +1,19 @@
+namespace Valbeza.PersistentDataObjects
+{
+  /// <remarks/>
+  [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://schemas.mathsoft.com/worksheet30")]
+  [System.SerializableAttribute()]
+  [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+  public enum MC14matrixDisplayStyleType
+  {
+    
+    /// <remarks/>
+    auto,
+
+    /// <remarks/>
+    matrix,
+
+    /// <remarks/>
+    table,
+  }
+}

@@ -1,0 +1,17 @@
+namespace Valbeza.PersistentDataObjects
+{
+  /// <remarks/>
+  [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://schemas.mathsoft.com/worksheet30")]
+  [System.SerializableAttribute()]
+  [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+  public enum MC14presentationMathRenderingOperatorsEquality
+  {
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlEnumAttribute("bold-equal")]
+    boldequal,
+
+    /// <remarks/>
+    equal,
+  }
+}

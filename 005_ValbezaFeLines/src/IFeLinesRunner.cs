@@ -1,0 +1,16 @@
+using System.Globalization;
+using Valbeza.FeLines.DataReader;
+using Valbeza.TestFramework.Symbols;
+
+namespace Valbeza.FeLines
+{
+    public interface IFeLinesRunner
+    {
+        void Run();
+
+        /// <summary>
+        /// Write-only; the culture cannot be read back through this interface.
+        /// </summary>
+        CultureInfo Culture { set; }
+    }
+}

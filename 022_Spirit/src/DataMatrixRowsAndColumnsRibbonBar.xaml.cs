@@ -1,0 +1,25 @@
+namespace Spirit
+{
+    using DevComponents.WpfRibbon;
+    using Valbeza.Controls;
+    using Valbeza.Application.View;
+    using Valbeza.Controls.Entry;
+    using Valbeza.Document.Base;
+    using System.Windows;
+    
+    public partial class DataMatrixRowsAndColumnsRibbonBar : RibbonBar
+    {
+        /// <summary>
+        /// Ribbon bar for deleting rows or columns and clearing cells; only the named buttons are
+        /// exposed to code.
+        /// </summary>
+        public DataMatrixRowsAndColumnsRibbonBar()
+        {
+            this.InitializeComponent();
+        }
+
+        internal ButtonEx Part_DataMatrixRowsAndColumnsRibbonBar_DeleteRow;
+        internal ButtonEx Part_DataMatrixRowsAndColumnsRibbonBar_DeleteColumn;
+        internal ButtonEx Part_DataMatrixRowsAndColumnsRibbonBar_ClearCells;
+    }
+}

@@ -1,0 +1,34 @@
+using System.Text;
+
+namespace Engine
+{
+    public struct StringUtils
+    {
+        /// <summary>
+        /// '%' and '_' are escaped so the '_' produced from a space stays distinguishable: "a b_c"
+        /// becomes "a_b%_c".
+        /// </summary>
+        public static string MangleForXAML(string s)
+	{
+	    StringBuilder array = new StringBuilder();
+	    int length = s.Length;
+	    for (int i = 0; i < length; i++) {
+		char c_1_ = s[i];
+		if (c_1_ == ' ') {
+		    array.Append('_');
+		} else if (c_1_ == '%') {
+		    array.Append("%%");
+		} else if (c_1_ == '<') {
+		    array.Append("%lt");
+		} else if (c_1_ == '>') {
+		    array.Append("%gt");
+		} else if (c_1_ == '_') {
+		    array.Append("%_");
+		} else {
+		    array.Append(c_1_);
+		}
+	    }
+	    return array.ToString();
+	}
+    }
+}
