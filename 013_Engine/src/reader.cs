@@ -352,6 +352,8 @@ namespace Engine
                 int v = r.eat_white(t);
                 if (v == ')')
                     break;
+                if (v == -1)
+                    throw new ReaderException("unterminated list");
 
                 // The peeked character is returned so read can dispatch on it.
                 t.Unread(v);

@@ -98,7 +98,7 @@ namespace Engine.Command
                     s_OperatingSystemVersionName =
                         s_OperatingSystemVersionName.Substring(0,
                             (s_OperatingSystemVersionName.Length
-                             - s_OperatingSystemServicePack.Length)).TrimEnd(StringUtils.Whitespace);
+                             - s_OperatingSystemServicePack.Length)).TrimEnd(Misc.StringUtils.Whitespace);
                 }
             }
 
@@ -1098,7 +1098,7 @@ namespace Engine.Command
             else if (str.IndexOfAny(s_WhitespaceArray) >= 0)
             {
                 // Some whitespace in it.  Might be worth quoting.
-                return StringUtils.StringQuote(str);
+                return Misc.StringUtils.StringQuote(str);
             }
             else
             {

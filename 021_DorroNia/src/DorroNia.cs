@@ -1,6 +1,4 @@
-using Mpl;
 using Mpl.Run;
-using Prelude;
 namespace DorroNia {
     /// <summary>
     /// The kinds in this file hold consecutive codes from 219 up to 305, one per class, in

@@ -1,6 +1,3 @@
-using Mpl.Core;
-using utl;
-using __hashtable__;
 namespace DorroNia {
 /// <summary>
 /// Source dialect marker with tag 0. It has no payload, so one shared instance is enough. The

@@ -462,7 +462,7 @@ namespace Engine.Test {
   Tests that all lines are textually equal, ignoring blank lines,
   and ignoring leading/trailing whitespace on each line.")]
         public static bool SameLines(TestScript ignored, string actual, string expected) {
-            return StringUtils.SameLines(actual, expected);
+            return Misc.StringUtils.SameLines(actual, expected);
         }
 
         [AssertionTest("xml=", @"

@@ -998,7 +998,7 @@ namespace Engine.Test {
                         throw new NotRequiredException();
                     }
                 }
-                type = StringUtils.Capitalize(quality);
+                type = Misc.StringUtils.Capitalize(quality);
                 m_Script.Supervisor.ShowLabeledText(type, value);
             }
             // When an XML report is being built, each document property is added to it as a

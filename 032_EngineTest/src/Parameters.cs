@@ -500,7 +500,7 @@ namespace Engine.Test {
           Say("                                   Separate flags with commas (but no spaces).");
           // The current level is shown with ", " collapsed to "," to match the required input
           // form.
-          Say("                                   Default: {0}",StringUtils.StringSubstitute(kernel.Level.ToString(),", ",","));
+          Say("                                   Default: {0}",Misc.StringUtils.StringSubstitute(kernel.Level.ToString(),", ",","));
           Say(" { -mc  | --Mathcad      }         Sets default input mode to Mathcad.");
           Say("                                   (This mode is presently UNSUPPORTED.)");
           if (hidden)

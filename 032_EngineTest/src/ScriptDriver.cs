@@ -201,7 +201,7 @@ namespace Engine.Test
                 // assembly's location.
                 spinfo.FileName = "mcengtest.exe"; // the official build
                 spinfo.UseShellExecute = false;
-                spinfo.Arguments = StringUtils.ToCommandString(args);
+                spinfo.Arguments = Misc.StringUtils.ToCommandString(args);
                 spinfo.WindowStyle = ProcessWindowStyle.Hidden;
                 spinfo.RedirectStandardOutput = true;
                 spinfo.RedirectStandardError = true;

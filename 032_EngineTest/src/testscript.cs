@@ -94,7 +94,7 @@ namespace Engine.Test
                 foreach (String s in m_MessageQueue)
                 {
                     sb.AppendLine();
-                    sb.Append(StringUtils.PrefixLines(s, "  "));
+                    sb.Append(Misc.StringUtils.PrefixLines(s, "  "));
                 }
 
                 return pass ? "" : sb.ToString();
@@ -1077,7 +1077,7 @@ namespace Engine.Test
 
                     // Inside an assertion group that names a command subset, any other command is
                     // rejected before it runs and counts as a failed command.
-                    if (m_CommandSubset.Length > 0 && !StringUtils.ContainsString(command, m_CommandSubset))
+                    if (m_CommandSubset.Length > 0 && !Misc.StringUtils.ContainsString(command, m_CommandSubset))
                     {
                         throw new Exception(string.Format("Found {0} where {1} was expected.",
                             command, String.Join(" or ", m_CommandSubset)));
@@ -1404,7 +1404,7 @@ namespace Engine.Test
             int n = 0;
             foreach (string str in strings)
             {
-                string s = StringUtils.StringUnquote(str);
+                string s = Misc.StringUtils.StringUnquote(str);
                 Dbg("Command arg {0} = {1}", n, s);
                 result[n] = s;
                 n++;
@@ -1577,7 +1577,7 @@ namespace Engine.Test
             {
                 try
                 {
-                    int n = text.IndexOfAny(StringUtils.Whitespace);
+                    int n = text.IndexOfAny(Misc.StringUtils.Whitespace);
                     if (n < 0)
                     {
                         n = text.Length;
@@ -1591,7 +1591,7 @@ namespace Engine.Test
                         {
                             throw new Exception("Missing filename.");
                         }
-                        filename = StringUtils.StringUnquote(filename);
+                        filename = Misc.StringUtils.StringUnquote(filename);
                         return FileUtils.ReadExpanded(filename);
                     }
                 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 
 namespace Engine
@@ -29,6 +30,22 @@ namespace Engine
 		}
 	    }
 	    return array.ToString();
+	}
+        /// <summary>
+        /// The boxed int, or long when out of int range, written by s; null when s is not a whole
+        /// number.
+        /// </summary>
+        public static object ParseInt(string s)
+	{
+	    int i;
+	    if (int.TryParse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out i)) {
+		return i;
+	    }
+	    long l;
+	    if (long.TryParse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out l)) {
+		return l;
+	    }
+	    return null;
 	}
     }
 }
