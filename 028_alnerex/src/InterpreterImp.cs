@@ -132,6 +132,8 @@ namespace alnerex
             BACKQUOTE = intern(":backquote");
             COMMA = intern(":comma");
             COMMA_AT = intern(":comma-at");
+            @global("&rest");
+            @global("&optional");
 
             ReadFunction macro_reader = new ReadFunction(readm);
             // Quote, backquote and comma all share readm, which dispatches on the triggering
@@ -151,6 +153,7 @@ namespace alnerex
             add_function("lisp", "in-package", new DelegateFunction(new BuiltinDelegate(_in_package)));
             add_function("lisp", "export", new DelegateFunction(new BuiltinDelegate(_export)));
             add_function("lisp", "gensym", new DelegateFunction(new BuiltinDelegate(_gensym)));
+            BACKQUOTE.set_value(new MacroExpr(new BackquoteFunction(QUOTE, COMMA, COMMA_AT, @global("cons"), @global("append"))));
 
             // These symbols are bound only after the builtins are registered; nil holds null, so
             // looking up an unbound value and reading nil look the same.

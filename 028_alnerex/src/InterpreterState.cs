@@ -5,6 +5,7 @@ namespace alnerex
     /// <summary>
     /// Saved package context, restored after a nested file load.
     /// </summary>
+    [System.Serializable]
     struct InterpreterState
     {
         public Package package;
