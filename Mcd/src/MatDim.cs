@@ -61,15 +61,21 @@ namespace Mcd
         }
 
         /// <summary>
-        /// Dims of a matrix whose column c has dim cols[c] over the row dims of rows.
+        /// Dims of a column whose first entry is head and whose next entries are rest, for
+        /// columns 0 to column.
         /// </summary>
-        public static MatDim makeColDimension(int rows, Dim rowDim, Dim[] cols)
+        public static MatDim makeColDimension(Dim head, Dim[] rest, int column)
         {
-            Dim[] row = new Dim[rows];
-            for (int r = 0; r < rows; r++) {
-                row[r] = rowDim ?? Dim.identity;
+            Dim[] col = new Dim[column + 1];
+            for (int c = 0; c < col.Length; c++) {
+                col[c] = Dim.identity;
             }
-            return make(row, cols);
+            return make(Push(head, rest), col);
+        }
+
+        public static MatDim makeColDimension(Dim head, Dim second, int column)
+        {
+            return makeColDimension(head, new Dim[] { second }, column);
         }
 
         public Dim[] ColDimensionArray(int r)
@@ -167,7 +173,7 @@ namespace Mcd
         }
 
         /// <summary>
-        /// a's row dims with col appended as the column dims.
+        /// t followed by the dims of col.
         /// </summary>
         public static Dim[] Push(Dim t, Dim[] col)
         {
