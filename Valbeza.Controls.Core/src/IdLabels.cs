@@ -1,0 +1,10 @@
+namespace Valbeza.Controls.Core
+{
+    /// <summary>
+    /// Labels that tell what an identifier names.
+    /// </summary>
+    public enum IdLabels
+    {
+        Symbolic,
+    }
+}
