@@ -205,6 +205,12 @@ namespace Engine
 		// node is up-to-date
 		NODE_TREATED_READY = 4,
 		// node is treated as up-to-date and its value is really up-to-date
+		Dirty = 5,
+		// node is out-of-date (depman)
+		Busy = 6,
+		// node started computing (depman)
+		Idle = 7,
+		// node stopped computing (depman)
 	}
 
 	/// <summary>

@@ -9,127 +9,57 @@ using System.Threading;
 using depman;
 using Action = depman.Action;
 
+// The C runtime and Win32 calls that the native glue made are managed here (Marshal, Buffer,
+// Thread); calls into the native C++ runtime that nothing managed needs have no body.
 internal partial class Module1
 {
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void ThrowLengthError(sbyte* p0);
+	internal unsafe static void ThrowLengthError(sbyte* p0) { throw new ArgumentException(new string(p0)); }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void* memmove(void* p0, void* p1, uint p2);
+	internal unsafe static void* memmove(void* p0, void* p1, uint p2) { Buffer.MemoryCopy(p1, p0, p2, p2); return p0; }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void ThrowOutOfRange(sbyte* p0);
+	internal unsafe static void ThrowOutOfRange(sbyte* p0) { throw new ArgumentOutOfRangeException(new string(p0)); }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern std.exception* ExceptionCtor(std.exception* p0, sbyte** p1);
+	internal unsafe static std.exception* ExceptionCtor(std.exception* p0, sbyte** p1) { return p0; }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void ExceptionDtor(std.exception* p0);
+	internal unsafe static void ExceptionDtor(std.exception* p0) {  }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern std.exception* ExceptionCtor(std.exception* p0, std.exception* p1);
+	internal unsafe static std.exception* ExceptionCtor(std.exception* p0, std.exception* p1) { return p0; }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void* @new(uint p0);
+	internal unsafe static void* @new(uint p0) { return (void*)Marshal.AllocHGlobal((int)p0); }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void delete(void* p0);
+	internal unsafe static void delete(void* p0) { Marshal.FreeHGlobal((IntPtr)p0); }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern std._Container_base12* InitContainer(std._Container_base12* p0);
+	internal unsafe static std._Container_base12* InitContainer(std._Container_base12* p0) { return p0; }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void ReleaseContainer(std._Container_base12* p0);
+	internal unsafe static void ReleaseContainer(std._Container_base12* p0) {  }
 
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern void OrphanAll(std._Container_base12* p0);
+	internal unsafe static void OrphanAll(std._Container_base12* p0) {  }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void OrphanAll(std._Container_base0* p0);
+	internal unsafe static void OrphanAll(std._Container_base0* p0) {  }
 
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void ReleaseNative(void* p0);
+	internal unsafe static void ReleaseNative(void* p0) { Marshal.FreeHGlobal((IntPtr)p0); }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern int ReleaseMutex(void* p0);
+	internal unsafe static int ReleaseMutex(void* p0) { return 1; }
 
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern uint WaitForSingleObject(void* p0, uint p1);
+	internal unsafe static uint WaitForSingleObject(void* p0, uint p1) { return 0u; }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void* __RTDynamicCast(void* p0, int p1, void* p2, void* p3, int p4);
+	internal unsafe static void* __RTDynamicCast(void* p0, int p1, void* p2, void* p3, int p4) { return p0; }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void InitInterruptControl(utl.InterruptControl* p0);
+	internal unsafe static void InitInterruptControl(utl.InterruptControl* p0) { p0->m_interrupt = 0; }
 
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern void SetInterrupt(utl.InterruptControl* p0, [MarshalAs(UnmanagedType.U1)] bool p1);
+	internal unsafe static void SetInterrupt(utl.InterruptControl* p0, bool p1) { p0->m_interrupt = p1 ? 1 : 0; }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern double TimerElapsed(utl.PerformanceTimer* p0);
+	internal unsafe static double TimerElapsed(utl.PerformanceTimer* p0) { return p0->Elapsed(); }
 
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void TimerStart(utl.PerformanceTimer* p0);
+	internal unsafe static void TimerStart(utl.PerformanceTimer* p0) { p0->Start(); }
 
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern void TimerStop(utl.PerformanceTimer* p0);
+	internal unsafe static void TimerStop(utl.PerformanceTimer* p0) { p0->Stop(); }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void TimerRelease(utl.PerformanceTimer* p0);
+	internal unsafe static void TimerRelease(utl.PerformanceTimer* p0) {  }
 
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern utl.PerformanceTimer* InitTimer(utl.PerformanceTimer* p0);
+	internal unsafe static utl.PerformanceTimer* InitTimer(utl.PerformanceTimer* p0) { return utl.PerformanceTimer.Init(p0); }
 
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void Sleep(uint p0);
+	internal static void Sleep(uint p0) { Thread.Sleep((int)p0); }
 
 	internal unsafe static Action GetAction(ActionChain* a)
 	{
@@ -2409,7 +2339,7 @@ internal partial class Module1
 		{
 			return;
 		}
-		if (*((byte*)a + 91) != 0 && RootGet((gx*)((byte*)a + 52)).Invoke(*(int*)((byte*)a + 8)))
+		if (*((byte*)a + 91) != 0 && RootGet((gx*)((byte*)a + 52)).Invoke((Position*)*(int*)((byte*)a + 8)))
 		{
 			return;
 		}
@@ -2422,7 +2352,7 @@ internal partial class Module1
 			gu* callbackRoot = (gu*)((byte*)a + 40);
 			if (RootGet(callbackRoot) != null)
 			{
-				RootTarget(callbackRoot).Invoke(*(int*)((byte*)a + 8), Engine.NodeStatus.Dirty);
+				RootTarget(callbackRoot).Invoke((Position*)*(int*)((byte*)a + 8), Engine.NodeStatus.Dirty);
 			}
 		}
 		// If the position is busy, the thread recorded by SetBusy is interrupted so that the
@@ -2433,7 +2363,7 @@ internal partial class Module1
 			RootGet((gw*)((byte*)a + 48)).Invoke(threadId);
 		}
 		// The queue callback always runs last, after all state changes.
-		RootGet((gv*)((byte*)a + 44)).Invoke(*(int*)((byte*)a + 8), bEnqueue);
+		RootGet((gv*)((byte*)a + 44)).Invoke((Position*)*(int*)((byte*)a + 8), bEnqueue);
 	}
 
 	/// <summary>
@@ -2489,7 +2419,7 @@ internal partial class Module1
 			gu* callbackRoot = (gu*)((byte*)a + 40);
 			if (RootGet(callbackRoot) != null)
 			{
-				RootTarget(callbackRoot).Invoke(*(int*)((byte*)a + 8), Engine.NodeStatus.Busy);
+				RootTarget(callbackRoot).Invoke((Position*)*(int*)((byte*)a + 8), Engine.NodeStatus.Busy);
 			}
 		}
 		*useCount = *useCount + 1;
@@ -2508,7 +2438,7 @@ internal partial class Module1
 			gu* callbackRoot = (gu*)((byte*)a + 40);
 			if (RootGet(callbackRoot) != null)
 			{
-				RootTarget(callbackRoot).Invoke(*(int*)((byte*)a + 8), Engine.NodeStatus.Idle);
+				RootTarget(callbackRoot).Invoke((Position*)*(int*)((byte*)a + 8), Engine.NodeStatus.Idle);
 			}
 		}
 	}

@@ -80,7 +80,7 @@ namespace utl_mgd
     {
         private readonly Queue<T> m_queue = new Queue<T>();
 
-        public void Post(T msg)
+        public void PutMessage(T msg)
         {
             lock (m_queue) {
                 m_queue.Enqueue(msg);
@@ -88,7 +88,7 @@ namespace utl_mgd
             }
         }
 
-        public T Receive()
+        public T GetMessage()
         {
             lock (m_queue) {
                 while (m_queue.Count == 0) {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Security;
-using Engine = utl_mgd.Engine;
 
 namespace depman
 {
@@ -10,7 +9,7 @@ namespace depman
 		/// that thread's inbox, and the synchronous ones then block on the caller's own inbox for
 		/// the reply.
 		/// </summary>
-		internal class NodeQueueImp : NodeQueue
+		internal partial class NodeQueueImp : NodeQueue
 	{
 		private SharedThreadContext m_thread_context;
 		private NQThreadData m_queue_thread;
@@ -35,10 +34,7 @@ namespace depman
 
 		private unsafe bool is_heap_empty()
 		{
-			std.HeapNative* hp = m_heap;
-			// Reads the first two ints of the native heap and treats the heap as empty when they
-			// are equal, which fits a begin/end pair.
-			return (*(int*)hp == *((int*)hp + 1));
+			return m_pending.Count == 0;
 		}
 
 		private void on_uptodate(bool b)
@@ -112,8 +108,11 @@ namespace depman
 			// Up to date only when the heap is empty and no worker is still busy. A worker still
 			// finishing a node keeps this false.
 			bool uptodate = 
-				(*(int*)m_heap == *((int*)m_heap + 1) && 
+				(is_heap_empty() && 
 				m_busy_workers.Count == 0); 
+			// Posted only on a change, so no stale true can follow a later SynchronousUpToDateFalse.
+			if (uptodate == m_last_uptodate) return;
+			m_last_uptodate = uptodate;
 			m_uptodate_mediator.SetValue(uptodate);
 		}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Threading;
-using Engine= utl_mgd.Engine;
 
 namespace depman
 {
