@@ -7,10 +7,6 @@ using Mpl;
 using Mpl.Run;
 internal partial class Module1
 {
-  [DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-  internal extern static double sinh(double p0);
-  [DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-  internal extern static double cosh(double p0);
   /// <summary>
   /// Applies the two-operand operation to matrix a against scalar b. A nested (HasPtrs) matrix goes
   /// element by element through ahe. Otherwise it dispatches on whether a is complex and whether b

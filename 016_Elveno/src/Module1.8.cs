@@ -1,4 +1,4 @@
-internal class Module1
+internal partial class Module1
 {
     /// <summary>
     /// Takes the element-wise sign of a complex matrix and returns a dense rows-by-cols result. The

@@ -46,49 +46,41 @@ internal partial class Module1
         [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
            public static extern unsafe void* EncodePointer(void * Ptr);
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void aro(sbyte* p0, uint p1);
 
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern double ceil(double p0);
+    internal static double ceil(double p0) => Math.Ceiling(p0);
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern double sinh(double p0);
+    internal static double sinh(double p0) => Math.Sinh(p0);
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern double cosh(double p0);
+    internal static double cosh(double p0) => Math.Cosh(p0);
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern double ldexp(double p0, int p1);
+    internal static double ldexp(double p0, int p1) => p0 * Math.Pow(2.0, p1);
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern double tanh(double p0);
+    internal static double tanh(double p0) => Math.Tanh(p0);
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe double modf(double p0, double* p1);
+    internal static unsafe double modf(double p0, double* p1) { *p1 = Math.Truncate(p0); return double.IsInfinity(p0) ? 0.0 : p0 - *p1; }
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern double arp(int p0);
+    internal static double arp(int p0) { double f = 1.0; for (int i = 2; i <= p0; i++) f *= i; return f; } // p0! (factorial)
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern int _isnan(double p0);
+    internal static int _isnan(double p0) => double.IsNaN(p0) ? 1 : 0;
     
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+    [DllImport("<Unknown>"), SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void *_getFiberPtrId();
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), SuppressUnmanagedCodeSecurity]
     internal static extern void _amsg_exit(int p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+    [DllImport("<Unknown>"), SuppressUnmanagedCodeSecurity]
     internal static extern void __security_init_cookie();
 
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [DllImport("<Unknown>", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Auto, SetLastError=true), SuppressUnmanagedCodeSecurity]
     internal static extern void Sleep(uint p0);
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), SuppressUnmanagedCodeSecurity]
     internal static extern void _cexit();
     
-    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [DllImport("<Unknown>", CallingConvention=CallingConvention.Cdecl, CharSet=CharSet.Auto, SetLastError=true), SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
     
     // mcabs : abs (absolute value)

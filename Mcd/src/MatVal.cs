@@ -65,6 +65,13 @@ namespace Mcd
         }
 
         /// <summary>
+        /// A real column vector holding re.
+        /// </summary>
+        public MatVal(double[] re) : this(re, null, re.Length, 1)
+        {
+        }
+
+        /// <summary>
         /// A vector of the given elements.
         /// </summary>
         public MatVal(object[] items) : this(items.Length)

@@ -3,7 +3,7 @@ using System.Security.Permissions;
 using Mpl;
 using Mpl.Run;
 
-namespace Mcd {
+using Mcd;
   internal partial class Module1 {
     /// <summary>
     /// Subtracts a scalar from every element of a matrix whose elements may themselves be scalars
@@ -999,4 +999,3 @@ namespace Mcd {
       return amo(a, b);
     }
   }
-}
