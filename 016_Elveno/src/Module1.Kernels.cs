@@ -40,13 +40,6 @@ internal partial class Module1
         return a;
     }
 
-    static MatVal SizeCheck(MatVal a, MatVal b)
-    {
-        if (a.Data.m_rows != b.Data.m_rows || a.Data.m_cols != b.Data.m_cols)
-            AppException.Raise("array size mismatch", uint.MaxValue);
-        return a;
-    }
-
     // One-argument scalar: dimensionless argument, dimensionless result.
     static NumVal Num1(NumVal a, Kernel1 k)
     {
@@ -176,38 +169,18 @@ internal partial class Module1
         for (int col = 0; col < cols; col++)
             for (int row = 0; row < rows; row++) {
                 object cell = a.get___nd4735e3a265e16eee03f5971(row, col);
-                r.set___nd4735e3a265e16eee03f5971(row, col, Pair(cell, b, nn, mn, null, null));
+                r.set___nd4735e3a265e16eee03f5971(row, col, Pair(cell, b, nn, mn));
             }
         return r;
     }
 
-    // The cells of nested a against the cells of b.
-    static MatVal CellsMM(MatVal a, MatVal b, Func<NumVal, NumVal, object> nn, Func<MatVal, NumVal, object> mn,
-        Func<MatVal, NumVal, object> nm, Func<MatVal, MatVal, object> mm)
+    static object Pair(object x, NumVal y, Func<NumVal, NumVal, object> nn, Func<MatVal, NumVal, object> mn)
     {
-        int rows = a.Data.m_rows, cols = a.Data.m_cols;
-        MatVal r = new MatVal(rows, cols);
-        for (int col = 0; col < cols; col++)
-            for (int row = 0; row < rows; row++) {
-                object y = b.get___nd4735e3a265e16eee03f5971(row, col);
-                object x = a.get___nd4735e3a265e16eee03f5971(row, col);
-                r.set___nd4735e3a265e16eee03f5971(row, col, Pair(x, y, nn, mn, nm, mm));
-            }
-        return r;
-    }
-
-    static object Pair(object x, object y, Func<NumVal, NumVal, object> nn, Func<MatVal, NumVal, object> mn,
-        Func<MatVal, NumVal, object> nm, Func<MatVal, MatVal, object> mm)
-    {
-        if (x is NumVal xn) {
-            if (y is NumVal yn) return nn(xn, yn);
-            if (y is MatVal ym) return nm(ym, xn);
-            AppException.Raise("must be a scalar or a vector", 2u);
-        } else if (x is MatVal xm) {
-            if (y is NumVal yn) return mn(xm, yn);
-            if (y is MatVal ym) return mm(xm, ym);
-            AppException.Raise("must be a scalar or a vector", 2u);
-        } else
+        if (x is NumVal xn)
+            return nn(xn, y);
+        else if (x is MatVal xm)
+            return mn(xm, y);
+        else
             AppException.Raise("must be a scalar or a vector", 1u);
         return null;
     }
@@ -216,13 +189,6 @@ internal partial class Module1
     static MatVal OpMS(MatVal a, NumVal b, Dim d, Kernel2 k, bool scalarFirst)
     {
         MatVal r = LoopMS(a, ref b.Data, k, scalarFirst);
-        r.m_dim = d;
-        return r;
-    }
-
-    static MatVal OpMM(MatVal a, MatVal b, Dim d, Kernel2 k)
-    {
-        MatVal r = LoopMM(a, b, k);
         r.m_dim = d;
         return r;
     }
