@@ -219,6 +219,7 @@ namespace Mcd
         public void set_vec(int i, object v) { Write(Slot1(i), v); }
         public object mcd_get_1(int i) { return Read(Slot1(i)); }
         public object mcd_get_2(int r, int c) { return Read(Slot(r, c)); }
+        public object mcd_get_2(uint r, uint c) { return Read(Slot((int)r, (int)c)); }
         public object aref_2(int r, int c) { return Read(Slot(r, c)); }
         public void mcd_set_1(int i, object v) { Write(Slot1(i), v); }
         public void mcd_upd_2(int r, int c, object v) { Write(Slot(r, c), v); }

@@ -82,6 +82,24 @@ namespace Mpl.Run
         public object Call(object a1, object a2, object a3, object a4, object a5, object a6, object a7, object a8, object a9) { return Invoke(new object[] { a1, a2, a3, a4, a5, a6, a7, a8, a9 }); }
         public object Call(object a1, object a2, object a3, object a4, object a5, object a6, object a7, object a8, object a9, object a10) { return Invoke(new object[] { a1, a2, a3, a4, a5, a6, a7, a8, a9, a10 }); }
 
+        /// <summary>
+        /// A delegate as a function of as many arguments as it takes; converting the function back
+        /// gives the same delegate.
+        /// </summary>
+        public static explicit operator Function(Delegate d)
+        {
+            return DelegateFunction.make(d, d.Method.GetParameters().Length);
+        }
+
+        public static implicit operator Delegate(Function f)
+        {
+            DelegateFunction df = f as DelegateFunction;
+            if (df == null) {
+                AppException.Raise("not a delegate function");
+            }
+            return df.Delegate;
+        }
+
         public F<object, object> AsDelegate_1()
         {
             return Call;
@@ -140,6 +158,8 @@ namespace Mpl.Run
         }
 
         public override int Purity { get { return m_arity; } }
+
+        public Delegate Delegate { get { return m_delegate; } }
 
         public override object Apply(object[] args)
         {
