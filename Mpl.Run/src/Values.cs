@@ -17,6 +17,18 @@ namespace Mpl.Run
             Field1 = head;
             Field2 = tail;
         }
+
+        /// <summary>
+        /// The list's items in parentheses, split by spaces: (a b c).
+        /// </summary>
+        public override string ToString()
+        {
+            StringBuilder sb = new StringBuilder("(");
+            for (object c = this; c is Cons; c = ((Cons)c).Field2) {
+                sb.Append(c == this ? "" : " ").Append(((Cons)c).Field1);
+            }
+            return sb.Append(")").ToString();
+        }
     }
 
     /// <summary>
