@@ -253,7 +253,7 @@ namespace Valbeza.PersistentDataObjects
             XmlDocument resultFormatDocument = new XmlDocument();
             // The children are re-rooted under a "results" element in the worksheet30 namespace so
             // the legacy serializer accepts them.
-            XmlElement newResultFormatElement = resultFormatDocument.CreateElement("results", "http://schemas.mathsoft.com/worksheet30");
+            XmlElement newResultFormatElement = resultFormatDocument.CreateElement("results", XmlWorksheetData.Worksheet30Namespace);
             
             foreach (XmlNode resultChild in resultFormat.ChildNodes)
             {

@@ -1111,7 +1111,7 @@ namespace Valbeza.PersistentDataObjects
                 isSupported = false;
             }
             
-            if(plot.CoordinateSystem != Mathcad14Plot3DCoordinateSystem.Rectangular)
+            if(plot.CoordinateSystem != CoordinateSystem.Cartesian)
             {
                 annotationsList.Add(MC14ConversionAnnotationType.Plot3DCoordianteSystemNotRectangularNoPrimeFeature);
                 isSupported = false;

@@ -9,6 +9,7 @@ using Valbeza.Controls.Core;
 using Valbeza.Controls.Core.MC14Conversion;
 using Valbeza.PersistentData;
 using Valbeza.Wpf;
+using Valbeza.Xml;
 
 
 namespace Valbeza.PersistentDataObjects
@@ -448,18 +449,18 @@ namespace Valbeza.PersistentDataObjects
             // XmlNodeList returns null for a missing index, so an absent element reaches the
             // deserializer as null and gives a null object.
             XmlElement resultFormatXmlElement =
-                (XmlElement)presentationXml.GetElementsByTagName("results", "http://schemas.mathsoft.com/worksheet30")[0];
+                (XmlElement)presentationXml.GetElementsByTagName("results", XmlWorksheetData.Worksheet30Namespace)[0];
             MC14resultFormatType mc14ResultFormatType = (MC14resultFormatType)DeserializeXmlElementToObjectData(MC14resultFormatType.XmlSerializer, resultFormatXmlElement);
 
             XmlElement pageModelXmlElement =
-                (XmlElement)presentationXml.GetElementsByTagName("pageModel", "http://schemas.mathsoft.com/worksheet30")[0];
+                (XmlElement)presentationXml.GetElementsByTagName("pageModel", XmlWorksheetData.Worksheet30Namespace)[0];
             MC14presentationPageModel mc14PagePageModel = (MC14presentationPageModel)DeserializeXmlElementToObjectData(MC14presentationPageModel.XmlSerializer, pageModelXmlElement);
 
             XmlElement mathRenderingXmlElement =
-                (XmlElement)presentationXml.GetElementsByTagName("mathRendering", "http://schemas.mathsoft.com/worksheet30")[0];
+                (XmlElement)presentationXml.GetElementsByTagName("mathRendering", XmlWorksheetData.Worksheet30Namespace)[0];
             MC14presentationMathRendering mc14MathRendering = (MC14presentationMathRendering)DeserializeXmlElementToObjectData(MC14presentationMathRendering.XmlSerializer, mathRenderingXmlElement);
             XmlElement colorModelXmlElement =
-                (XmlElement)presentationXml.GetElementsByTagName("colorModel", "http://schemas.mathsoft.com/worksheet30")[0];
+                (XmlElement)presentationXml.GetElementsByTagName("colorModel", XmlWorksheetData.Worksheet30Namespace)[0];
             MC14presentationColorModel mc14ColorModel = (MC14presentationColorModel)DeserializeXmlElementToObjectData(MC14presentationColorModel.XmlSerializer, colorModelXmlElement);
             presentation presentation = CopyConvert(mc14MathRendering, mc14ColorModel, mc14ResultFormatType, mc14PagePageModel, dataObjectHelper);
 

@@ -8,9 +8,31 @@ namespace Valbeza
     /// </summary>
     public static class DebugTools
     {
-        public static void DevAssert(bool condition, string message)
+        public static AssertionE DevAssert(bool condition, string message)
         {
             Debug.Assert(condition, message);
+            return condition ? AssertionE.Yes : AssertionE.No;
+        }
+
+        public static AssertionE DevAssert(bool condition)
+        {
+            return DevAssert(condition, null);
+        }
+
+        /// <summary>Writes the message to the trace listeners; the program goes on.</summary>
+        public static void LogError(string message)
+        {
+            Trace.TraceError(message);
+        }
+
+        public static void LogAssert(bool condition, string message)
+        {
+            if (!condition) LogError(message);
+        }
+
+        public static AssertionResult AssertNotNull(object value, string message = null)
+        {
+            return new AssertionResult(DevAssert(value != null, message) == AssertionE.Yes);
         }
     }
 }

@@ -1,0 +1,66 @@
+namespace Valbeza.Calculation.Core
+{
+    using System.Collections.Generic;
+    using System.Xml;
+
+    /// <summary>Keeps the results that converted math carried, each under the id its math refers to.</summary>
+    public interface IResultManager
+    {
+        uint AddResult(XmlNode result);
+    }
+
+    public class ResultManager : IResultManager
+    {
+        public static readonly ResultManager Instance = new ResultManager();
+
+        private readonly Dictionary<uint, XmlNode> _results = new Dictionary<uint, XmlNode>();
+        private uint _nextId = 1;
+
+        public IDictionary<uint, XmlNode> Results { get { return _results; } }
+
+        public uint AddResult(XmlNode result)
+        {
+            uint id = _nextId++;
+            _results.Add(id, result);
+            return id;
+        }
+
+        public void Clear()
+        {
+            _results.Clear();
+            _nextId = 1;
+        }
+    }
+}
+
+namespace Valbeza.Wpf
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Media.Imaging;
+
+    public static class ImageUtils
+    {
+        /// <summary>Loads the image at once, so the file is not kept open.</summary>
+        public static BitmapImage CreateBitmapImageWithCacheOptions(Uri uri)
+        {
+            var image = new BitmapImage();
+            image.BeginInit();
+            image.CacheOption = BitmapCacheOption.OnLoad;
+            image.UriSource = uri;
+            image.EndInit();
+            return image;
+        }
+    }
+
+    public static class WpfUtils
+    {
+        /// <summary>Lays the element out at size, so its visual tree exists.</summary>
+        public static void ForceRendering(FrameworkElement element, Size size)
+        {
+            element.Measure(size);
+            element.Arrange(new Rect(size));
+            element.UpdateLayout();
+        }
+    }
+}
