@@ -43,7 +43,7 @@ namespace WorkSheetConverterControl.Model
                         // The destination path is refreshed before every attempt.
                         worksheetObject.DestinationFile = ConverterLoader().GetUpdatedDestinationPath(worksheetObject.DestinationFile);
                         result = ConverterLoader().ConvertWorksheet(worksheetObject.SourceFile, worksheetObject.DestinationFile, worksheetObject.Version);
-                        worksheetObject.Status = (result == global::ConverterLoader.ConverterResults.ConverterSuccess) ? ConverterStatus.CompleteOK : ConverterStatus.Error;
+                        worksheetObject.Status = (result == global::ConverterLoader.ConverterResults.S_OK) ? ConverterStatus.CompleteOK : ConverterStatus.Error;
                     }
                     catch (Exception)
                     {
@@ -173,7 +173,13 @@ namespace WorkSheetConverterControl.Model
         public static ConverterLoader.IConverterLoader Instance
         {
             // Created on first access and shared by all models.
-            get { return _instance ?? (_instance = new ConverterLoader.XmcdToMcdxConverter(new System.Windows.ResourceDictionary(){ Source = new Uri("pack://application:,,,/WorkSheetConverterControl;component/Model/Resources.xaml")})); }
+            get { return _instance ?? (_instance = Create()); }
+        }
+        // Apart from the getter, so that the getter runs where WPF is missing (the tests under Mono)
+        // once an instance is set.
+        private static ConverterLoader.IConverterLoader Create()
+        {
+            return new ConverterLoader.XmcdToMcdxConverter(new System.Windows.ResourceDictionary(){ Source = new Uri("pack://application:,,,/WorkSheetConverterControl;component/Model/Resources.xaml")});
         }
     }
 

@@ -156,7 +156,7 @@ namespace WorkSheetConverter
             IList<IWorksheetItemDataObject> items = ConverterControl.Items;
             // A null item list counts as nothing queued.
             return items != null &&
-                items.Any(w => w.Status.Equals(ConverterStatus.WAITING));
+                items.Any(w => w.Status.Equals(ConverterStatus.Queued));
         }
 
         private bool AreAllSelectedItemsUnlocked()
@@ -165,8 +165,8 @@ namespace WorkSheetConverter
             // An empty or null selection returns false, so commands that act on the selection stay
             // disabled.
             return (selectedItems != null && selectedItems.Count > 0) &&
-                selectedItems.All(w => !w.Status.Equals(ConverterStatus.LOCKED) &&
-                                        !w.Status.Equals(ConverterStatus.WAITING));
+                selectedItems.All(w => !w.Status.Equals(ConverterStatus.InProgress) &&
+                                        !w.Status.Equals(ConverterStatus.Queued));
         }
 
         private bool CanConversionProceed()
