@@ -30,6 +30,10 @@ namespace LicenseWizard
 
 		void LicenseServicePropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
+			if (e.PropertyName.Equals("ErrorMessage"))
+			{
+				serviceError.ErrorMessage = LicenseService.ErrorMessage;
+			}
 			// Only the switch to complete triggers saving; other property changes are ignored.
 			if (e.PropertyName.Equals("IsComplete") && LicenseService.IsComplete)
 			{
@@ -47,7 +51,7 @@ namespace LicenseWizard
 						{
 							// Stops at the first product that fails; products handled before it
 							// are not rolled back here.
-							ProductSpy.InstallLicense(product, Valbeza.License.LicenseUriType.File, licFile, UserData);
+							ProductSpy.InstallLicense(product, global::Valbeza.License.LicenseUriType.File, licFile, UserData);
 						}
 						catch (Exception ex)
 						{

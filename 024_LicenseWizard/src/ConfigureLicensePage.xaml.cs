@@ -38,25 +38,25 @@ namespace LicenseWizard
 		{
 			// TrialUse remains only when no choice is checked, and ValidateInput already rejects
 			// that case.
-			Valbeza.License.LicenseUriType licUriType = Valbeza.License.LicenseUriType.TrialUse;
+			global::Valbeza.License.LicenseUriType licUriType = global::Valbeza.License.LicenseUriType.TrialUse;
 			string licSourceString = null;
 			// Cleared first so an error from an earlier attempt does not block navigation.
 			Error = null;
 
 			if (SERVER_CHOICE.IsChecked == true)
 			{
-				licUriType = Valbeza.License.LicenseUriType.Server;
+				licUriType = global::Valbeza.License.LicenseUriType.Server;
 				// Port comes first, for example "27000" and "srv1" give "27000@srv1".
 				licSourceString = LICENSE_PORT.Text + "@" + LICENSE_SERVER.Text;
 			}
 			else if (FILE_CHOICE.IsChecked == true)
 			{
-				licUriType = Valbeza.License.LicenseUriType.File;
+				licUriType = global::Valbeza.License.LicenseUriType.File;
 				licSourceString = LICENSE_FILE.Text;
 			}
             else if (SOURCE_CHOICE.IsChecked == true)
             {
-                licUriType = Valbeza.License.LicenseUriType.Source;
+                licUriType = global::Valbeza.License.LicenseUriType.Source;
                 licSourceString = LICENSE_SOURCE.Text;
             }
 

@@ -44,6 +44,10 @@ namespace LicenseWizard
         // watch until we get our success
         void LicenseServicePropertyChanged( object sender, PropertyChangedEventArgs e )
         {
+            if( e.PropertyName.Equals( "ErrorMessage" ) )
+            {
+                serviceError.ErrorMessage = this.LicenseService.ErrorMessage;
+            }
             // Advances only once account creation reports IsComplete as true.
             if( e.PropertyName.Equals( "IsComplete" ) && this.LicenseService.IsComplete )
             {

@@ -33,6 +33,10 @@ namespace LicenseWizard
         // watch until we get our success
         void LicenseServicePropertyChanged( object sender, PropertyChangedEventArgs e )
         {
+            if( e.PropertyName.Equals( "ErrorMessage" ) )
+            {
+                serviceError.ErrorMessage = this.LicenseService.ErrorMessage;
+            }
             // Advances only when IsComplete turns true; other changes such as IsBusy or
             // CurrentAction are ignored. It calls the base directly so this page's override does
             // not start another check.

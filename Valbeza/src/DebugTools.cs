@@ -12,5 +12,14 @@ namespace Valbeza
         {
             Debug.Assert(condition, message);
         }
+
+        /// <summary>
+        /// Reports a state that should never be reached: stops a debug build with the formatted
+        /// message; a release build goes on.
+        /// </summary>
+        public static void FailAssertion(string format = null, params object[] args)
+        {
+            Debug.Fail(format == null ? "Assertion failed" : args.Length == 0 ? format : string.Format(format, args));
+        }
     }
 }

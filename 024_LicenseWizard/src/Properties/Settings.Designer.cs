@@ -12,5 +12,22 @@ namespace LicenseWizard.Properties {
                 return defaultInstance;
             }
         }
+
+        /// <summary>The licence service's address; the application's configuration may change it.</summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8731/LicenseService")]
+        public string LicenseServiceUrl {
+            get {
+                return ((string)(this["LicenseServiceUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8731/AccountService")]
+        public string AccountServiceUrl {
+            get {
+                return ((string)(this["AccountServiceUrl"]));
+            }
+        }
     }
 }
