@@ -94,10 +94,13 @@ namespace Mcd
         public static Dim Eq(Dim a, Dim b) { return Eq(a, b, uint.MaxValue); }
 
         /// <summary>
-        /// Returns a when both dims match, else raises at argument arg.
+        /// Returns a when both dims match, else raises at argument arg; a null a (no dim yet) takes b.
         /// </summary>
         public static Dim Eq(Dim a, Dim b, uint arg)
         {
+            if ((object)a == null) {
+                return b;
+            }
             if ((object)a != (object)b) {
                 AppException.Raise("the units in this expression do not match", arg);
             }

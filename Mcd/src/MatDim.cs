@@ -38,7 +38,7 @@ namespace Mcd
         public static MatDim make(MatVal m) { return make(m, false); }
 
         /// <summary>
-        /// Reads the dims of m's elements; raises when they are not of the form row[r] * col[c].
+        /// Reads the dims of m's elements; with check, null when they are not of the form row[r] * col[c].
         /// </summary>
         public static MatDim make(MatVal m, bool check)
         {
@@ -53,7 +53,7 @@ namespace Mcd
             for (int r = 0; r < row.Length; r++) {
                 for (int c = 0; c < col.Length; c++) {
                     if (d.dim(r, c) != m.get___n7c3641feda78af3684f0df82(r, c)) {
-                        AppException.Raise("the units in this matrix do not fit a linear map", 1);
+                        return null;
                     }
                 }
             }
@@ -90,7 +90,7 @@ namespace Mcd
         public static MatDim Transpose(MatDim a) { return new MatDim(a.m_col, a.m_row); }
 
         /// <summary>
-        /// Dims of a * b: row[r] * col[c] of both with a's columns cancelling b's rows.
+        /// Dims of a * b: row[r] * col[c] of both with a's columns cancelling b's rows; null when they don't.
         /// </summary>
         public static MatDim MMult(MatDim a, MatDim b)
         {
@@ -102,7 +102,9 @@ namespace Mcd
             }
             Dim k = Dim.Mult(a.m_col[0], b.m_row[0]);
             for (int i = 1; i < a.m_col.Length; i++) {
-                Dim.Eq(k, Dim.Mult(a.m_col[i], b.m_row[i]));
+                if (Dim.Mult(a.m_col[i], b.m_row[i]) != k) {
+                    return null;
+                }
             }
             Dim[] row = new Dim[a.m_row.Length];
             for (int r = 0; r < row.Length; r++) {
@@ -112,21 +114,22 @@ namespace Mcd
         }
 
         /// <summary>
-        /// Dims of the element-wise product.
+        /// Dim of the scalar that a product of a and b gives (a row times a column, or the dot
+        /// product of two columns); null when the terms' dims differ.
         /// </summary>
-        public static MatDim DMult(MatDim a, MatDim b)
+        public static Dim DMult(MatDim a, MatDim b)
         {
-            if (a.m_row.Length != b.m_row.Length || a.m_col.Length != b.m_col.Length) {
-                AppException.Raise("array size mismatch");
+            bool dot = a.m_col.Length == 1 && b.m_col.Length == 1;
+            int n = dot ? a.m_row.Length : a.m_col.Length;
+            Dim k = Dim.identity;
+            for (int i = 0; i < n; i++) {
+                Dim t = dot ? Dim.Mult(a.dim(i, 0), b.dim(i, 0)) : Dim.Mult(a.dim(0, i), b.dim(i, 0));
+                if (i > 0 && t != k) {
+                    return null;
+                }
+                k = t;
             }
-            Dim[] row = new Dim[a.m_row.Length], col = new Dim[a.m_col.Length];
-            for (int r = 0; r < row.Length; r++) {
-                row[r] = Dim.Mult(a.m_row[r], b.m_row[r]);
-            }
-            for (int c = 0; c < col.Length; c++) {
-                col[c] = Dim.Mult(a.m_col[c], b.m_col[c]);
-            }
-            return new MatDim(row, col);
+            return k;
         }
 
         /// <summary>

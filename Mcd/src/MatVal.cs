@@ -65,6 +65,15 @@ namespace Mcd
         }
 
         /// <summary>
+        /// A compact copy of m, with its dim.
+        /// </summary>
+        public MatVal(MatVal m) : this(m.Rows, m.Cols, m.m_iarr != null)
+        {
+            m_dim = m.m_dim;
+            setblock(0, 0, m);
+        }
+
+        /// <summary>
         /// A real column vector holding re.
         /// </summary>
         public MatVal(double[] re) : this(re, null, re.Length, 1)
@@ -257,7 +266,7 @@ namespace Mcd
 
         // ---- whole-matrix properties ----
 
-        public override bool IsReal { get { return IsRealMatrix; } }
+        public override int IsReal { get { return IsRealMatrix ? 1 : 0; } }
 
         public bool IsRealMatrix
         {

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using System.Globalization;
 
 namespace Elveno {
-	public struct Affine {
+	public partial struct Affine {
 		static Regex[] s_fif;
 		static Regex s_hms;
 
@@ -44,7 +44,7 @@ namespace Elveno {
 					a = ((MatVal)a).get___n6b86b273ff34fce19d6b804e(0);
 					break;
 				default:
-					Run.AppException.Raise("must be a 3 element vector",1);
+					Mpl.Run.AppException.Raise("must be a 3 element vector",1);
 					break;
 				}
 			}
@@ -88,7 +88,7 @@ namespace Elveno {
 					parsed = true;
 					break;
 				}
-				if (!parsed) Run.AppException.Raise("bad_fif_string",1);
+				if (!parsed) Mpl.Run.AppException.Raise("bad_fif_string",1);
 			}
 			// Numeric arguments, or a non-string single argument, take this path.
 			if (!parsed) {

@@ -175,12 +175,12 @@ internal class neq_pred : comparison_pred
    }
 }
 /// <summary>
-/// Only the real part is compared and the imaginary part is ignored. With no constructor of its
-/// own, the target stays at 0, no dimension and zero tolerance unless the fields are set from
-/// outside.
+/// Only the real part is compared and the imaginary part is ignored.
 /// </summary>
 internal class eq_ignoreIp_pred : comparison_pred
 {
+	public eq_ignoreIp_pred(double rp, Dim dim, double tol) : base(rp, dim, tol) {}
+
 	public override bool eval(NumVal theNum)
 	{
 		bool lCanonical;
@@ -203,6 +203,8 @@ internal class eq_ignoreIp_pred : comparison_pred
 /// </summary>
 internal class gt_pred : comparison_pred
 {
+	public gt_pred(double rp, Dim dim, double tol) : base(rp, dim, tol) {}
+
 	public override bool eval(NumVal theNum)
 	{
 		bool lCanonical;
@@ -218,7 +220,7 @@ internal class gt_pred : comparison_pred
 			return false;
 	}
 }
-public struct Matrix
+public partial struct Matrix
 {
    /// <summary>
    /// A column vector becomes a square matrix with that vector on the diagonal. A square matrix
