@@ -220,7 +220,9 @@ internal partial class Module1
                 if (v == null) AppException.Raise("vector must have uniform dimension or all strings", 1U);
                 keys[i] = v.Data.rp;
             }
+            // sortVector's heap leaves the largest first; read backwards, as reverseIndex does.
             perm = sortVector(keys);
+            Array.Reverse(perm);
         }
         MatVal r = new MatVal(m.Rows, m.Cols, m.HasImag);
         r.m_dim = m.m_dim;

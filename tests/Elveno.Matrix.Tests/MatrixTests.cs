@@ -86,4 +86,11 @@ public class MatrixTests
         Assert.Equal(1.6129, x.Data.rp, 10);
         Assert.Equal("5' 3-1/2\"", ((StrVal)Affine.FIF_inverse(x)).m_string);
     }
+
+    [Fact]
+    public void SortIsAscending()
+    {
+        MatVal s = (MatVal)Matrix.sort(M(4, 1, 3, 1, 4, 2));
+        for (int i = 0; i < 4; i++) Assert.Equal(i + 1.0, Re(s, i, 0));
+    }
 }
