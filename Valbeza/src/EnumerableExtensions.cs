@@ -27,5 +27,16 @@ namespace Valbeza
                 action(item);
             }
         }
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
+        {
+            return items == null || !items.Any();
+        }
+
+        /// <summary>A list of the items converted; an empty list for null.</summary>
+        public static IList<TResult> CollectAsList<T, TResult>(this IEnumerable<T> items, Func<T, TResult> convert)
+        {
+            return items == null ? new List<TResult>() : items.Select(convert).ToList();
+        }
     }
 }

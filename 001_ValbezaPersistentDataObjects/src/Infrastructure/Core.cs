@@ -17,25 +17,6 @@ namespace Valbeza
         public TFirst First { get; set; }
         public TSecond Second { get; set; }
     }
-
-    public static class EnumerableExtensions
-    {
-        public static void Each<T>(this IEnumerable<T> items, Action<T> action)
-        {
-            foreach (T item in items) action(item);
-        }
-
-        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
-        {
-            return items == null || !items.Any();
-        }
-
-        /// <summary>A list of the items converted; an empty list for null.</summary>
-        public static IList<TResult> CollectAsList<T, TResult>(this IEnumerable<T> items, Func<T, TResult> convert)
-        {
-            return items == null ? new List<TResult>() : items.Select(convert).ToList();
-        }
-    }
 }
 
 namespace Valbeza.PersistentData
