@@ -1,6 +1,6 @@
 namespace ProductInfo
 {
-    class Constants
+    public class Constants
     {
         public const string ConverterProductName = "WorksheetConverter";
         /// <summary>

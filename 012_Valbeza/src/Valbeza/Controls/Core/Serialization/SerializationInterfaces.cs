@@ -1,0 +1,23 @@
+namespace Valbeza.Controls.Core.Serialization
+{
+    using System;
+
+    /// <summary>The document's core properties.</summary>
+    public interface IMetadataModel
+    {
+        string Creator { get; }
+        DateTime Created { get; }
+        DateTime Modified { get; }
+    }
+
+    /// <summary>What a package is written by.</summary>
+    public interface ISerializationHelper
+    {
+        string ProductName { get; }
+    }
+
+    /// <summary>The holder of the regions that a serialization strategy writes (the document).</summary>
+    public interface IS11NProvider
+    {
+    }
+}
