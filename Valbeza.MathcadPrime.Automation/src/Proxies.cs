@@ -18,9 +18,14 @@ namespace Valbeza.MathcadPrime.Automation
         ~RealSubjectProxy()
         {
             var releasable = RealSubject as IReleasableRealSubject;
-            if (releasable != null)
+            try
             {
-                releasable.ReleaseComEvents();
+                if (releasable != null)
+                    releasable.ReleaseComEvents();
+            }
+            catch
+            {
+                // Nothing may leave a finalizer.
             }
         }
     }

@@ -77,19 +77,20 @@ namespace DevComponents.WpfRibbon
         public static readonly RoutedEvent PopupOpenedEvent = EventManager.RegisterRoutedEvent(
             "PopupOpened", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(ButtonDropDown));
 
-        public ButtonDropDown()
+        static ButtonDropDown()
         {
-            // Header beside the button, items in a popup below it.
+            // The default template, below any style's: header, then the items in a popup below it.
             var root = new FrameworkElementFactory(typeof(StackPanel));
             var header = new FrameworkElementFactory(typeof(ContentPresenter));
             header.SetValue(ContentPresenter.ContentSourceProperty, "Header");
             root.AppendChild(header);
             var popup = new FrameworkElementFactory(typeof(Popup), "PART_Popup");
             popup.SetValue(Popup.StaysOpenProperty, false);
-            var items = new FrameworkElementFactory(typeof(ItemsPresenter));
-            popup.AppendChild(items);
+            popup.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
             root.AppendChild(popup);
-            Template = new ControlTemplate(typeof(ButtonDropDown)) { VisualTree = root };
+            var template = new ControlTemplate(typeof(ButtonDropDown)) { VisualTree = root };
+            template.Seal();
+            TemplateProperty.OverrideMetadata(typeof(ButtonDropDown), new FrameworkPropertyMetadata(template));
         }
 
         public ICommand Command

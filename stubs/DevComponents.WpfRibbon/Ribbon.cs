@@ -127,18 +127,20 @@ namespace DevComponents.WpfRibbon
     /// <summary>Lays out a tab's bars side by side.</summary>
     public class RibbonBarPanel : StackPanel
     {
-        public RibbonBarPanel()
+        static RibbonBarPanel()
         {
-            Orientation = Orientation.Horizontal;
+            OrientationProperty.OverrideMetadata(typeof(RibbonBarPanel), new FrameworkPropertyMetadata(Orientation.Horizontal));
         }
     }
 
     /// <summary>A group of ribbon buttons, side by side.</summary>
     public class RibbonBar : ItemsControl
     {
-        public RibbonBar()
+        static RibbonBar()
         {
-            ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(WrapPanel)));
+            var panel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(WrapPanel)));
+            panel.Seal();
+            ItemsPanelProperty.OverrideMetadata(typeof(RibbonBar), new FrameworkPropertyMetadata(panel));
         }
     }
 
