@@ -6,5 +6,11 @@ namespace Valbeza.Controls.Core
     public enum IdLabels
     {
         Symbolic,
+        Variable,
+        Function,
+        Unit,
+        Constant,
+        Keyword,
+        System,
     }
 }

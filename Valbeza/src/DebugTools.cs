@@ -6,11 +6,12 @@ namespace Valbeza
     /// Assertions for developers: they stop a debug build where a condition that should hold fails,
     /// and cost nothing in a release build.
     /// </summary>
-    public static class DebugTools
+    public static partial class DebugTools
     {
-        public static void DevAssert(bool condition, string message)
+        public static AssertionResult DevAssert(bool condition, string message = null)
         {
             Debug.Assert(condition, message);
+            return new AssertionResult(condition);
         }
     }
 }

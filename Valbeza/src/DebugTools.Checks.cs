@@ -1,0 +1,32 @@
+using System.Diagnostics;
+
+namespace Valbeza
+{
+    public static partial class DebugTools
+    {
+        /// <summary>Asserts that value is set; the result tells callers whether to go on.</summary>
+        public static AssertionResult AssertNotNull(this object value, string message = null)
+        {
+            return DevAssert(value != null, message ?? "Unexpected null value.");
+        }
+
+        /// <summary>Asserts that condition does not hold.</summary>
+        public static AssertionResult FailAssertionIf(bool condition, string message = null)
+        {
+            return DevAssert(!condition, message);
+        }
+    }
+
+    /// <summary>What a developer assertion found, for callers that carry on either way.</summary>
+    public struct AssertionResult
+    {
+        public AssertionResult(bool passed)
+        {
+            Passed = passed;
+        }
+
+        public bool Passed { get; }
+
+        public bool Failed { get { return !Passed; } }
+    }
+}

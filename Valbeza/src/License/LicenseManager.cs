@@ -1,0 +1,184 @@
+using System;
+using System.ComponentModel;
+
+namespace Valbeza.License
+{
+    /// <summary>
+    /// Holds the program's licence: it checks a licence out of the configured source through the
+    /// licence client and reports what was granted. Without a grant it reports no licence.
+    /// </summary>
+    public partial class LicenseManager : ILicenseManager
+    {
+        private readonly ILicenseImpl _impl;
+        private readonly ILicenseMessageDictionary _messages;
+        private LicenseGrant _grant;
+        private bool _borrowed;
+
+        public static LicenseManager Instance { get; private set; }
+
+        public static void CreateInstance(ILicenseImpl impl, ILicenseMessageDictionary messages)
+        {
+            Instance = new LicenseManager(impl, messages);
+        }
+
+        private LicenseManager(ILicenseImpl impl, ILicenseMessageDictionary messages)
+        {
+            _impl = impl;
+            _messages = messages;
+            LicenseSourceInfo = new LicenseSourceInfo();
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        public event Action LicenseStatusChanged;
+        public event EventHandler LicenseTypeChanged;
+
+        /// <summary>Raised when the user asks for the licence wizard; the program that shows it listens.</summary>
+        public event EventHandler LicenseWizardRequested;
+
+        public LicenseSourceInfo LicenseSourceInfo { get; private set; }
+
+        public bool HasValidLicense
+        {
+            get { return _grant != null && _grant.Type != LicenseType.None && (_grant.Expires == null || _grant.Expires > DateTime.Now); }
+        }
+
+        public LicenseType LicenseType
+        {
+            get { return HasValidLicense ? _grant.Type : LicenseType.None; }
+        }
+
+        /// <summary>Whole days until the licence expires; null without a licence or expiry.</summary>
+        public int? DaysLeft
+        {
+            get { return HasValidLicense && _grant.Expires != null ? (int?)(_grant.Expires.Value - DateTime.Now).Days : null; }
+        }
+
+        public LicenseBorrowStatus LicenseBorrowStatus
+        {
+            get { return _borrowed && HasValidLicense ? LicenseBorrowStatus.Borrowed : LicenseBorrowStatus.NotBorrowed; }
+        }
+
+        /// <summary>Checks a licence out of the configured source.</summary>
+        public void InitLicense()
+        {
+            SetGrant(LicenseSourceInfo.IsConfigured ? _impl.CheckOut(LicenseSourceInfo) : null);
+        }
+
+        /// <summary>Asks for the wizard when the program starts without a licence.</summary>
+        public void LaunchLicenseWizardAtStartupIfNeeded()
+        {
+            if (!HasValidLicense)
+            {
+                LaunchLicenseWizard();
+            }
+        }
+
+        public void LaunchLicenseWizard()
+        {
+            var handler = LicenseWizardRequested;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Gives the licence back (a borrowed one stays with this machine).</summary>
+        public void ReleaseLicense()
+        {
+            if (_grant != null && !_borrowed)
+            {
+                _impl.CheckIn(_grant);
+                SetGrant(null);
+            }
+        }
+
+        public void BorrowLicense(DateTime until)
+        {
+            if (HasValidLicense && _impl.Borrow(_grant, until))
+            {
+                _borrowed = true;
+                OnPropertyChanged("LicenseBorrowStatus");
+            }
+        }
+
+        public void ReturnLicense()
+        {
+            if (_borrowed)
+            {
+                _borrowed = false;
+                _impl.CheckIn(_grant);
+                OnPropertyChanged("LicenseBorrowStatus");
+                InitLicense();
+            }
+        }
+
+        /// <summary>Takes the licence from the server at host:port; true when the source changed.</summary>
+        public bool SetEnterpriseLicenseServer(string host, uint port)
+        {
+            return SetSource(new LicenseSourceInfo { Host = host, Port = port });
+        }
+
+        /// <summary>Takes the licence from a licence file; true when the source changed.</summary>
+        public bool SetLicenseFile(string filePath)
+        {
+            return SetSource(new LicenseSourceInfo { FilePath = filePath });
+        }
+
+        /// <summary>Takes the licence from a list of sources; true when the source changed.</summary>
+        public bool SetLicenseSourceList(string sourceList)
+        {
+            return SetSource(new LicenseSourceInfo { SourceList = sourceList });
+        }
+
+        /// <summary>The text of a licence message.</summary>
+        public string GetMessage(string key)
+        {
+            return _messages != null ? _messages.GetMessage(key) ?? key : key;
+        }
+
+        private bool SetSource(LicenseSourceInfo source)
+        {
+            var old = LicenseSourceInfo;
+            if (old.Host == source.Host && old.Port == source.Port
+                && old.FilePath == source.FilePath && old.SourceList == source.SourceList)
+            {
+                return false;
+            }
+            ReleaseLicense();
+            LicenseSourceInfo = source;
+            InitLicense();
+            return true;
+        }
+
+        private void SetGrant(LicenseGrant grant)
+        {
+            var oldType = LicenseType;
+            _grant = grant;
+            OnPropertyChanged("HasValidLicense");
+            OnPropertyChanged("DaysLeft");
+            var status = LicenseStatusChanged;
+            if (status != null)
+            {
+                status();
+            }
+            if (oldType != LicenseType)
+            {
+                OnPropertyChanged("LicenseType");
+                var typeChanged = LicenseTypeChanged;
+                if (typeChanged != null)
+                {
+                    typeChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        private void OnPropertyChanged(string name)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(name));
+            }
+        }
+    }
+}
