@@ -7,5 +7,7 @@ namespace Valbeza.Controls.Core.Dialogs
         SaveAndSync,
         SaveWithoutSync,
         Cancel,
+        /// <summary>Go on with the save once the calculation finished.</summary>
+        Continue,
     }
 }

@@ -2,16 +2,24 @@ using System.Collections.Generic;
 
 namespace Valbeza.Controls.Core.IORegions
 {
-    /// <summary>A designated input or output, named by its alias.</summary>
-    public interface IIOItem
+    /// <summary>Something named by an alias.</summary>
+    public interface IItemAlias
     {
         string Alias { get; }
+    }
+
+    /// <summary>A designated input or output, named by its alias.</summary>
+    public interface IIOItem : IItemAlias
+    {
     }
 
     /// <summary>The inputs or the outputs of a worksheet.</summary>
     public interface IIOItemCollection : IEnumerable<IIOItem>
     {
         int Count { get; }
+
+        /// <summary>The item of that alias, matched with or without case; null when none.</summary>
+        IIOItem GetItem(string alias, bool caseInsensitive);
     }
 
     /// <summary>An item whose value is a scalar.</summary>
@@ -33,9 +41,8 @@ namespace Valbeza.Controls.Core.IORegions
     }
 
     /// <summary>An item read without knowing its kind: the state that is set tells it.</summary>
-    public interface ICommonValueItem : IScalarItem, IMatrixItem
+    public interface ICommonValueItem : IScalarItem, IMatrixItem, IStringItem
     {
-        IStringState StringState { get; }
         IValueState ErrorState { get; }
     }
 
@@ -57,6 +64,8 @@ namespace Valbeza.Controls.Core.IORegions
     /// <summary>Values gathered by alias and then set on the inputs at once.</summary>
     public interface IValuesSetter
     {
+        /// <summary>The aliases of the values added.</summary>
+        IEnumerable<string> Aliases { get; }
         void AddScalarValue(string alias, double value, string units);
         void AddMatrixValue(string alias, object[,] value, string units);
         void AddStringValue(string alias, string value);

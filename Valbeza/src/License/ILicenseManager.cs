@@ -9,6 +9,7 @@ namespace Valbeza.License
         bool HasValidLicense { get; }
         LicenseType LicenseType { get; }
         int? DaysLeft { get; }
+        DateTime? ExpirationDate { get; }
         LicenseSourceInfo LicenseSourceInfo { get; }
         LicenseBorrowStatus LicenseBorrowStatus { get; }
         event Action LicenseStatusChanged;

@@ -53,6 +53,12 @@ namespace Valbeza.License
             get { return HasValidLicense && _grant.Expires != null ? (int?)(_grant.Expires.Value - DateTime.Now).Days : null; }
         }
 
+        /// <summary>When the licence expires; null without a licence or expiry.</summary>
+        public DateTime? ExpirationDate
+        {
+            get { return HasValidLicense ? _grant.Expires : null; }
+        }
+
         public LicenseBorrowStatus LicenseBorrowStatus
         {
             get { return _borrowed && HasValidLicense ? LicenseBorrowStatus.Borrowed : LicenseBorrowStatus.NotBorrowed; }
