@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
 
 namespace Valbeza.License
 {
@@ -31,9 +33,6 @@ namespace Valbeza.License
         public event PropertyChangedEventHandler PropertyChanged;
         public event Action LicenseStatusChanged;
         public event EventHandler LicenseTypeChanged;
-
-        /// <summary>Raised when the user asks for the licence wizard; the program that shows it listens.</summary>
-        public event EventHandler LicenseWizardRequested;
 
         public LicenseSourceInfo LicenseSourceInfo { get; private set; }
 
@@ -79,13 +78,13 @@ namespace Valbeza.License
             }
         }
 
+        /// <summary>Starts the licence wizard (LicenseWizard.exe beside this library); the licence is checked out again when it exits.</summary>
         public void LaunchLicenseWizard()
         {
-            var handler = LicenseWizardRequested;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
+            var folder = Path.GetDirectoryName(typeof(LicenseManager).Assembly.Location);
+            var wizard = new Process { StartInfo = new ProcessStartInfo(Path.Combine(folder, "LicenseWizard.exe")), EnableRaisingEvents = true };
+            wizard.Exited += (sender, args) => InitLicense();
+            wizard.Start();
         }
 
         /// <summary>Gives the licence back (a borrowed one stays with this machine).</summary>
@@ -134,12 +133,6 @@ namespace Valbeza.License
         public bool SetLicenseSourceList(string sourceList)
         {
             return SetSource(new LicenseSourceInfo { SourceList = sourceList });
-        }
-
-        /// <summary>The text of a licence message.</summary>
-        public string GetMessage(string key)
-        {
-            return _messages != null ? _messages.GetMessage(key) ?? key : key;
         }
 
         private bool SetSource(LicenseSourceInfo source)
