@@ -1,9 +1,11 @@
 namespace Valbeza
 {
-    /// <summary>What DevAssert found: Yes when the condition held.</summary>
+    /// <summary>What DevAssert found: Yes (Passed) when the condition held.</summary>
     public enum AssertionE
     {
         No,
         Yes,
+        Failed = No,
+        Passed = Yes,
     }
 }

@@ -9,5 +9,12 @@ namespace Valbeza
         }
 
         public bool Passed { get; private set; }
+
+        public bool Failed { get { return !Passed; } }
+
+        public static implicit operator AssertionE(AssertionResult result)
+        {
+            return result.Passed ? AssertionE.Yes : AssertionE.No;
+        }
     }
 }

@@ -6,17 +6,12 @@ namespace Valbeza
     /// Assertions for developers: they stop a debug build where a condition that should hold fails,
     /// and cost nothing in a release build.
     /// </summary>
-    public static class DebugTools
+    public static partial class DebugTools
     {
-        public static AssertionE DevAssert(bool condition, string message)
+        public static AssertionResult DevAssert(bool condition, string message = null)
         {
             Debug.Assert(condition, message);
-            return condition ? AssertionE.Yes : AssertionE.No;
-        }
-
-        public static AssertionE DevAssert(bool condition)
-        {
-            return DevAssert(condition, null);
+            return new AssertionResult(condition);
         }
 
         /// <summary>Writes the message to the trace listeners; the program goes on.</summary>
@@ -28,11 +23,6 @@ namespace Valbeza
         public static void LogAssert(bool condition, string message)
         {
             if (!condition) LogError(message);
-        }
-
-        public static AssertionResult AssertNotNull(object value, string message = null)
-        {
-            return new AssertionResult(DevAssert(value != null, message) == AssertionE.Yes);
         }
 
         /// <summary>
