@@ -348,7 +348,7 @@ internal class GenfitFuncWrap
 		}
 	}
 }
-internal class models
+internal partial class models
 {
 	public static genfit_delegate Fsinfit;
 

@@ -38,6 +38,11 @@ namespace Mcd
         public static MatDim make(MatVal m) { return make(m, false); }
 
         /// <summary>
+        /// The dims of a 1 x 1 matrix of dim d.
+        /// </summary>
+        public static MatDim make(Dim d) { return make(new Dim[] { d }, new Dim[] { Dim.identity }); }
+
+        /// <summary>
         /// Reads the dims of m's elements; raises when they are not of the form row[r] * col[c].
         /// </summary>
         public static MatDim make(MatVal m, bool check)

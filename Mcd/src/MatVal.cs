@@ -258,7 +258,7 @@ namespace Mcd
 
         // ---- whole-matrix properties ----
 
-        public override bool IsReal { get { return IsRealMatrix; } }
+        public override int IsReal { get { return IsRealMatrix ? 1 : 0; } }
 
         public bool IsRealMatrix
         {

@@ -58,7 +58,7 @@ namespace Mcd
 
         public virtual string IsString { get { return null; } }
 
-        public virtual bool IsReal { get { return false; } }
+        public virtual int IsReal { get { return 0; } }
 
         public virtual Function IsFunction { get { return null; } }
 
@@ -209,7 +209,7 @@ namespace Mcd
 
         public double Imag { get { return Data.ip; } }
 
-        public override bool IsReal { get { return Data.ip == 0.0; } }
+        public override int IsReal { get { return Data.ip == 0.0 ? 1 : 0; } }
 
         public bool IsInt { get { return Data.ip == 0.0 && Data.rp == Math.Floor(Data.rp); } }
 

@@ -3,7 +3,7 @@ using Mcd;
 
 namespace Elveno
 {
-	public struct Fitting
+	public partial struct Fitting
 	{
 		public static object interp(object a, object b, object f, object m)
 		{
