@@ -4,10 +4,8 @@
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential, Size = 128)] internal struct ImcAllocator { }
-[StructLayout(LayoutKind.Sequential, Size = 128)] internal struct EfiCallContext { }
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct array_val { }
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct aMatrix { }
-[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct aComplex { }
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct _RTL_CRITICAL_SECTION { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct mkl_auto_rel { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ae { }
