@@ -211,6 +211,14 @@ namespace Engine
 		// node started computing (depman)
 		Idle = 7,
 		// node stopped computing (depman)
+		// The engine's names (011): computing starts and stops, and the status change that
+		// depman reports as out-of-date; attribute changes and busy notices are the engine's own.
+		start_computing = Busy,
+		abort_computing = Idle,
+		status_changed = Dirty,
+		attributes_changed = 8,
+		ns_busy_true = 9,
+		ns_busy_false = 10,
 	}
 
 	/// <summary>

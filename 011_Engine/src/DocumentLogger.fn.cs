@@ -2,15 +2,9 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using MathcadNative;
-using MathcadPrivate;
-using Mathcad;
 
 using Debug = System.Diagnostics.Debug;
-using Mcd = MathcadEngine;
-using Mpl = MathSoft.Mathsoft.Programmability;
 using Engine.Misc;
-using Module1 = global::Module1;
 
 namespace Engine {
 	public partial class DocumentLogger {

@@ -6,8 +6,8 @@ namespace Engine
     using System.Threading;
     using Mpl.Run;
     using utl_mgd;
+    using Function = utl_mgd.Function;
     using depman;
-    using mspcons_mgd;
 
     //
     // IMCEngine

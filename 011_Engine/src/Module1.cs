@@ -957,6 +957,13 @@ namespace Engine
 		{
 			m_interpreter = i;
 		}
+
+		// (read-with-region-id id text): the form in text, its tags encoded with the region id
+		public override object Invoke(object[] args)
+		{
+			TagEncoder e = new TagEncoder(Convert.ToInt32(args[0]));
+			return m_interpreter.read(args[1].ToString(), new TagFunction(e.encode));
+		}
 	}
 
 	// FindErrors

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MathcadPrivate;
-using MathcadNative;
 
 namespace Engine {
 	/// <summary>

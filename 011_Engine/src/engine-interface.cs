@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 
 using alnerex;
-using mspcons;
 using utl_mgd;
 using depman;
 

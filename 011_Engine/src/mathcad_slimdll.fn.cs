@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using MathcadNative;
 
-using Module1 = global::Module1;
 using MCE = Engine.MCEngCallbacks;
 
 namespace Engine {

@@ -93,6 +93,18 @@ namespace Engine {
       return m_last;
     }
 
+    /// <summary>
+    /// The scope's first member; with b, the first node of that member's subtree, since a
+    /// member's children sit before it in the flat list.
+    /// </summary>
+    public LLNode First(bool b) {
+      LLNode n = m_first;
+      while (b && n.Value.m_child_scope != null) {
+	n = n.Value.m_child_scope.m_first;
+      }
+      return n;
+    }
+
     public LLNode Owner() {
       return m_owner;
     }

@@ -1,0 +1,233 @@
+namespace Engine
+{
+    using System;
+    using System.Collections;
+    using alnerex;
+    using utl_mgd;
+    using depman;
+    using Mcd;
+
+    /// <summary>
+    /// The engine's core as the front12 program sees it (handed to iengine/initialize): the
+    /// region map over the dependency manager, and the steps of a region's computation: reading
+    /// the values of names, calling the built-in function table and user functions, and building
+    /// the region's value.
+    /// </summary>
+    public class MCCore12
+    {
+        Depman m_depman;
+        Interpreter m_interpreter;
+        NodeMap m_nodes;
+        Hashtable m_operators = new Hashtable();
+
+        public MCCore12(Depman d, Interpreter i)
+        {
+            m_depman = d;
+            m_interpreter = i;
+            m_nodes = new NodeMap(d, 0, NodeMap.NewScope());
+        }
+
+        public NodeMap Nodes { get { return m_nodes; } }
+        public Depman Depman { get { return m_depman; } }
+
+        // ---- forms ----
+
+        public bool IsList(object x) { return x is PCons; }
+        public bool IsSymbol(object x) { return x is Symbol; }
+
+        /// <summary>The name of a symbol without its tag or labels; other atoms as text.</summary>
+        public string Name(object x)
+        {
+            Symbol s = x as Symbol;
+            return s != null ? s.Base.Name : (x == null ? null : x.ToString());
+        }
+
+        public bool Named(object x, string name) { return x is Symbol && Name(x) == name; }
+
+        /// <summary>The names in a list of symbols, as the definitions of an action.</summary>
+        public ArrayList Names(object list)
+        {
+            ArrayList a = new ArrayList();
+            for (PCons c = list as PCons; c != null; c = c.tl) a.Add(Name(c.hd));
+            return a;
+        }
+
+        /// <summary>A number of the math text becomes a math value; anything else stays.</summary>
+        public object Constant(object x)
+        {
+            if (x is int || x is long || x is double || x is float) return new NumVal(Convert.ToDouble(x));
+            return x;
+        }
+
+        /// <summary>Operator op of the math text is the built-in registered as name.</summary>
+        public void Operator(string op, string name) { m_operators[op] = name; }
+
+        // ---- evaluation ----
+
+        /// <summary>
+        /// The value of name: a parameter of the user function being applied, else the value that
+        /// the definition visible from this region gives it (an error of that definition is raised
+        /// again). An undefined name signals undefined_variable.
+        /// </summary>
+        public object Lookup(depman.Environment env, IDictionary locals, string name)
+        {
+            if (locals != null && locals.Contains(name)) return locals[name];
+            IDictionary d = env.Lookup(name);
+            if (d == null) throw new Condition("undefined_variable", name);
+            IList errors = d["%errors"] as IList;
+            if (errors != null && errors.Count > 0) throw (Exception)errors[0];
+            return d["value " + name];
+        }
+
+        /// <summary>
+        /// Applies name to args: an operator or function of the built-in table, or else a user
+        /// function defined in the worksheet; op_matrix builds a matrix of its rows, cols and
+        /// elements.
+        /// </summary>
+        public object Call(depman.Environment env, IDictionary locals, string name, object args)
+        {
+            object[] a = args == null ? new object[0] : ((PCons)args).ToArray();
+            if (name == "op_matrix") {
+                Mpl.Run.Cons list = null;
+                for (int i = a.Length - 1; i >= 2; i--) list = new Mpl.Run.Cons(a[i], list);
+                return McdRun.values.init_array(((DimVal)a[0]).asDimlessInt(), ((DimVal)a[1]).asDimlessInt(), list);
+            }
+            string bname = (m_operators[name] as string) ?? name;
+            Mpl.Run.Function b = McdRun.values.builtin(bname) as Mpl.Run.Function;
+            if (b != null) return b.Apply(a);
+            UserFunction f = Lookup(env, locals, name) as UserFunction;
+            if (f == null) throw new Condition("not_a_function", name);
+            return f.Apply(env, a);
+        }
+
+        /// <summary>The value of name after the last region.</summary>
+        public IDictionary LastAvailable(string name, bool sync)
+        {
+            IList top = TopNodes();
+            return top.Count == 0 ? null : ValueAt((int)top[top.Count - 1], name, sync, ResolveMode.AT_OR_BEFORE);
+        }
+
+        public UserFunction Function(object parameters, Function body)
+        {
+            return new UserFunction(Names(parameters), body);
+        }
+
+        /// <summary>The value of a region: its result, and the value of the name it defines.</summary>
+        public IDictionary Result(string name, object v)
+        {
+            LabeledDictionary d = new LabeledDictionary();
+            d["%result"] = v;
+            if (name != null) d["value " + name] = v;
+            return d;
+        }
+
+        /// <summary>The region's value once the dependency manager is up to date.</summary>
+        public IDictionary Value(int fnode, bool sync)
+        {
+            if (!m_nodes.Exists(fnode)) return null;
+            if (sync) m_depman.WaitUpToDate(-1);
+            ValueType ce = m_nodes.GetLastCENode(fnode, ResolveMode.AT);
+            return ce == null ? null : m_depman.Ready((int)ce);
+        }
+
+        /// <summary>The value of name as region fnode sees it (mode AT, BEFORE or AT_OR_BEFORE).</summary>
+        public IDictionary ValueAt(int fnode, string name, bool sync, ResolveMode mode)
+        {
+            if (!m_nodes.Exists(fnode)) return null;
+            if (sync) m_depman.WaitUpToDate(-1);
+            ValueType ce = m_nodes.GetLastCENode(fnode, ResolveMode.AT_OR_BEFORE);
+            return ce == null ? null : m_depman.GetValueAt((int)ce, name, false, mode, null);
+        }
+
+        public void SetPriority(int fnode, int priority)
+        {
+            foreach (int ce in m_nodes.GetCENodes(fnode)) m_depman.SetPriority(ce, priority);
+        }
+
+        public int GetPriority(int fnode)
+        {
+            foreach (int ce in m_nodes.GetCENodes(fnode)) return m_depman.GetPriority(ce);
+            return 0;
+        }
+
+        /// <summary>The region's first computation node, 0 when it has none.</summary>
+        public int CENode(int fnode)
+        {
+            foreach (int ce in m_nodes.GetCENodes(fnode)) return ce;
+            return 0;
+        }
+
+        Hashtable m_marks = new Hashtable();
+
+        /// <summary>Marks (or unmarks) region fnode in the set called set.</summary>
+        public void Mark(string set, int fnode, bool on)
+        {
+            Hashtable t = (Hashtable)(m_marks[set] ?? (m_marks[set] = new Hashtable()));
+            if (on) t[fnode] = true; else t.Remove(fnode);
+        }
+
+        public bool IsMarked(string set, int fnode)
+        {
+            Hashtable t = m_marks[set] as Hashtable;
+            return t != null && t.Contains(fnode);
+        }
+
+        Hashtable m_client_status = new Hashtable(), m_client_count = new Hashtable();
+
+        /// <summary>Hands a status of region fnode from the dependency manager to the host's callbacks.</summary>
+        public void Notify(NodeCallback c, int fnode, NodeStatus s)
+        {
+            if (c != null && !IsMarked("no-callbacks", fnode)) {
+                lock (m_client_status) MCFront12.CallNodeCallback(c, fnode, s, m_client_status, m_client_count, true, false);
+            }
+        }
+
+        public IList Children(int fnode)
+        {
+            ArrayList l = new ArrayList();
+            m_nodes.GetChildren(fnode, l);
+            return l;
+        }
+
+        Hashtable m_options = new Hashtable();
+
+        public object GetOption(string name) { lock (m_options) return m_options[name]; }
+        public void SetOption(string name, object v) { lock (m_options) m_options[name] = v; }
+
+        /// <summary>o holds name, value, name, value...</summary>
+        public void SetOptions(object[] o)
+        {
+            for (int i = 0; i + 1 < o.Length; i += 2) SetOption(o[i].ToString(), o[i + 1]);
+        }
+
+        public string ModuleName(string path) { return System.IO.Path.GetFileNameWithoutExtension(path); }
+
+        public IList TopNodes()
+        {
+            ArrayList l = new ArrayList();
+            m_nodes.GetTopNodes(l);
+            return l;
+        }
+    }
+
+    /// <summary>A function defined in a region: its parameter names and compiled body.</summary>
+    public class UserFunction
+    {
+        ArrayList m_params;
+        Function m_body;
+
+        public UserFunction(ArrayList parameters, Function body)
+        {
+            m_params = parameters;
+            m_body = body;
+        }
+
+        public object Apply(depman.Environment env, object[] args)
+        {
+            if (args.Length != m_params.Count) throw new Condition("wrong_number_of_arguments", m_params.Count);
+            Hashtable locals = new Hashtable();
+            for (int i = 0; i < args.Length; i++) locals[m_params[i]] = args[i];
+            return m_body.Invoke2(env, locals);
+        }
+    }
+}
