@@ -5,7 +5,7 @@ using System;
 
 namespace Elveno
 {
-    public struct DiffEq
+    public partial struct DiffEq
     {
         /// <summary>
         /// When opt1 is given, opt2 must also be given, and they are passed on in swapped order.
