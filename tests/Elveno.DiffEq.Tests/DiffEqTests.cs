@@ -71,7 +71,9 @@ public class DiffEqTests
             DiffEq.Stiffb(1e-6, Y(1, 0), N(0), N(1), N(5), D, J),
             DiffEq.Stiffr(1e-6, Y(1, 0), N(0), N(1), N(5), D, J),
             DiffEq.Radau(1e-6, Y(1, 0), N(0), N(1), N(5), D),
-            DiffEq.stiffr(Y(1, 0), N(0), N(1), N(1e-6), D, J, N(1000), N(0))
+            DiffEq.stiffr(Y(1, 0), N(0), N(1), N(1e-6), D, J, N(1000), N(0)),
+            DiffEq.dlsoda(Y(1, 0), N(0), N(1), N(5), D, null, null),
+            DiffEq.radau5(Y(1, 0), N(0), N(1), N(5), D, J, new MatVal(new double[] { 1, 0, 0, 1 }, null, 2, 2), N(1e-6))
         };
         foreach (object r in runs)
         {
