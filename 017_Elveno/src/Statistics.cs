@@ -6,7 +6,7 @@ namespace Elveno
   /// Static entry points for the worksheet's statistics functions. Arguments are untyped, and
   /// errors report the 1-based position of the argument at fault.
   /// </summary>
-  public struct Statistics
+  public partial struct Statistics
 // structure ---------------------------------------
   {
     // function Dbeta -----------------------
