@@ -10,8 +10,8 @@ namespace Elveno
     {
         private Function m_F;
         private MatVal m_mdata;
-        private Dim m_Fdim;
-        private Dim m_Ldim;
+        private Dim m_Fdim = Dim.identity;
+        private Dim m_Ldim = Dim.identity;
         private glMesh m_mesh;
         private LRect3 m_rect;
         private int m_rows;
@@ -228,7 +228,7 @@ namespace Elveno
                     m_mdata = (Plot.OpScaleInverse(m_mdata, scaleFactor)) as MatVal;
                 }
 
-                m_Fdim = m_mdata[0, 0].Units;
+                m_Fdim = m_mdata.get_Dim(0, 0);
 
                 // Canonical values are used for the grid and for the scatter interpolation, and
                 // the original dimension is put back on afterwards.

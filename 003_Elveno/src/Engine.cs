@@ -341,7 +341,7 @@ namespace Elveno
             if (stats is YAxisStats)
             {
                 YAxisStats y = (YAxisStats)stats;
-                data = new double[]{ y.MARKER,
+                data = new double[]{ Util.MARKER,
                     y.lowerLimit, y.upperLimit, y.marker1, y.marker2, y.min, y.max,
                     y.min1, y.max1, y.QPmin, y.QPmax, (double)y.traces,
                     y.SQmin, y.SQmax, y.median, y.dataQPmin, y.dataQPmax,
@@ -349,7 +349,7 @@ namespace Elveno
             }
             else
             {
-                data = new double[]{stats.MARKER,
+                data = new double[]{Util.MARKER,
                     stats.lowerLimit, stats.upperLimit,
                     stats.marker1, stats.marker2, stats.min, stats.max,
                     stats.min1, stats.max1, stats.QPmin, stats.QPmax};

@@ -118,7 +118,7 @@ namespace Elveno
             int i;
 
             for (i=0; i<size; i++) {
-                DimVal dv = points.iterator_get(i);
+                DimVal dv = (DimVal)points.iterator_get(i);
                 eval(xg, dv, i, xres, ref xmin, ref xmax);
                 eval(yg, dv, i, yres, ref ymin, ref ymax);
             }
@@ -271,7 +271,7 @@ namespace Elveno
             MatVal ys = MatVal.reserve(size);
 
             for (int i=0; i<size; i++) {
-                DimVal dv = points.iterator_get(i);
+                DimVal dv = (DimVal)points.iterator_get(i);
                 xs.PushRaw(ev(xg,dv));
                 ys.PushRaw(ev(yg,dv));
             }

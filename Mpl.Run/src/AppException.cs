@@ -36,6 +36,11 @@ namespace Mpl.Run
             throw new AppException(msg);
         }
 
+        public static object Raise(Exception e)
+        {
+            throw e;
+        }
+
         public static object Raise(string msg, uint argument)
         {
             throw new AppException(msg, null, argument, uint.MaxValue);

@@ -173,6 +173,14 @@ namespace Elveno
 		}
 
 		/// <summary>
+		/// As above, with the order n given as a math value.
+		/// </summary>
+		public static object NthDerivative(Function f, NumVal n, NumVal x)
+		{
+			return NthDerivative(f, n.asInt(2u), x);
+		}
+
+		/// <summary>
 		/// The n-th central difference: sum over k of (-1)^k C(n,k) f(x + (n/2 - k)h), over h^n.
 		/// </summary>
 		private static num_val central(Func<double, num_val> f, double x, double h, int n)
