@@ -11,7 +11,7 @@ namespace Valbeza.Controls.Core
     /// <summary>An open worksheet document, as the program and its automation use it.</summary>
     public interface IEngineeringDocument : INotifyPropertyChanged, IDisposable
     {
-        string DocumentName { get; }
+        string DocumentName { get; set; }
         string DisplayDocumentName { get; }
         string FileName { get; }
         string FilePath { get; }
@@ -24,7 +24,7 @@ namespace Valbeza.Controls.Core
         string CustomizedWindowTitle { get; set; }
         bool IsNew { get; }
         bool IsDirty { get; set; }
-        bool IsDocumentATemplate { get; }
+        bool IsDocumentATemplate { get; set; }
         bool CanBeSavedWithOriginalName { get; }
         bool IsPrinting { get; }
         bool IsCalculationsEnabled { get; set; }
@@ -33,7 +33,7 @@ namespace Valbeza.Controls.Core
         DocumentReadonlyOptions ReadonlyOptions { get; }
         IDocCalculationOptions DocCalculationOptions { get; }
         IDocCalculationVariables DocCalculationVariables { get; }
-        IMetadataModel MetadataModel { get; }
+        IMetadataModel MetadataModel { get; set; }
         IInputOutputRegionManager InputOutputRegionManager { get; }
         IList Inputs { get; }
         IList Outputs { get; }
@@ -59,5 +59,6 @@ namespace Valbeza.Controls.Core
         /// <summary>Waits until calculation is idle, processing results at the given priority; throws TimeoutException after timeoutSeconds.</summary>
         void FireWaitForCalculationIdle(int timeoutSeconds, CalcResultsProcessingPriorities priority);
         string GetEngineVersion();
+        IPackageOperationsProvider PackageOpsProvider { get; set; }
     }
 }

@@ -59,6 +59,7 @@ namespace Valbeza.Controls.Core.IORegions
         int Count { get; }
         IOManagerErrorCode GetResult(int index);
         IOManagerErrorCode GetResult(string alias);
+        IEnumerable<IOManagerErrorCode> AllResults { get; }
     }
 
     /// <summary>Values gathered by alias and then set on the inputs at once.</summary>

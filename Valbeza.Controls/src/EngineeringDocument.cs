@@ -1,0 +1,330 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.IO.Packaging;
+using System.Linq;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+using System.Windows.Xps;
+using System.Xml;
+using Valbeza.Controls.Core;
+using Valbeza.Controls.Core.IORegions;
+using Valbeza.Controls.IO;
+using Valbeza.Controls.Worksheet;
+using Valbeza.IO;
+
+namespace Valbeza.Controls
+{
+    /// <summary>
+    /// The WPF document: a control whose worksheet holds the regions and computes them through the
+    /// engine. It opens and saves the package's worksheet part (one math element per region, the
+    /// region's engine request as its text) and prints the worksheet.
+    /// </summary>
+    public class EngineeringDocument : UserControl, IEngineeringDocument
+    {
+        public const string WorksheetNamespace = "http://schemas.selnozo.com/worksheet50";
+        private readonly WorksheetControl _worksheet = new WorksheetControl();
+        private readonly CalculationOptions _calculationOptions;
+        private readonly CalculationVariables _calculationVariables = new CalculationVariables();
+        private string _documentName, _filePath, _cwd;
+        private bool _isDirty;
+        private double _zoom = 1;
+
+        public EngineeringDocument(DocumentReadonlyOptions readonlyOptions)
+        {
+            ReadonlyOptions = readonlyOptions ?? new DocumentReadonlyOptions(false, true, false, false);
+            _calculationOptions = new CalculationOptions(_worksheet);
+            InputOutputRegionManager = new InputOutputRegionManager(this);
+            Content = _worksheet;
+            IsNew = true;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        public event Action<string> CwdUpdated;
+        public event Action<IEngineeringDocument> FilePathChanged;
+        public event Action<IEngineeringDocument> IsDirtyChanged;
+        public event Action<IEngineeringDocument> OnDispose;
+        public event RoutedEventHandler OnPrepareSnapshotStart;
+        public event RoutedEventHandler OnPrepareSnapshotEnd;
+
+        public IWorksheetControl Worksheet { get { return _worksheet; } }
+        public WorksheetControl WorksheetControl { get { return _worksheet; } }
+        public DocumentReadonlyOptions ReadonlyOptions { get; private set; }
+        public IDocCalculationOptions DocCalculationOptions { get { return _calculationOptions; } }
+        public IDocCalculationVariables DocCalculationVariables { get { return _calculationVariables; } }
+        public IMetadataModel MetadataModel { get; set; }
+        public IInputOutputRegionManager InputOutputRegionManager { get; private set; }
+        public IList Inputs { get { return InputOutputRegionManager.Inputs.ToList(); } }
+        public IList Outputs { get { return InputOutputRegionManager.Outputs.ToList(); } }
+        public IFileOperationsProvider FileOpsProvider { get; set; }
+        public IPackageOperationsProvider PackageOpsProvider { get; set; }
+        public string DocumentTabIcon { get; set; }
+        public string CustomizedClosePrompt { get; set; }
+        public string CustomizedDocumentName { get; set; }
+        public string CustomizedFilePath { get; set; }
+        public string CustomizedWindowTitle { get; set; }
+        public bool IsNew { get; private set; }
+        public bool IsDocumentATemplate { get; set; }
+        public bool IsPrinting { get; private set; }
+        public int PageCount { get { return _worksheet.PageCount; } }
+        public bool CanBeSavedWithOriginalName { get { return !IsNew && !IsDocumentATemplate; } }
+
+        public string DocumentName
+        {
+            get { return _documentName; }
+            set { _documentName = value; OnPropertyChanged("DocumentName"); OnPropertyChanged("DisplayDocumentName"); }
+        }
+
+        public string DisplayDocumentName { get { return CustomizedDocumentName ?? DocumentName; } }
+        public string FilePath { get { return _filePath; } }
+        public string FileName { get { return _filePath == null ? null : Path.GetFileName(_filePath); } }
+        public string DisplayFilePath { get { return CustomizedFilePath ?? FilePath; } }
+
+        public string CWD
+        {
+            get { return _cwd; }
+            set
+            {
+                _cwd = value;
+                _calculationVariables.CurrentWorkingDirectory = value;
+                var handler = CwdUpdated;
+                if (handler != null)
+                    handler(value);
+            }
+        }
+
+        public bool IsDirty
+        {
+            get { return _isDirty; }
+            set
+            {
+                if (_isDirty == value)
+                    return;
+                _isDirty = value;
+                OnPropertyChanged("IsDirty");
+                var handler = IsDirtyChanged;
+                if (handler != null)
+                    handler(this);
+            }
+        }
+
+        public bool IsCalculationsEnabled
+        {
+            get { return _calculationOptions.IsCalculationsEnabled; }
+            set { _calculationOptions.IsCalculationsEnabled = value; IsDirty = true; }
+        }
+
+        public double Zoom
+        {
+            get { return _zoom; }
+            set { _zoom = value; LayoutTransform = new ScaleTransform(value, value); OnPropertyChanged("Zoom"); }
+        }
+
+        /// <summary>Gives the worksheet the keyboard focus.</summary>
+        public void ActivateWorksheet()
+        {
+            _worksheet.Focusable = true;
+            _worksheet.Focus();
+        }
+
+        /// <summary>Adds a region with the engine request at the end of the worksheet.</summary>
+        public WorksheetRegion AddRegion(string expression)
+        {
+            WorksheetRegion region = _worksheet.AddRegion(expression);
+            _calculationOptions.ApplyToEngine();
+            IsDirty = true;
+            return region;
+        }
+
+        public void SetCalculationEnabledWithoutTriggeringIsDirty(bool enabled)
+        {
+            _calculationOptions.IsCalculationsEnabled = enabled;
+        }
+
+        public void InitializeCalculationOptionsAndSystemVariables()
+        {
+            _calculationOptions.IsCalculationsEnabled = true;
+            _calculationVariables.CurrentWorkingDirectory = _cwd;
+        }
+
+        public void Recalculate()
+        {
+            if (_worksheet.HasEngine)
+                _worksheet.Engine.RecalculateAll();
+            _worksheet.ShowResults(Timeout.Infinite);
+        }
+
+        public void FireWaitForCalculationIdle(int timeoutSeconds, CalcResultsProcessingPriorities priority)
+        {
+            if (_worksheet.HasEngine && !WaitUpToDate(timeoutSeconds))
+                throw new TimeoutException();
+            _worksheet.ShowResults(timeoutSeconds * 1000);
+        }
+
+        /// <summary>Waits up to timeoutSeconds for the engine; false when it is still busy.</summary>
+        public bool WaitUpToDate(int timeoutSeconds)
+        {
+            _worksheet.Engine.WaitUpToDateWithTimeout(timeoutSeconds * 1000);
+            return _worksheet.Engine.IsUpToDate;
+        }
+
+        public string GetEngineVersion()
+        {
+            return _worksheet.Engine.GetVersion();
+        }
+
+        public bool Find(string text, LogicalDirection direction, bool startRight, FindOptions options)
+        {
+            var regions = _worksheet.Regions;
+            if (direction == LogicalDirection.Backward)
+                regions = regions.Reverse().ToList();
+            int start = regions.IndexOf(_worksheet.ActiveItem as WorksheetRegion);
+            WorksheetRegion found = regions.Skip(start + 1).FirstOrDefault(r => r.Text.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0);
+            if (found == null)
+                return false;
+            found.Focus();
+            return true;
+        }
+
+        public FileLoadResult OpenFileAndUpdateCWDState(string fileName)
+        {
+            FileLoadResult result = NewFromDocument(fileName);
+            if (result.LoadException == null)
+            {
+                SetFilePath(fileName);
+                IsNew = false;
+                CWD = Path.GetDirectoryName(fileName);
+                IsDirty = false;
+            }
+            return result;
+        }
+
+        /// <summary>Adds the regions of the package's worksheet part; the file stays unnamed.</summary>
+        public FileLoadResult NewFromDocument(string fileName)
+        {
+            var regionErrors = new List<Exception>();
+            try
+            {
+                using (Package package = Package.Open(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    PackageRelationship main = package.GetRelationshipsByType(PackageOperationsProvider.WorksheetRelationship).First();
+                    var document = new XmlDocument();
+                    using (Stream stream = package.GetPart(PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), main.TargetUri)).GetStream())
+                        document.Load(stream);
+                    var ns = new XmlNamespaceManager(document.NameTable);
+                    ns.AddNamespace("ws", WorksheetNamespace);
+                    foreach (XmlElement math in document.SelectNodes("//ws:regions/ws:region/ws:math", ns))
+                    {
+                        try { _worksheet.AddRegion(math.InnerText); }
+                        catch (Exception e) { regionErrors.Add(e); }
+                    }
+                }
+                _calculationOptions.ApplyToEngine();
+                return new FileLoadResult(null, regionErrors);
+            }
+            catch (Exception e)
+            {
+                return new FileLoadResult(e, regionErrors);
+            }
+        }
+
+        public void PreSave(IDocumentSaveOptions options)
+        {
+        }
+
+        /// <summary>Writes the package: its core properties and the worksheet part with the regions.</summary>
+        public Exception SaveFileAndUpdateCWDState(string fileName, IDocumentSaveOptions options, ref bool documentRenamed)
+        {
+            try
+            {
+                IPackageOperationsProvider provider = PackageOpsProvider ?? PackageOperationsProvider.Instance;
+                using (Package package = provider.GetPackageForWrite(fileName))
+                {
+                    provider.AddCoreMetadataPartToPackage(package);
+                    PackagePart part = provider.AddMainPartToPackage(package);
+                    using (Stream stream = part.GetStream(FileMode.Create, FileAccess.Write))
+                    using (XmlWriter writer = XmlWriter.Create(stream))
+                    {
+                        writer.WriteStartElement("worksheet", WorksheetNamespace);
+                        writer.WriteStartElement("regions", WorksheetNamespace);
+                        int id = 0;
+                        foreach (WorksheetRegion region in _worksheet.Regions)
+                        {
+                            writer.WriteStartElement("region", WorksheetNamespace);
+                            writer.WriteAttributeString("region-id", (id++).ToString());
+                            writer.WriteElementString("math", WorksheetNamespace, region.Expression);
+                            writer.WriteEndElement();
+                        }
+                        writer.WriteEndElement();
+                        writer.WriteEndElement();
+                    }
+                }
+                if (options == null || !options.IsDetachedCopy)
+                {
+                    documentRenamed = !string.Equals(fileName, _filePath, StringComparison.OrdinalIgnoreCase);
+                    SetFilePath(fileName);
+                    IsNew = false;
+                    CWD = Path.GetDirectoryName(fileName);
+                    IsDirty = false;
+                }
+                return null;
+            }
+            catch (Exception e)
+            {
+                return e;
+            }
+        }
+
+        /// <summary>Prints the worksheet on the dialog's printer with its ticket.</summary>
+        public void PrintDocument(Valbeza.Wpf.Printing.PrintDialog printDialog)
+        {
+            IsPrinting = true;
+            try
+            {
+                RaiseSnapshot(OnPrepareSnapshotStart);
+                XpsDocumentWriter writer = System.Printing.PrintQueue.CreateXpsDocumentWriter(printDialog.PrintQueue);
+                writer.Write(_worksheet, printDialog.PrintTicket);
+            }
+            finally
+            {
+                RaiseSnapshot(OnPrepareSnapshotEnd);
+                IsPrinting = false;
+            }
+        }
+
+        public void Dispose()
+        {
+            var handler = OnDispose;
+            if (handler != null)
+                handler(this);
+            _worksheet.Dispose();
+        }
+
+        private void SetFilePath(string fileName)
+        {
+            _filePath = fileName;
+            DocumentName = Path.GetFileName(fileName);
+            var handler = FilePathChanged;
+            if (handler != null)
+                handler(this);
+        }
+
+        private void RaiseSnapshot(RoutedEventHandler handler)
+        {
+            if (handler != null)
+                handler(this, new RoutedEventArgs());
+        }
+
+        private void OnPropertyChanged(string name)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(name));
+        }
+    }
+}

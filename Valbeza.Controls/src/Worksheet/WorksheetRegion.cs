@@ -1,0 +1,35 @@
+using System.Collections;
+using System.Linq;
+using System.Windows.Controls;
+
+namespace Valbeza.Controls.Worksheet
+{
+    /// <summary>A math region of the worksheet: the engine request it holds and the result it shows.</summary>
+    public class WorksheetRegion : TextBlock
+    {
+        public WorksheetRegion(string expression)
+        {
+            Expression = expression;
+            Text = expression;
+        }
+
+        public string Expression { get; private set; }
+
+        /// <summary>The engine's handle of the region's node; 0 while it is not in the engine.</summary>
+        public int Handle { get; set; }
+
+        public string Result { get; private set; }
+
+        /// <summary>Shows the value the engine gave back: its "value" entry, else all its entries.</summary>
+        public void ShowResult(IDictionary value)
+        {
+            if (value == null)
+                Result = null;
+            else if (value.Contains("value"))
+                Result = System.Convert.ToString(value["value"]);
+            else
+                Result = string.Join(", ", value.Cast<DictionaryEntry>().Select(e => e.Key + ": " + e.Value));
+            Text = Result == null ? Expression : Expression + " = " + Result;
+        }
+    }
+}
