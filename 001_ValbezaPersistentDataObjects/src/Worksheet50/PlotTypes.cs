@@ -422,5 +422,15 @@ namespace Valbeza.PersistentDataObjects
         {
             get { return _xmlSerializer ?? (_xmlSerializer = new XmlSerializer(typeof(matrix), new XmlRootAttribute("matrix") { Namespace = "http://schemas.selnozo.com/math30" })); }
         }
+
+        [XmlAttribute]
+        public int rows { get; set; }
+
+        [XmlAttribute]
+        public int cols { get; set; }
+
+        /// <summary>The elements, column after column.</summary>
+        [XmlElement("real", Namespace = "http://schemas.selnozo.com/math30")]
+        public string[] Items { get; set; }
     }
 }
