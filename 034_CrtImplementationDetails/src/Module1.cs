@@ -13,6 +13,8 @@ using System.Security.Permissions;
 using System.Security.Policy;
 using System.Security.Principal;
 using System.Threading;
+using CrtImplementationDetails;
+using static Knitro;
 
 internal partial class Module1
 {
@@ -78,118 +80,6 @@ internal partial class Module1
     [global::System.Security.SuppressUnmanagedCodeSecurity]
     [global::System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
     public static extern unsafe void* EncodePointer(void* Ptr);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void* @new(uint p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int KTR_init_problem(KTR_context* p0, int p1, int p2, int p3, double* p4, double* p5, int p6, int* p7, double* p8, double* p9, int p10, int* p11, int* p12, int p13, int* p14, int* p15, double* p16, double* p17);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int KTR_set_double_param(KTR_context* p0, int p1, double p2);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int KTR_get_int_param(KTR_context* p0, int p1, int* p2);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe KTR_context* KTR_new();
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void gb(void* p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int KTR_free(KTR_context** p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int KTR_restart(KTR_context* p0, double* p1, double* p2);
-
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void* gc(uint p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int KTR_set_int_param(KTR_context* p0, int p1, int p2);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe double KTR_get_abs_opt_error(KTR_context* p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int KTR_solve(KTR_context* p0, double* p1, double* p2, int p3, double* p4, double* p5, double* p6, double* p7, double* p8, double* p9, void* p10);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void DeleteCriticalSection(_RTL_CRITICAL_SECTION* p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void EnterCriticalSection(_RTL_CRITICAL_SECTION* p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void LeaveCriticalSection(_RTL_CRITICAL_SECTION* p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void InitializeCriticalSection(_RTL_CRITICAL_SECTION* p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe uint gd(uint* p0);
-
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void* _getFiberPtrId();
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void _amsg_exit(int p0);
-
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void __security_init_cookie();
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void Sleep(uint p0);
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void _cexit();
-
-    [global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [global::System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
     internal static void cj(string a, uint b)
     {

@@ -1,3 +1,4 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Elveno.Solver")] // 034 builds on this copy of ModuleUninitializer
 namespace CrtImplementationDetails
 {
     using System;
