@@ -91,11 +91,11 @@ namespace Engine.Command
 
 			XmlReaderSettings readerSettings = new XmlReaderSettings();
 
-			readerSettings.Schemas.Add("http://schemas.selnozo.com/worksheet30", m_AssemblyPath + @"\schema\Worksheet30.xsd");
-			readerSettings.Schemas.Add("http://schemas.selnozo.com/math30", m_AssemblyPath + @"\schema\math30.xsd");
-			readerSettings.Schemas.Add("http://schemas.selnozo.com/units10", m_AssemblyPath + @"\schema\units10.xsd");
-			readerSettings.Schemas.Add("http://schemas.selnozo.com/provenance10", m_AssemblyPath + @"\schema\provenance10.xsd");
-			readerSettings.Schemas.Add("http://schemas.selnozo.com/point-release-data", m_AssemblyPath + @"\schema\PointReleaseData.xsd");
+			readerSettings.Schemas.Add("http://schemas.selnozo.com/worksheet30", (m_AssemblyPath + @"\schema\Worksheet30.xsd").Replace('\\', Path.DirectorySeparatorChar));
+			readerSettings.Schemas.Add("http://schemas.selnozo.com/math30", (m_AssemblyPath + @"\schema\math30.xsd").Replace('\\', Path.DirectorySeparatorChar));
+			readerSettings.Schemas.Add("http://schemas.selnozo.com/units10", (m_AssemblyPath + @"\schema\units10.xsd").Replace('\\', Path.DirectorySeparatorChar));
+			readerSettings.Schemas.Add("http://schemas.selnozo.com/provenance10", (m_AssemblyPath + @"\schema\provenance10.xsd").Replace('\\', Path.DirectorySeparatorChar));
+			readerSettings.Schemas.Add("http://schemas.selnozo.com/point-release-data", (m_AssemblyPath + @"\schema\PointReleaseData.xsd").Replace('\\', Path.DirectorySeparatorChar));
 
 			// The schemas are registered, but with validation off they are only available to the
 			// reader, and input is never rejected for not matching them.
@@ -125,7 +125,7 @@ namespace Engine.Command
 
 				string transform = transforms[i];
 
-				XmlReader transformReader = XmlReader.Create(transform);
+				XmlReader transformReader = XmlReader.Create(transform.Replace('\\', Path.DirectorySeparatorChar));
 				
 				// The same compiled transform is reloaded for each stylesheet, so only the most
 				// recently loaded one is in effect when Transform runs.

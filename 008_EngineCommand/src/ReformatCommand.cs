@@ -55,8 +55,8 @@ namespace Engine.Command
                         Console.WriteLine("Script from {0} ...\n{1}\n", inFilePath, script);
                     testScript = TestScript.TryCreateFromVirtualFile(
                         out message,
-                        inFilePath,
-                        script
+                        script,
+                        inFilePath
                     );
                     // A null script means it could not be built, and message says why; the run
                     // then exits with 1.
@@ -190,9 +190,7 @@ namespace Engine.Command
             if (iTransform == 0)
             {
                 // Append the assembly path to the default.
-                tempPaths[iTransform] = CommandUtils.MergeFilenames(
-                    s_DefaultTransform, s_AssemblyPath
-                );
+                tempPaths[iTransform] = s_AssemblyPath + s_DefaultTransform;
                 iTransform ++;
             }
             // Safe only after the check above, since Complain throws and never returns.

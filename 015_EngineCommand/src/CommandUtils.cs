@@ -12,8 +12,6 @@ using System.Web.UI;
 using System.Xml;
 
 using Engine.Misc;
-using Engine.Meta;
-using Engine.Interop;
 using EfiSymbolicsEmitter;
 
 using Mathcad.Automation;
@@ -358,10 +356,7 @@ namespace Engine.Command
         }
         public static string AssemblyFileName(Assembly assembly)
         {
-            string s = assembly.CodeBase;
-            string header = "file:///";
-            if (s.StartsWith(header)) s = s.Substring(header.Length);
-            return s;
+            return new Uri(assembly.CodeBase).LocalPath;
         }
 
         public static string AssemblyRelease(object obj)
@@ -506,7 +501,7 @@ namespace Engine.Command
         /// returned through fdir, and the remainder is the wildcard pattern. With no separator, the
         /// current directory is searched.
         /// </summary>
-        public static string[] MatchFiles(string pattern, out string fdir, bool recursive)
+        public static string[] MatchFiles(string pattern, ref string fdir, bool recursive)
         {
             int slash = pattern.LastIndexOfAny(s_DirectorySeparators);
             string file_part;
@@ -903,6 +898,11 @@ namespace Engine.Command
             }
 
             return string.Format("{0}", ae.Argument);
+        }
+
+        public static string ToErrMsgString(Exception err)
+        {
+            return ToErrMsgString(err, false);
         }
 
         public static string ToErrMsgString(Exception err, bool bLong)
@@ -1432,6 +1432,10 @@ namespace Engine.Command
         {
             get { return CommandUtils.s_PlaceholderRequest; }
         }
+        public static string Uninitialized
+        {
+            get { return CommandUtils.s_Uninitialized; }
+        }
         public static string PendingRequest
         {
             get { return CommandUtils.s_PendingRequest; }
@@ -1465,6 +1469,7 @@ namespace Engine.Command
         private static string s_PlaceholderRequest = "<placeholder/>";
         private static string s_PendingRequest = "<pending/>";
         private static string s_NullRequest = "<null/>";
+        private static string s_Uninitialized = "<uninitialized/>";
         private static string s_TokenDisplayFormat = "<{0}/>";
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Web.UI;
 
-using Mcd = Mathcad;
 
 using Mathcad.Automation;
 

@@ -8,7 +8,6 @@ using System.Xml.XPath;
 using Engine.Command;
 using Engine.Misc;
 
-using Mcd = Mathcad;
 
 using Mathcad.Automation;
 

@@ -11,7 +11,6 @@ using Engine.Command;
 using Engine.Misc;
 
 using Mathcad;
-using Mcd = Mathcad;
 
 using Mathcad.Automation;
 

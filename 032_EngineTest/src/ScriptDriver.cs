@@ -199,9 +199,12 @@ namespace Engine.Test
                 spinfo.CreateNoWindow = true;
                 // Resolved relative to the working directory and search path, not to this
                 // assembly's location.
-                spinfo.FileName = "mcengtest.exe"; // the official build
+                // This program as installed: beside this assembly, run through mono off Windows.
+                string exe = Assembly.GetExecutingAssembly().Location;
+                bool windows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+                spinfo.FileName = windows ? exe : "mono";
                 spinfo.UseShellExecute = false;
-                spinfo.Arguments = Misc.StringUtils.ToCommandString(args);
+                spinfo.Arguments = (windows ? "" : Misc.StringUtils.ToCommandString(new String[] { exe }) + " ") + Misc.StringUtils.ToCommandString(args);
                 spinfo.WindowStyle = ProcessWindowStyle.Hidden;
                 spinfo.RedirectStandardOutput = true;
                 spinfo.RedirectStandardError = true;
