@@ -8,7 +8,8 @@ namespace Engine.Command
 
     public enum DisplayModeName
     {
-        SimplifiedXML, UnsimplifiedXML, String, Visual,
+        SimplifiedXML, UnsimplifiedXML, String,
+        Visual = String,
         XML = SimplifiedXML,
         SimplifiedXmlDisplayModeName = SimplifiedXML,
         UnsimplifiedXmlDisplayModeName = UnsimplifiedXML,

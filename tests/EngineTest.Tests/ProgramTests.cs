@@ -1,0 +1,67 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+// The console programs as installed beside the tests, run under mono as a user runs them.
+public class ProgramTests
+{
+    static readonly string Dir = Path.GetDirectoryName(new System.Uri(typeof(ProgramTests).Assembly.CodeBase).LocalPath);
+
+    static int Run(string exe, string args, string cwd, out string output)
+    {
+        ProcessStartInfo si = new ProcessStartInfo("mono", "\"" + Path.Combine(Dir, exe) + "\" " + args)
+            { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = cwd };
+        using (Process p = Process.Start(si))
+        {
+            output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+            p.WaitForExit();
+            return p.ExitCode;
+        }
+    }
+
+    static string TempDir()
+    {
+        string d = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(d);
+        return d;
+    }
+
+    [Fact]
+    public void ScriptWithAPassingAndAFailingAssertion()
+    {
+        string d = TempDir(), o;
+        File.WriteAllText(Path.Combine(d, "a.test"),
+            "start\ninsert (define x 3)\ninsert (eval x)\nwait all\nassert value 1 = <ml:real>3</ml:real>\nassert value 1 = <ml:real>4</ml:real>\n");
+        Assert.Equal(1, Run("mcengtest.exe", "a.test", d, out o));
+        Assert.Contains("Assertions: 1 of 2 (50%) succeeded.", o);
+        Assert.True(File.Exists(Path.Combine(d, "overview.html")));
+        File.WriteAllText(Path.Combine(d, "b.test"), "start\ninsert (define x 3)\n");
+        Assert.Equal(0, Run("mcengtest.exe", "b.test", d, out o));
+    }
+
+    [Fact]
+    public void UnknownCommandFailsTheScript()
+    {
+        string d = TempDir(), o;
+        File.WriteAllText(Path.Combine(d, "c.test"), "nosuchcommand 1\n");
+        Assert.True(1 == Run("mcengtest.exe", "c.test", d, out o), o);
+        Assert.Contains("Unknown command: nosuchcommand", o);
+    }
+
+    [Fact]
+    public void ReformatPrintsAndTestsAWorksheet()
+    {
+        string d = TempDir(), o;
+        File.WriteAllText(Path.Combine(d, "w.xmcd"),
+            "<worksheet xmlns='http://schemas.selnozo.com/worksheet30' xmlns:ml='http://schemas.selnozo.com/math30'><regions>" +
+            "<region><math><ml:define><ml:id>x</ml:id><ml:real>3</ml:real></ml:define></math></region>" +
+            "<region><math><ml:eval><ml:id>x</ml:id></ml:eval></math></region></regions></worksheet>");
+        Assert.True(0 == Run("ReformatCommand.exe", "w.xmcd", d, out o), o);
+        Assert.Equal("start\ninsert (define x 3)\ninsert (eval x)\nwait all\n", o.Trim('\n') + "\n");
+        Assert.True(0 == Run("ReformatCommand.exe", "--test w.xmcd", d, out o), o);
+        Assert.Contains("File w.xmcd executed correctly.", o);
+        Assert.True(0 == Run("ReformatCommand.exe", "--eval w.xmcd", d, out o), o);
+        Assert.Contains("(eval x) = 3", o);
+        Assert.Equal(1, Run("ReformatCommand.exe", "missing.xmcd", d, out o));
+    }
+}
