@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 
 
 using efiio_csharp;
+using Dimension = Mcd.Dim;
 
 namespace Elveno
 {
@@ -40,7 +41,7 @@ namespace Elveno
 		}
 
 		m = m.Canonicalize();
-		// The data must be two-dimensional; errors are reported against argument 2.
+		// The data must be dimensionless; errors are reported against argument 2.
 		Dimension.Id(m.m_dim,2);
 
 		// Spreadsheet extensions are matched case-sensitively; any other name is written as
