@@ -1,7 +1,6 @@
 namespace Spirit
 {
     using System.Windows.Forms;
-    using DevComponents.Docking;
     using DevComponents.WpfRibbon;
     using Valbeza.Controls;
     using System.Windows;

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Data;
 using DevComponents.WpfRibbon;
 using Valbeza.Controls;
-using Valbeza.DebugTools;
+using static Valbeza.DebugTools;
 using Valbeza.Extensions;
 using Valbeza.Xml;
 using System.Windows.Controls;

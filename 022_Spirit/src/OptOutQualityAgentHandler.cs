@@ -23,7 +23,7 @@ namespace Spirit
 
         public OptOutQualityAgentHandler(IQualityAgentManager qualityAgentManager)
         {
-            this._licenseManager = LicenseManager.Instance;
+            this._licenseManager = Valbeza.License.LicenseManager.Instance;
             this._settings = Settings.Default;
             this._qualityAgentManager = qualityAgentManager;
 

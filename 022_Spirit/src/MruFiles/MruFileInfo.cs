@@ -8,32 +8,6 @@ using Valbeza;
 namespace Spirit.MruFiles
 {
 	/// <summary>
-	/// Determines the type of a file in the Most Recently Used files list
-	/// </summary>
-	public enum MruFileTypes
-	{
-		/// <summary>
-		/// A worksheet file
-		/// </summary>
-		worksheet,
-
-		/// <summary>
-		/// A template file
-		/// </summary>
-		template,
-
-		/// <summary>
-		/// An image file that can be exported from a worksheet
-		/// </summary>
-		exportedImage,
-
-		/// <summary>
-		/// A file that can be exported from a worksheet
-		/// </summary>
-		exportedFile
-	}
-
-	/// <summary>
 	/// A Most Recently Used file that is available in the gallery
 	/// </summary>
 	[Serializable]
