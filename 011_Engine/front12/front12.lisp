@@ -11,6 +11,8 @@
 (setf *engine-id* 0)
 (setf *synchronous-callbacks* nil)
 (setf *notify* nil)
+(setf *handle-factory* nil)
+(setf *logger* nil)
 
 ;; ---- compiling math: each expression becomes (lambda (env locals) value) ----
 
@@ -84,6 +86,27 @@
            (set-math hnew expr priority)
            hnew)))
 
+(setf add-aggregate
+  (lambda (h hnew mode parent children priority)
+    (progn (add-region h hnew mode parent priority)
+           (add-children hnew children priority))))
+
+;; An aggregate's children are sub-regions of it, whose definitions its math sees.
+(setf add-children
+  (lambda (h children priority)
+    (progn (dotnet.AddChildren *core* h children *handle-factory*
+             (lambda (hc text) (add-region h hc Engine.IMode.CHILD text priority)))
+           h)))
+
+;; ---- the document log (when the engine has a logger): edits and values as script commands ----
+
+(setf log-cursor
+  (lambda (h after) (if *logger* (dotnet.LogCursor *logger* h after) nil)))
+(setf log-added
+  (lambda (command expr valuespec hnew) (if *logger* (dotnet.LogAdded *logger* command expr valuespec hnew) nil)))
+(setf log-value
+  (lambda (h v) (progn (if *logger* (dotnet.LogValue *logger* h v) nil) v)))
+
 (setf set-region-value
   (lambda (h valuespec)
     (dotnet.NewCENode *nodes* h 0 nil (Engine.LispEval nil (lambda (env) valuespec) nil))))
@@ -96,6 +119,7 @@
       (setf *core* core)
       (setf *nodes* (dotnet.get_Nodes core))
       (setf *engine-id* id)
+      (setf *handle-factory* hf)
       (dotnet.Operator core "+" "add")
       (dotnet.Operator core "-" "sub")
       (dotnet.Operator core "*" "mult")
@@ -107,17 +131,23 @@
       (dotnet.StartWorkers *depman* 1))))
 
 (setf iengine/add-after
-  (lambda (h expr priority hnew) (add-region h hnew Engine.IMode.AFTER expr priority)))
+  (lambda (h expr priority hnew)
+    (progn (log-cursor h t) (add-region h hnew Engine.IMode.AFTER expr priority)
+           (log-added "add-after" expr nil hnew))))
 (setf iengine/add-before
-  (lambda (h expr priority hnew) (add-region h hnew Engine.IMode.BEFORE expr priority)))
+  (lambda (h expr priority hnew)
+    (progn (log-cursor h False) (add-region h hnew Engine.IMode.BEFORE expr priority)
+           (log-added "add-before" expr nil hnew))))
 (setf iengine/add-child
   (lambda (h expr priority hnew) (add-region h hnew Engine.IMode.CHILD expr priority)))
 (setf iengine/add-after-and-set
   (lambda (h expr priority valuespec hnew)
-    (progn (add-region h hnew Engine.IMode.AFTER nil priority) (set-region-value hnew valuespec))))
+    (progn (log-cursor h t) (add-region h hnew Engine.IMode.AFTER nil priority) (set-region-value hnew valuespec)
+           (log-added "add-after" expr valuespec hnew))))
 (setf iengine/add-before-and-set
   (lambda (h expr priority valuespec hnew)
-    (progn (add-region h hnew Engine.IMode.BEFORE nil priority) (set-region-value hnew valuespec))))
+    (progn (log-cursor h False) (add-region h hnew Engine.IMode.BEFORE nil priority) (set-region-value hnew valuespec)
+           (log-added "add-before" expr valuespec hnew))))
 (setf iengine/add-child-and-set
   (lambda (h expr priority valuespec hnew)
     (progn (add-region h hnew Engine.IMode.CHILD nil priority) (set-region-value hnew valuespec))))
@@ -126,15 +156,17 @@
 (setf iengine/add-region-before
   (lambda (h hnew) (add-region h hnew Engine.IMode.BEFORE nil 0)))
 (setf iengine/add-aggregate-after
-  (lambda (h parent children priority hnew) (add-region h hnew Engine.IMode.AFTER parent priority)))
+  (lambda (h parent children priority hnew) (add-aggregate h hnew Engine.IMode.AFTER parent children priority)))
 (setf iengine/add-aggregate-before
-  (lambda (h parent children priority hnew) (add-region h hnew Engine.IMode.BEFORE parent priority)))
+  (lambda (h parent children priority hnew) (add-aggregate h hnew Engine.IMode.BEFORE parent children priority)))
 (setf iengine/add-aggregate-after-and-set
   (lambda (h parent children priority valuespec hnew)
-    (progn (add-region h hnew Engine.IMode.AFTER nil priority) (set-region-value hnew valuespec))))
+    (progn (add-region h hnew Engine.IMode.AFTER nil priority) (set-region-value hnew valuespec)
+           (add-children hnew children priority))))
 (setf iengine/add-aggregate-before-and-set
   (lambda (h parent children priority valuespec hnew)
-    (progn (add-region h hnew Engine.IMode.BEFORE nil priority) (set-region-value hnew valuespec))))
+    (progn (add-region h hnew Engine.IMode.BEFORE nil priority) (set-region-value hnew valuespec)
+           (add-children hnew children priority))))
 
 (setf iengine/move-after (lambda (h1 h2) (dotnet.MoveFrontNode *nodes* h1 h2 Engine.IMode.AFTER)))
 (setf iengine/move-before (lambda (h1 h2) (dotnet.MoveFrontNode *nodes* h1 h2 Engine.IMode.BEFORE)))
@@ -159,7 +191,7 @@
 (setf iengine/event-callbacks-permitted
   (lambda (h) (if (dotnet.IsMarked *core* "no-callbacks" h) False t)))
 
-(setf iengine/get-value-sync (lambda (h) (dotnet.Value *core* h t)))
+(setf iengine/get-value-sync (lambda (h) (log-value h (dotnet.Value *core* h t))))
 (setf iengine/get-value-async (lambda (h) (dotnet.Value *core* h False)))
 (setf iengine/peek-value (lambda (h) (dotnet.Value *core* h False)))
 (setf iengine/get-value-at (lambda (h name) (dotnet.ValueAt *core* h name t depman.ResolveMode.AT)))
@@ -189,6 +221,7 @@
 (setf iengine/child (lambda (h i) (dotnet.GetChild *nodes* h i)))
 (setf iengine/parent (lambda (h) (dotnet.GetParent *nodes* h)))
 (setf iengine/get-top-nodes (lambda () (dotnet.TopNodes *core*)))
+;; Every region's form is evaluated as it stands (NodeType AUTO_EVAL_ON): no call sets another mode.
 (setf iengine-unstable/get-node-type (lambda (h) 0))
 
 (setf iengine/enable-threading (lambda (b) (if b (dotnet.StartWorkers *depman* 1) (dotnet.StopWorkers *depman*))))
@@ -196,7 +229,7 @@
 (setf iengine/stop-workers (lambda () (dotnet.StopWorkers *depman*)))
 (setf iengine/set-num-threads (lambda (n) (dotnet.SetNumThreads *depman* n)))
 (setf iengine/wait-up-to-date (lambda (timeout) (dotnet.WaitUpToDate *depman* timeout)))
-(setf iengine/recalculate-all (lambda () (signal 'recalculate_all_not_available)))
+(setf iengine/recalculate-all (lambda () (dotnet.RecalculateAll *core*)))
 (setf iengine/unload (lambda () (dotnet.StopWorkers *depman*)))
 
 (setf iengine/get-option (lambda (name) (dotnet.GetOption *core* name)))
@@ -212,4 +245,4 @@
 (setf ibuiltin/get-variable (lambda (name) (dotnet.GetOption *core* name)))
 (setf ibuiltin/set-variable (lambda (name v) (dotnet.SetOption *core* name v)))
 (setf ibuiltin/unset-variable (lambda (name) (dotnet.SetOption *core* name nil)))
-(setf ibuiltin/get-builtins (lambda () (signal 'builtin_list_not_available)))
+(setf ibuiltin/get-builtins (lambda () (dotnet.Builtins *core*)))

@@ -139,6 +139,24 @@ namespace Engine
             return ce == null ? null : m_depman.GetValueAt((int)ce, name, false, mode, null);
         }
 
+        /// <summary>Every computation node is out of date and computed again, its action kept.</summary>
+        public void RecalculateAll()
+        {
+            foreach (int ce in m_depman.GetHandles()) m_depman.MarkDirty(ce);
+        }
+
+        /// <summary>The names of the built-in function table.</summary>
+        public IList Builtins() { return McdRun.values.builtin_names(); }
+
+        /// <summary>
+        /// The children of an aggregate: add makes each math text, in order, a sub-region of fnode
+        /// under a new handle of hf.
+        /// </summary>
+        public void AddChildren(int fnode, ICollection children, object hf, Function add)
+        {
+            if (children != null) foreach (object c in children) add.Invoke2(((HandleFactory)hf).NewHandle(), c);
+        }
+
         public void SetPriority(int fnode, int priority)
         {
             foreach (int ce in m_nodes.GetCENodes(fnode)) m_depman.SetPriority(ce, priority);

@@ -46,6 +46,8 @@ namespace Engine
             m_interpreter = i;
             m_core = new MCCore12(m_depman, i);
             i.load_file(i.find_file("front12.lisp"));
+            // With a log directory set, the engine's calls are logged as a script (DocumentLogger).
+            if (global::Module1.LogDirectory != null) i.set_special("front12.*logger*", new DocumentLogger(m_core.Nodes));
             init(i, appData as string);
 
             SafeMutex m = m_deferred_tasks_mutex;

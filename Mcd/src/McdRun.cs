@@ -52,6 +52,16 @@ namespace McdRun
         }
 
         /// <summary>
+        /// The names of the registered built-ins.
+        /// </summary>
+        public static List<string> builtin_names()
+        {
+            lock (s_builtins) {
+                return new List<string>(s_builtins.Keys);
+            }
+        }
+
+        /// <summary>
         /// Declares f and g inverse to each other; returns f.
         /// </summary>
         public static object op_declare_inverse(object f, object g)

@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.IO;
 using Engine;
 using Mcd;
 using Xunit;
@@ -12,10 +14,19 @@ public class EngineCoreTests
         return new NumVal(((DimVal)a).asReal(uint.MaxValue) + ((DimVal)b).asReal(uint.MaxValue));
     }
 
+    // A built-in whose value changes each time it is computed.
+    static int s_ticks;
+    public static object tick(object a)
+    {
+        return new NumVal(++s_ticks);
+    }
+
     static EngineCoreTests()
     {
         McdRun.values.menufunc(null, McdRun.Free.singleton, null, McdRun.StdArgs.singleton,
             Mpl.Run.DelegateFunction.make(new Mpl.Run.F<object, object, object>(add), 2));
+        McdRun.values.menufunc(null, McdRun.Free.singleton, null, McdRun.StdArgs.singleton,
+            Mpl.Run.DelegateFunction.make(new Mpl.Run.F<object, object>(tick), 1));
     }
 
     readonly IEngine e = new Factory().NewFactory().NewEngine();
@@ -67,6 +78,50 @@ public class EngineCoreTests
         int h2 = e.AddAfter(h1, "(eval (nosuch 1))", 0, 0);
         Assert.Contains("undefined_variable\tz", ((IList)e.GetValueSync(h1, 0)["%errors"])[0].ToString());
         Assert.Contains("undefined_variable\tnosuch", ((IList)e.GetValueSync(h2, 0)["%errors"])[0].ToString());
+        e.Dispose();
+    }
+
+    [Fact]
+    public void RecalculateAllComputesEveryRegionAgainAndTheBuiltinsAreListed()
+    {
+        int h = e.AddAfter(0, "(eval (tick 0))", 0, 0);
+        double first = (double)Result(h);
+        e.RecalculateAll();
+        Assert.Equal(first + 1, Result(h));
+        Assert.Contains("tick", new ArrayList(((IBuiltin)e).GetBuiltins()).ToArray());
+        e.Dispose();
+    }
+
+    [Fact]
+    public void TheChildrenOfAnAggregateAreItsSubRegions()
+    {
+        int h = e.AddAggregateAfter(0, "(eval (+ y 1))", new[] { "(define y 2)" }, 0, 0);
+        Assert.Equal(3.0, Result(h));
+        Assert.Equal(1, e.ChildCount(h));
+        e.Dispose();
+    }
+
+    [Fact]
+    public void WithALogDirectoryTheEngineLogsItsCallsAsAScript()
+    {
+        e.GetTopNodes();
+        string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("DocumentLoggingDirectory", dir);
+        IEngine le = new Factory().NewFactory().NewEngine();
+        try {
+            int hx = le.AddAfter(0, "(define x 3)", 0, 0);
+            int hy = le.AddAfter(hx, "(eval (+ x 1))", 0, 0);
+            le.GetValueSync(hy, 0);
+        } finally {
+            Environment.SetEnvironmentVariable("DocumentLoggingDirectory", null);
+            le.Dispose();
+        }
+        Assert.Equal("mode auto-eval False\r\n\r\ngo end\r\nadd-after (define x 3)\r\ngo back\r\nassert cursor = 0\r\n"
+            + "go next\r\nadd-after (eval (+ x 1))\r\ngo back\r\nassert cursor = 1\r\n"
+            + "wait .\r\n## assertion 1\r\nassert value . xml= <ml:real>4</ml:real>\r\n",
+            File.ReadAllText(Directory.GetFiles(dir)[0]));
+        Directory.Delete(dir, true);
         e.Dispose();
     }
 }

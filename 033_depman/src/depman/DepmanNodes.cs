@@ -79,6 +79,21 @@ namespace depman
 		}
 
 		/// <summary>
+		/// Marks node h out of date with its action kept: it is queued to compute again, and the
+		/// nodes that use what it defines with it.
+		/// </summary>
+		public virtual unsafe void MarkDirty(int h)
+		{
+			m_thread_context.ObtainMutex(false);
+			try {
+				PosObj p = Module1.Pos((PositionBase*)GetPosition(h));
+				p.MarkDirty(p.Defs);
+			} finally {
+				m_thread_context.ReleaseMutex(false);
+			}
+		}
+
+		/// <summary>
 		/// Takes node h out: the nodes after it that use what it defined are out of date.
 		/// </summary>
 		public virtual unsafe void Remove(int h)
