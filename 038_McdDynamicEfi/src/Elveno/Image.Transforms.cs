@@ -20,9 +20,17 @@ public partial struct Image
       return o;
    }
 
+   /// <summary>v moved onto 0 or max when rounding has left it just beyond.</summary>
+   static double Snap(double v, int max)
+   {
+      return v < 0 && v > -1e-9 ? 0 : v > max && v < max + 1e-9 ? max : v;
+   }
+
    /// <summary>Bilinear interpolation at (y, x); fill beyond the image.</summary>
    static double Bilinear(double[,] a, double y, double x, double fill)
    {
+      y = Snap(y, R(a) - 1);
+      x = Snap(x, C(a) - 1);
       if (double.IsNaN(y) || double.IsNaN(x) || y < 0 || x < 0 || y > R(a) - 1 || x > C(a) - 1) return fill;
       int r = Math.Min((int)y, R(a) - 1), c = Math.Min((int)x, C(a) - 1);
       double fy = y - r, fx = x - c;
