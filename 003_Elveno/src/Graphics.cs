@@ -4,7 +4,7 @@ using Mpl.Run;
 
 namespace Elveno
 {
-	public static class Graphics
+	public static partial class Graphics
 	{
 		/// <summary>
 		/// Maps scattered points (x, y, z, each a matrix read element by element) onto a regular

@@ -54,6 +54,11 @@ namespace Mcd
 
         public Dim PhysicalDimension { get { return m_dim; } }
 
+        /// <summary>
+        /// The unit of this value: 1 with its dimension.
+        /// </summary>
+        public NumVal PhysicalUnit { get { return NumVal.NumDv(1.0, m_dim); } }
+
         public virtual Dim UniformDimension { get { return m_dim; } }
 
         public virtual string IsString { get { return null; } }
@@ -202,6 +207,8 @@ namespace Mcd
         public static NumVal RealDv(double r) { return new NumVal(r); }
 
         public static NumVal NumDv(double r, Dim d) { return new NumVal(r, 0.0, d); }
+
+        public static NumVal NumDv(double r, double i) { return new NumVal(r, i); }
 
         public new NumVal dv(Dim d) { return (NumVal)base.dv(d); }
 

@@ -107,6 +107,14 @@ namespace Elveno
         }
 
         /// <summary>
+        /// The form 038 binds: as above, without the separate tolerance (the options hold it).
+        /// </summary>
+        public static object radau5_SB(object y, object x1, object x2, object npoints, object M, Function D, object J, object opts)
+        {
+            return global::Module1.radau5J(y, x1, x2, npoints, D, J as Function, M, opts);
+        }
+
+        /// <summary>
         /// Shooting: the initial values v that load completes so that score(x2, y(x2)) = 0.
         /// </summary>
         public static object sbval(object v, object x1, object x2, Function D, Function load, Function score)
