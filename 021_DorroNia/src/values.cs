@@ -66,6 +66,21 @@ namespace DorroNia {
             return Function.closure<object>(new F<object, object, object>(lexNum), dialect, 2);
         }
 
+        /// <summary>
+        /// The text of tok in the dialect, its keyword or operator spelling (the first one listed),
+        /// or null when the dialect has none: the lexer's tables read backwards.
+        /// </summary>
+        public static object spell(object dialect, object tok) {
+            foreach (Dictionary<string, object> table in new[] { keywords[dialect], operators[dialect] }) {
+                foreach (KeyValuePair<string, object> kv in table) {
+                    if (kv.Value == tok || (tok is Op && kv.Value is Op && (string)((Op)kv.Value).Field1 == (string)((Op)tok).Field1)) {
+                        return kv.Key;
+                    }
+                }
+            }
+            return null;
+        }
+
         static object lexNum(object dialect, object text) {
             LexResult r = (LexResult)lexToken(new LexState(dialect, text, 0));
             if (r == null || !(r.Field1 is ITok || r.Field1 is BigITok || r.Field1 is Float) || lexToken(r.Field2) != null) {
