@@ -1,6 +1,4 @@
 using System.Globalization;
-using Valbeza.FeLines.DataReader;
-using Valbeza.TestFramework.Symbols;
 
 namespace Valbeza.FeLines
 {

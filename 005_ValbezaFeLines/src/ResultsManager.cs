@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Xml;
 using System.IO;
-using Valbeza.Extensions;
 using Valbeza.IO;
 using Valbeza.TestFramework;
 
