@@ -13,7 +13,6 @@ namespace Valbeza.FeLines
   using Valbeza.Controls.Plots.Plot3D.View;
   using Valbeza.Controls.WindowsPresentationFramework;
   using Valbeza.SpiritAutomation;
-  using Valbeza.SpiritAutomation.EmbeddedScripting;
   using Valbeza.Wpf;
   using Spirit;
   using Spirit.Controls;
@@ -120,8 +119,6 @@ namespace Valbeza.FeLines
       SetupApplicationForTesting(CreateSpiritApplication);
       //Prevent the operating system clipboard from trying to consume rtf whose image content exceeds available memory.
       RtfDocConstructor.IsRtfCopyEnabled = false;
-      //Force the ChunkedMemoryStream to use a larger (16k) chunk size to improve performance.
-      MindTouch.IO.ChunkedMemoryStream.ChunkSize = 1024 * 16;
       return (SpiritApplicationApi)ApiUnderTest;
     }
 
@@ -643,7 +640,7 @@ namespace Valbeza.FeLines
       // Pending layout and render work is flushed first so the image reflects the current state.
       WpfUtils.DoEvents();
 
-      using (var stream = new MindTouch.IO.ChunkedMemoryStream())
+      using (var stream = new System.IO.MemoryStream())
       {
         var prevRenderingEnabed = PlotGraphViewport3D.RenderingEnabled;
         try

@@ -10,6 +10,7 @@ namespace Valbeza
     {
         public static AssertionResult DevAssert(bool condition, string message = null)
         {
+            if (!condition) ThrowIfReplaced(message);
             Debug.Assert(condition, message);
             return new AssertionResult(condition);
         }
