@@ -341,6 +341,7 @@ namespace Valbeza.FeLines
                 return null;
             }
             _testExited = false;
+            _currentLineNumber = 0;
             CurrentTest.FileName = fileName;
             CurrentTest.Alias = Path.GetFileName(fileName);
             _executioner.DefineGlobalVariable(RubyVariableCurrentTest, CurrentTest);
