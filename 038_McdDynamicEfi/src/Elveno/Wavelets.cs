@@ -67,22 +67,32 @@ public partial struct Wavelets
 
    /// <summary>
    /// One periodic analysis (forward) or synthesis step over the first len values of x with the
-   /// low-pass filter h and its quadrature mirror g[k] = (-1)^k h[L-1-k].
+   /// low-pass filter h and its quadrature mirror g[k] = (-1)^k h[L-1-k]; h is a column, or two
+   /// columns of one length (a biorthogonal pair: the synthesis filter, then the analysis filter).
    /// </summary>
-   static void Step(double[] x, int len, double[] h, bool forward)
+   static void Step(double[] x, int len, double[][] h, bool forward)
    {
-      int half = len / 2, L = h.Length;
-      double[] w = new double[len];
+      int half = len / 2, L = h[0].Length;
+      double[] w = new double[len], a = h[forward ? 1 : 0], b = h[forward ? 0 : 1];
       for (int i = 0; i < half; i++)
          for (int k = 0; k < L; k++) {
             int j = ((2 * i + k) % len + len) % len;
-            double g = (k % 2 == 0 ? 1 : -1) * h[L - 1 - k];
+            double g = (k % 2 == 0 ? 1 : -1) * b[L - 1 - k];
             if (forward) {
-               w[i] += h[k] * x[j];
+               w[i] += a[k] * x[j];
                w[half + i] += g * x[j];
-            } else w[j] += h[k] * x[i] + g * x[half + i];
+            } else w[j] += a[k] * x[i] + g * x[half + i];
          }
       Array.Copy(w, x, len);
+   }
+
+   /// <summary>The filter argument: one column (orthogonal) or two (synthesis, analysis).</summary>
+   static double[][] Filter(object h, uint arg)
+   {
+      MatVal m = h as MatVal;
+      if (m == null || !m.IsUniformScalar || m.Cols > 2 || m.Rows < 2) AppException.Raise("must be a filter of one or two columns", arg);
+      m.assertRealMatrix(arg);
+      return new double[][] { m.real_column(0), m.real_column(m.Cols - 1) };
    }
 
    static double[] Signal(object v, object levels, out int L)
@@ -102,7 +112,8 @@ public partial struct Wavelets
    public static object dwt(object v, object levels, object h, object a4, object a5)
    {
       int L;
-      double[] x = Signal(v, levels, out L), f = Vector(h, 3);
+      double[] x = Signal(v, levels, out L);
+      double[][] f = Filter(h, 3);
       for (int k = 0, len = x.Length; k < L; k++, len /= 2) Step(x, len, f, true);
       return Column(x, v);
    }
@@ -110,7 +121,8 @@ public partial struct Wavelets
    public static object idwt(object w, object levels, object h, object a4, object a5)
    {
       int L;
-      double[] x = Signal(w, levels, out L), f = Vector(h, 3);
+      double[] x = Signal(w, levels, out L);
+      double[][] f = Filter(h, 3);
       for (int k = L - 1; k >= 0; k--) Step(x, x.Length >> k, f, false);
       return Column(x, w);
    }
