@@ -44,6 +44,8 @@ public partial struct Wavelets
             }
             t[i] = Math.Sqrt(2) * s;
          }
+      foreach (double y in t)
+         if (!(Math.Abs(y) < 1e6)) AppException.Raise("the filter has no bounded father function", 1);
       return t;
    }
 
