@@ -352,7 +352,7 @@ public partial struct Data
       MatVal r = new MatVal(x.Length, 2);
       for (int i = 0; i < x.Length; i++) {
          double q = (i + 1 - 0.375) / (x.Length + 0.25);
-         r.set_real(i, 0, z == null ? Normal.InvCDF(0, 1, q) : Quantile(z, (q * z.Length - 0.5) / Math.Max(1, z.Length - 1)));
+         r.set_real(i, 0, z == null ? Normal.InvCDF(0, 1, q) : Quantile(z, Math.Min(1, Math.Max(0, (q * z.Length - 0.5) / Math.Max(1, z.Length - 1)))));
          r.set_real(i, 1, x[i]);
       }
       return r;

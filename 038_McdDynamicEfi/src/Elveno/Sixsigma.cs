@@ -138,18 +138,18 @@ public partial struct Sixsigma
    /// <summary>
    /// Searches count words, word(c, i) built from the i-th chosen candidate c (candidates taken in
    /// order), such that every product of the words has at least minLength letters. Null when none
-   /// is found within the search's budget.
+   /// is found within the search's budget (of word comparisons).
    /// </summary>
    static int[] Search(int[] cands, int count, int minLength, Func<int, int, int> word)
    {
       int[] chosen = new int[count];
-      int budget = 200000;
+      long budget = 5000000;
       List<int> group = new List<int> { 0 };
       Func<int, int, bool> dfs = null;
       dfs = (pos, from) => {
          if (pos == count) return true;
          for (int c = from; c <= cands.Length - (count - pos); c++) {
-            if (--budget < 0) return false;
+            if ((budget -= group.Count) < 0) return false;
             int w = word(cands[c], pos);
             if (group.Any(g => Bits(g ^ w) < minLength)) continue;
             int size = group.Count;
@@ -179,10 +179,13 @@ public partial struct Sixsigma
       if (e == 0) return new int[0];
       int[] cands = Enumerable.Range(1, (1 << b) - 1).Where(m => Bits(m) >= 2).OrderByDescending(Bits).ThenBy(m => m).ToArray();
       if (e > cands.Length) AppException.Raise("too many factors for this number of runs", arg);
-      for (int r = b + 1; r >= 3; r--) {
-         int[] g = Search(cands, e, r, (c, i) => c | 1 << (b + i));
-         if (g != null) { resolution = r; return g; }
-      }
+      // products of an odd number of base factors first: they alone give resolution IV to the most factors
+      int[] odd = cands.OrderBy(m => 1 - Bits(m) % 2).ToArray();
+      for (int r = b + 1; r >= 3; r--)
+         foreach (int[] order in new[] { cands, odd }) {
+            int[] g = Search(order, e, r, (c, i) => c | 1 << (b + i));
+            if (g != null) { resolution = r; return g; }
+         }
       resolution = 3;
       return cands.Take(e).ToArray();
    }
