@@ -187,14 +187,35 @@ public partial struct Data
       if (lambda < 0) AppException.Raise("must not be negative", 1);
       for (int i = 1; i < x.Length; i++) if (!(x[i] > x[i - 1])) AppException.Raise("abscissas must be increasing", 2);
       int n = x.Length;
-      var A = LA.Matrix<double>.Build.DenseIdentity(n);
+      double[,] A = new double[n, 3];   // A[i, k] = entry (i, i + k) of the symmetric band I + lambda D'D
+      for (int i = 0; i < n; i++) A[i, 0] = 1;
       for (int i = 0; i + 2 < n; i++) {
          double h0 = x[i + 1] - x[i], h1 = x[i + 2] - x[i + 1], hs = h0 + h1;
          double[] d = { 2 / (h0 * hs), -2 / (h0 * h1), 2 / (h1 * hs) };
          for (int a = 0; a < 3; a++)
-            for (int b = 0; b < 3; b++) A[i + a, i + b] += lambda * d[a] * d[b];
+            for (int b = a; b < 3; b++) A[i + a, b - a] += lambda * d[a] * d[b];
       }
-      return Column(A.Solve(LA.Vector<double>.Build.DenseOfArray(y)).ToArray(), DimOf(vy));
+      // banded Cholesky A = L L', L[i, k] the entry (i, i - k), then the two triangular solves
+      double[,] L = new double[n, 3];
+      double[] s = (double[])y.Clone();
+      for (int i = 0; i < n; i++) {
+         for (int k = 2; k >= 1; k--) {
+            if (i - k < 0) continue;
+            double v = A[i - k, k];
+            for (int m = k + 1; m <= 2; m++) if (i - m >= 0) v -= L[i, m] * L[i - k, m - k];
+            L[i, k] = v / L[i - k, 0];
+         }
+         double dg = A[i, 0];
+         for (int k = 1; k <= 2; k++) if (i - k >= 0) dg -= L[i, k] * L[i, k];
+         L[i, 0] = Math.Sqrt(dg);
+         for (int k = 1; k <= 2; k++) if (i - k >= 0) s[i] -= L[i, k] * s[i - k];
+         s[i] /= L[i, 0];
+      }
+      for (int i = n - 1; i >= 0; i--) {
+         for (int k = 1; k <= 2; k++) if (i + k < n) s[i] -= L[i + k, k] * s[i + k];
+         s[i] /= L[i, 0];
+      }
+      return Column(s, DimOf(vy));
    }
 
    // ---- NIPALS ----
