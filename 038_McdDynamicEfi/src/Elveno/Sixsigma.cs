@@ -603,8 +603,8 @@ public partial struct Sixsigma
       double[] mean = Enumerable.Range(0, Y.RowCount).Select(i => Y.Row(i).Average()).ToArray();
       return masks.Select(m => {
          double[] x = Column(d, m);
-         double plus = x.Sum(v => v > 0 ? 1.0 : 0), s = 0;
-         for (int i = 0; i < x.Length; i++) s += x[i] * mean[i] / (x[i] > 0 ? plus : x.Length - plus);
+         double plus = x.Sum(v => v > 0 ? 1.0 : 0), minus = x.Sum(v => v < 0 ? 1.0 : 0), s = 0;
+         for (int i = 0; i < x.Length; i++) if (x[i] != 0) s += x[i] * mean[i] / (x[i] > 0 ? plus : minus);
          return s;
       }).ToArray();
    }
