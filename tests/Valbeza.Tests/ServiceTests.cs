@@ -55,19 +55,14 @@ public class ServiceTests
 		Assert.Equal(EnumFunctionalityBehaviorKey.Enabled, service.GetFunctionalityBehaviorKey(EnumFunctionalityKey.Open_Document_As_Template));
 	}
 
-	class RefusingClient : ILicenseImpl
-	{
-		public LicenseGrant CheckOut(LicenseSourceInfo source) { return null; }
-		public void CheckIn(LicenseGrant grant) { }
-		public bool Borrow(LicenseGrant grant, System.DateTime until) { return false; }
-	}
-
 	[Fact]
 	public void WithoutAGrantThereIsNoLicence()
 	{
-		LicenseManager.CreateInstance(new RefusingClient(), null);
+		// Joined as the main window does: the licence client refuses every checkout.
+		LicenseManager.CreateInstance(new ValbezaLicensePlpf.LicenseImpl(), new ValbezaLicensePlpf.LicenseMessageDictionary());
 		LicenseManager.Instance.InitLicense();
 		Assert.True(LicenseManager.Instance.SetEnterpriseLicenseServer("localhost", 27000));
+		Assert.Equal(LicenseUriType.Enterprise, LicenseManager.Instance.LicenseSourceInfo.Type);
 		Assert.False(LicenseManager.Instance.HasValidLicense);
 		Assert.Equal(LicenseType.None, LicenseManager.Instance.LicenseType);
 		Assert.Null(LicenseManager.Instance.DaysLeft);

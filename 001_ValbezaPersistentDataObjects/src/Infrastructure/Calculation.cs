@@ -53,14 +53,4 @@ namespace Valbeza.Wpf
         }
     }
 
-    public static class WpfUtils
-    {
-        /// <summary>Lays the element out at size, so its visual tree exists.</summary>
-        public static void ForceRendering(FrameworkElement element, Size size)
-        {
-            element.Measure(size);
-            element.Arrange(new Rect(size));
-            element.UpdateLayout();
-        }
-    }
 }

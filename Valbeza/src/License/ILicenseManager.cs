@@ -31,6 +31,18 @@ namespace Valbeza.License
         {
             get { return !string.IsNullOrEmpty(Host) || !string.IsNullOrEmpty(FilePath) || !string.IsNullOrEmpty(SourceList); }
         }
+
+        /// <summary>The kind of source that is set, as the licence options page offers them; TrialUse while none is.</summary>
+        public LicenseUriType Type
+        {
+            get
+            {
+                return !string.IsNullOrEmpty(Host) ? LicenseUriType.Enterprise
+                    : !string.IsNullOrEmpty(FilePath) ? LicenseUriType.File
+                    : !string.IsNullOrEmpty(SourceList) ? LicenseUriType.SourceList
+                    : LicenseUriType.TrialUse;
+            }
+        }
     }
 
     /// <summary>
