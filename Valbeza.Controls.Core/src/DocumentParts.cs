@@ -4,21 +4,15 @@ using System.Collections.Generic;
 namespace Valbeza.Controls.Core
 {
     /// <summary>The calculation options a document is saved with.</summary>
-    public interface IDocCalculationOptions
+    public abstract class DocCalculationOptions : System.Windows.DependencyObject
     {
-        bool IsCalculationsEnabled { get; set; }
+        public abstract bool IsCalculationsEnabled { get; set; }
     }
 
     /// <summary>The system variables of a document's calculation.</summary>
     public interface IDocCalculationVariables
     {
         string CurrentWorkingDirectory { get; set; }
-    }
-
-    /// <summary>The document's metadata; Version rises with each save.</summary>
-    public interface IMetadataModel
-    {
-        int Version { get; }
     }
 
     /// <summary>How results are processed while waiting for the calculation.</summary>

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Documents;
 using Valbeza.Controls.Core.IORegions;
+using Valbeza.Controls.Core.Serialization;
 using Valbeza.IO;
 
 namespace Valbeza.Controls.Core
@@ -31,7 +32,7 @@ namespace Valbeza.Controls.Core
         int PageCount { get; }
         double Zoom { get; set; }
         DocumentReadonlyOptions ReadonlyOptions { get; }
-        IDocCalculationOptions DocCalculationOptions { get; }
+        DocCalculationOptions DocCalculationOptions { get; }
         IDocCalculationVariables DocCalculationVariables { get; }
         IMetadataModel MetadataModel { get; set; }
         IInputOutputRegionManager InputOutputRegionManager { get; }

@@ -5,7 +5,7 @@ using Valbeza.Controls.Worksheet;
 namespace Valbeza.Controls
 {
     /// <summary>A document's calculation options, handed on to its worksheet's engine.</summary>
-    public class CalculationOptions : DependencyObject, IDocCalculationOptions
+    public class CalculationOptions : DocCalculationOptions
     {
         public static readonly DependencyProperty NumberOfWorkerThreadsProperty = DependencyProperty.Register(
             "NumberOfWorkerThreads", typeof(int), typeof(CalculationOptions),
@@ -26,7 +26,7 @@ namespace Valbeza.Controls
         }
 
         /// <summary>Automatic calculation of the engine.</summary>
-        public bool IsCalculationsEnabled
+        public override bool IsCalculationsEnabled
         {
             get { return _isCalculationsEnabled; }
             set { _isCalculationsEnabled = value; ApplyToEngine(); }

@@ -14,9 +14,11 @@ using System.Windows.Xps;
 using System.Xml;
 using Valbeza.Controls.Core;
 using Valbeza.Controls.Core.IORegions;
+using Valbeza.Controls.Core.Serialization;
 using Valbeza.Controls.IO;
 using Valbeza.Controls.Worksheet;
 using Valbeza.IO;
+using Valbeza.IO.IOCustomExceptions;
 
 namespace Valbeza.Controls
 {
@@ -55,7 +57,7 @@ namespace Valbeza.Controls
         public IWorksheetControl Worksheet { get { return _worksheet; } }
         public WorksheetControl WorksheetControl { get { return _worksheet; } }
         public DocumentReadonlyOptions ReadonlyOptions { get; private set; }
-        public IDocCalculationOptions DocCalculationOptions { get { return _calculationOptions; } }
+        public DocCalculationOptions DocCalculationOptions { get { return _calculationOptions; } }
         public IDocCalculationVariables DocCalculationVariables { get { return _calculationVariables; } }
         public IMetadataModel MetadataModel { get; set; }
         public IInputOutputRegionManager InputOutputRegionManager { get; private set; }
@@ -210,9 +212,14 @@ namespace Valbeza.Controls
             var regionErrors = new List<Exception>();
             try
             {
+                string extension = Path.GetExtension(fileName).ToLowerInvariant();
+                if (extension == ".mcd" || extension == ".xmcd" || extension == ".xmcdz" || extension == ".mct" || extension == ".xmct")
+                    throw new PreviousVersionWorksheetException("The worksheet is of an earlier version; convert it first: " + fileName);
                 using (Package package = Package.Open(fileName, FileMode.Open, FileAccess.Read))
                 {
-                    PackageRelationship main = package.GetRelationshipsByType(PackageOperationsProvider.WorksheetRelationship).First();
+                    PackageRelationship main = package.GetRelationshipsByType(PackageOperationsProvider.WorksheetRelationship).FirstOrDefault();
+                    if (main == null)
+                        throw new IncompatibleFormatWorksheetException("The package holds no worksheet: " + fileName);
                     var document = new XmlDocument();
                     using (Stream stream = package.GetPart(PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), main.TargetUri)).GetStream())
                         document.Load(stream);
@@ -271,8 +278,14 @@ namespace Valbeza.Controls
                     IsNew = false;
                     CWD = Path.GetDirectoryName(fileName);
                     IsDirty = false;
+                    if (MetadataModel != null)
+                        MetadataModel.MarkSaved();
                 }
                 return null;
+            }
+            catch (IOException e) when (!(e is FileNotFoundException || e is DirectoryNotFoundException || e is PathTooLongException))
+            {
+                return new FileIsUsedByAnotherProcessException("The file cannot be written: " + fileName, e);
             }
             catch (Exception e)
             {

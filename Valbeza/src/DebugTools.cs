@@ -33,5 +33,18 @@ namespace Valbeza
         {
             Debug.Fail(format == null ? "Assertion failed" : args.Length == 0 ? format : string.Format(format, args));
         }
+
+        /// <summary>True in a debug build of the program.</summary>
+        public static bool IsDebug
+        {
+            get
+            {
+#if DEBUG
+                return true;
+#else
+                return false;
+#endif
+            }
+        }
     }
 }

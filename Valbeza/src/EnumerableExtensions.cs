@@ -38,5 +38,15 @@ namespace Valbeza
         {
             return items == null ? new List<TResult>() : items.Select(convert).ToList();
         }
+
+        /// <summary>Runs the action on each item with its 0-based position.</summary>
+        public static void EachWithIndex<T>(this IEnumerable<T> source, Action<int, T> action)
+        {
+            int index = 0;
+            foreach (var item in source)
+            {
+                action(index++, item);
+            }
+        }
     }
 }

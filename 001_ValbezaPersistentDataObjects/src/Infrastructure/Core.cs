@@ -1,24 +1,4 @@
-// Helpers of the conversion that the creators call and that no part held: small collections,
-// the annotation enum and loss exception, page and plot constants.
-namespace Valbeza
-{
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-
-    public class Pair<TFirst, TSecond>
-    {
-        public Pair(TFirst first, TSecond second)
-        {
-            First = first;
-            Second = second;
-        }
-
-        public TFirst First { get; set; }
-        public TSecond Second { get; set; }
-    }
-}
-
+// Helpers of the conversion that the creators call and that no part held: the annotation enum and loss exception, page and plot constants.
 namespace Valbeza.PersistentData
 {
     /// <summary>A region of the new format as the package writer sees it.</summary>

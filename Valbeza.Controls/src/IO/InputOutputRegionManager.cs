@@ -86,7 +86,7 @@ namespace Valbeza.Controls.IO
 
         public IValuesSetter CreateScaledValueSettersCollection()
         {
-            return new ValuesSetter(this);
+            return new InputValuesSetter(this);
         }
 
         public IInputOutputItemsStates CollectScalarInputsOutputsStates(GetInputValueTypes inputTypes, GetOutputValueTypes outputTypes, Func<INotifyProgress, bool> waitForCalculation)

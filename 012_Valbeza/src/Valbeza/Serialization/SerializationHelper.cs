@@ -54,19 +54,6 @@ namespace Valbeza.Serialization
         }
     }
 
-    public class MetadataModel : IMetadataModel
-    {
-        public MetadataModel()
-        {
-            Creator = Environment.UserName;
-            Created = Modified = DateTime.UtcNow;
-        }
-
-        public string Creator { get; private set; }
-        public DateTime Created { get; private set; }
-        public DateTime Modified { get; private set; }
-    }
-
     /// <summary>The core properties part (Open Packaging Conventions).</summary>
     public class SpiritMetadataSerializer
     {

@@ -2,14 +2,6 @@ namespace Valbeza.Controls.Core.Serialization
 {
     using System;
 
-    /// <summary>The document's core properties.</summary>
-    public interface IMetadataModel
-    {
-        string Creator { get; }
-        DateTime Created { get; }
-        DateTime Modified { get; }
-    }
-
     /// <summary>What a package is written by.</summary>
     public interface ISerializationHelper
     {

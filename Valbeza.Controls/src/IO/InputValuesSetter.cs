@@ -6,13 +6,13 @@ using Valbeza.Controls.Core.IORegions;
 namespace Valbeza.Controls.IO
 {
     /// <summary>Values gathered by alias, set on the inputs together; each set's outcome is kept by alias.</summary>
-    public class ValuesSetter : IValuesSetter, ISetValueResults
+    public class InputValuesSetter : IValuesSetter, ISetValueResults
     {
         private readonly InputOutputRegionManager _manager;
         private readonly List<KeyValuePair<string, Func<IOManagerErrorCode>>> _sets = new List<KeyValuePair<string, Func<IOManagerErrorCode>>>();
         private readonly List<KeyValuePair<string, IOManagerErrorCode>> _results = new List<KeyValuePair<string, IOManagerErrorCode>>();
 
-        public ValuesSetter(InputOutputRegionManager manager)
+        public InputValuesSetter(InputOutputRegionManager manager)
         {
             _manager = manager;
         }

@@ -59,6 +59,12 @@ namespace Valbeza.Xml
             document.LoadXml(xml);
             return document.DocumentElement;
         }
+
+        /// <summary>The version of the running program, which the worksheets it writes carry.</summary>
+        public static Version CurrentAppVersion
+        {
+            get { return (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(XmlWorksheetData).Assembly).GetName().Version; }
+        }
     }
 
     /// <summary>Marks a span in which XmlSerializers are created; nothing to undo here.</summary>
@@ -74,6 +80,12 @@ namespace Valbeza.Xml
         public static XElement XmlNodeToXElement(XmlNode node)
         {
             return XElement.Parse(node.OuterXml);
+        }
+
+        /// <summary>A deep copy of a WPF object, made by writing it as XAML and reading that back.</summary>
+        public static object CreateXamlCopy(object obj)
+        {
+            return System.Windows.Markup.XamlReader.Parse(System.Windows.Markup.XamlWriter.Save(obj));
         }
     }
 

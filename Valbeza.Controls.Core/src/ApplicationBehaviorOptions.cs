@@ -1,0 +1,7 @@
+namespace Valbeza.Controls.Core
+{
+    public class ApplicationBehaviorOptions : IApplicationBehaviorOptions
+    {
+        public int CollectInputOutputStatesTimeout { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Valbeza.Controls.Core
+{
+    public class ApplicationLogger : IApplicationLogger
+    {
+    }
+}

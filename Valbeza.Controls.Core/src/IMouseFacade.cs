@@ -1,0 +1,7 @@
+namespace Valbeza.Controls.Core
+{
+    /// <summary>The mouse as a service of the program (registered at start).</summary>
+    public interface IMouseFacade
+    {
+    }
+}
