@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Xps;
 using System.Xml;
@@ -44,6 +45,11 @@ namespace Valbeza.Controls
             InputOutputRegionManager = new InputOutputRegionManager(this);
             Content = _worksheet;
             IsNew = true;
+            CommandBindings.Add(new CommandBinding(EquationCommands.InsertFunction, (s, e) =>
+            {
+                var call = (InsertFunctionCommandParameter)e.Parameter;
+                AddRegion("(eval " + call.ToExpression() + ")").Focus();
+            }, (s, e) => e.CanExecute = e.Parameter is InsertFunctionCommandParameter));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

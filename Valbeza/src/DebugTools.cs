@@ -46,5 +46,11 @@ namespace Valbeza
 #endif
             }
         }
+
+        /// <summary>AssertNotNull as a plain method, for callers that import DebugTools with using static.</summary>
+        public static AssertionResult AssertNotNull(object value)
+        {
+            return AssertNotNull(value, null);
+        }
     }
 }

@@ -36,6 +36,7 @@ namespace Valbeza.Controls.IO
         {
             var item = new IOItem(alias, isInput, region, h => _document.WorksheetControl.Engine.GetValueSync(h, 0));
             (isInput ? _inputs : _outputs).Add(item);
+            IOTag.SetIsInput(region, isInput);
             return item;
         }
 

@@ -1,0 +1,10 @@
+using System.Windows.Input;
+
+namespace Valbeza.Controls.Worksheet
+{
+    public static class RegionCommands
+    {
+        /// <summary>Replaces the text that Find last found in the active region; the parameter is the new text.</summary>
+        public static readonly RoutedUICommand Replace = new RoutedUICommand("Replace", "Replace", typeof(RegionCommands));
+    }
+}
