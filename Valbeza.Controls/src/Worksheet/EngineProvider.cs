@@ -29,5 +29,18 @@ namespace Valbeza.Controls.Worksheet
                 return s_factory.NewEngine();
             }
         }
+
+        /// <summary>Disposes the process's engine factory (its engines and workers); the next NewEngine makes a new one.</summary>
+        public static void Shutdown()
+        {
+            lock (typeof(EngineProvider))
+            {
+                if (s_factory != null)
+                {
+                    s_factory.Dispose();
+                    s_factory = null;
+                }
+            }
+        }
     }
 }
