@@ -37,6 +37,8 @@ namespace Valbeza.Controls
         private string _documentName, _filePath, _cwd;
         private bool _isDirty;
         private double _zoom = 1;
+        private WorksheetRegion _lastFound;
+        private string _lastFindText;
 
         public EngineeringDocument(DocumentReadonlyOptions readonlyOptions)
         {
@@ -50,6 +52,8 @@ namespace Valbeza.Controls
                 var call = (InsertFunctionCommandParameter)e.Parameter;
                 AddRegion("(eval " + call.ToExpression() + ")").Focus();
             }, (s, e) => e.CanExecute = e.Parameter is InsertFunctionCommandParameter));
+            CommandBindings.Add(new CommandBinding(RegionCommands.Replace, (s, e) => ReplaceFoundText(e.Parameter as string),
+                (s, e) => e.CanExecute = CanReplaceFoundText()));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -196,7 +200,24 @@ namespace Valbeza.Controls
             if (found == null)
                 return false;
             found.Focus();
+            _lastFound = found;
+            _lastFindText = text;
             return true;
+        }
+
+        /// <summary>Replaces the first occurrence of the text last found, in the region it was found in while that region is active.</summary>
+        private void ReplaceFoundText(string replacement)
+        {
+            int at = _lastFound.Expression.IndexOf(_lastFindText, StringComparison.CurrentCultureIgnoreCase);
+            if (at < 0)
+                return;
+            _worksheet.UpdateRegion(_lastFound, _lastFound.Expression.Remove(at, _lastFindText.Length).Insert(at, replacement ?? string.Empty));
+            IsDirty = true;
+        }
+
+        private bool CanReplaceFoundText()
+        {
+            return _lastFound != null && ReferenceEquals(_worksheet.ActiveItem, _lastFound);
         }
 
         public FileLoadResult OpenFileAndUpdateCWDState(string fileName)

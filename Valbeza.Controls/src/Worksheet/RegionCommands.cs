@@ -4,7 +4,7 @@ namespace Valbeza.Controls.Worksheet
 {
     public static class RegionCommands
     {
-        /// <summary>Replaces the found text in the active region; no handler in the document control yet, so it cannot execute.</summary>
+        /// <summary>Replaces the text that Find last found, in that region while it is active; the parameter is the new text.</summary>
         public static readonly RoutedUICommand Replace = new RoutedUICommand("Replace", "Replace", typeof(RegionCommands));
     }
 }

@@ -49,6 +49,13 @@ namespace Valbeza.Controls.Worksheet
             return region;
         }
 
+        /// <summary>Gives the region a new request and hands it to the engine's node.</summary>
+        public void UpdateRegion(WorksheetRegion region, string expression)
+        {
+            Engine.Update(region.Handle, expression, 0, 0);
+            region.SetExpression(expression);
+        }
+
         public void RemoveRegion(WorksheetRegion region)
         {
             Engine.Remove(region.Handle, 0);

@@ -31,5 +31,12 @@ namespace Valbeza.Controls.Worksheet
                 Result = string.Join(", ", value.Cast<DictionaryEntry>().Select(e => e.Key + ": " + e.Value));
             Text = Result == null ? Expression : Expression + " = " + Result;
         }
+
+        /// <summary>Takes a new request (the engine's node is updated by the worksheet).</summary>
+        internal void SetExpression(string expression)
+        {
+            Expression = expression;
+            Text = expression;
+        }
     }
 }
