@@ -9,14 +9,17 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Xps;
 using System.Xml;
 using Valbeza.Controls.Core;
 using Valbeza.Controls.Core.IORegions;
+using Valbeza.Controls.Core.Serialization;
 using Valbeza.Controls.IO;
 using Valbeza.Controls.Worksheet;
 using Valbeza.IO;
+using Valbeza.IO.IOCustomExceptions;
 
 namespace Valbeza.Controls
 {
@@ -34,6 +37,8 @@ namespace Valbeza.Controls
         private string _documentName, _filePath, _cwd;
         private bool _isDirty;
         private double _zoom = 1;
+        private WorksheetRegion _lastFound;
+        private string _lastFindText;
 
         public EngineeringDocument(DocumentReadonlyOptions readonlyOptions)
         {
@@ -42,6 +47,13 @@ namespace Valbeza.Controls
             InputOutputRegionManager = new InputOutputRegionManager(this);
             Content = _worksheet;
             IsNew = true;
+            CommandBindings.Add(new CommandBinding(EquationCommands.InsertFunction, (s, e) =>
+            {
+                var call = (InsertFunctionCommandParameter)e.Parameter;
+                AddRegion("(eval " + call.ToExpression() + ")").Focus();
+            }, (s, e) => e.CanExecute = e.Parameter is InsertFunctionCommandParameter));
+            CommandBindings.Add(new CommandBinding(RegionCommands.Replace, (s, e) => ReplaceFoundText(e.Parameter as string),
+                (s, e) => e.CanExecute = CanReplaceFoundText()));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -55,7 +67,7 @@ namespace Valbeza.Controls
         public IWorksheetControl Worksheet { get { return _worksheet; } }
         public WorksheetControl WorksheetControl { get { return _worksheet; } }
         public DocumentReadonlyOptions ReadonlyOptions { get; private set; }
-        public IDocCalculationOptions DocCalculationOptions { get { return _calculationOptions; } }
+        public DocCalculationOptions DocCalculationOptions { get { return _calculationOptions; } }
         public IDocCalculationVariables DocCalculationVariables { get { return _calculationVariables; } }
         public IMetadataModel MetadataModel { get; set; }
         public IInputOutputRegionManager InputOutputRegionManager { get; private set; }
@@ -188,7 +200,24 @@ namespace Valbeza.Controls
             if (found == null)
                 return false;
             found.Focus();
+            _lastFound = found;
+            _lastFindText = text;
             return true;
+        }
+
+        /// <summary>Replaces the first occurrence of the text last found, in the region it was found in while that region is active.</summary>
+        private void ReplaceFoundText(string replacement)
+        {
+            int at = _lastFound.Expression.IndexOf(_lastFindText, StringComparison.CurrentCultureIgnoreCase);
+            if (at < 0)
+                return;
+            _worksheet.UpdateRegion(_lastFound, _lastFound.Expression.Remove(at, _lastFindText.Length).Insert(at, replacement ?? string.Empty));
+            IsDirty = true;
+        }
+
+        private bool CanReplaceFoundText()
+        {
+            return _lastFound != null && ReferenceEquals(_worksheet.ActiveItem, _lastFound);
         }
 
         public FileLoadResult OpenFileAndUpdateCWDState(string fileName)
@@ -210,9 +239,14 @@ namespace Valbeza.Controls
             var regionErrors = new List<Exception>();
             try
             {
+                string extension = Path.GetExtension(fileName).ToLowerInvariant();
+                if (extension == ".mcd" || extension == ".xmcd" || extension == ".xmcdz" || extension == ".mct" || extension == ".xmct")
+                    throw new PreviousVersionWorksheetException("The worksheet is of an earlier version; convert it first: " + fileName);
                 using (Package package = Package.Open(fileName, FileMode.Open, FileAccess.Read))
                 {
-                    PackageRelationship main = package.GetRelationshipsByType(PackageOperationsProvider.WorksheetRelationship).First();
+                    PackageRelationship main = package.GetRelationshipsByType(PackageOperationsProvider.WorksheetRelationship).FirstOrDefault();
+                    if (main == null)
+                        throw new IncompatibleFormatWorksheetException("The package holds no worksheet: " + fileName);
                     var document = new XmlDocument();
                     using (Stream stream = package.GetPart(PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), main.TargetUri)).GetStream())
                         document.Load(stream);
@@ -271,8 +305,14 @@ namespace Valbeza.Controls
                     IsNew = false;
                     CWD = Path.GetDirectoryName(fileName);
                     IsDirty = false;
+                    if (MetadataModel != null)
+                        MetadataModel.MarkSaved();
                 }
                 return null;
+            }
+            catch (IOException e) when (!(e is FileNotFoundException || e is DirectoryNotFoundException || e is PathTooLongException))
+            {
+                return new FileIsUsedByAnotherProcessException("The file cannot be written: " + fileName, e);
             }
             catch (Exception e)
             {

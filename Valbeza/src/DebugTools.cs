@@ -34,5 +34,24 @@ namespace Valbeza
         {
             Debug.Fail(format == null ? "Assertion failed" : args.Length == 0 ? format : string.Format(format, args));
         }
+
+        /// <summary>True in a debug build of the program.</summary>
+        public static bool IsDebug
+        {
+            get
+            {
+#if DEBUG
+                return true;
+#else
+                return false;
+#endif
+            }
+        }
+
+        /// <summary>AssertNotNull as a plain method, for callers that import DebugTools with using static.</summary>
+        public static AssertionResult AssertNotNull(object value)
+        {
+            return AssertNotNull(value, null);
+        }
     }
 }

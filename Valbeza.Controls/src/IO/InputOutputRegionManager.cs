@@ -36,6 +36,7 @@ namespace Valbeza.Controls.IO
         {
             var item = new IOItem(alias, isInput, region, h => _document.WorksheetControl.Engine.GetValueSync(h, 0));
             (isInput ? _inputs : _outputs).Add(item);
+            IOTag.SetIsInput(region, isInput);
             return item;
         }
 
@@ -86,7 +87,7 @@ namespace Valbeza.Controls.IO
 
         public IValuesSetter CreateScaledValueSettersCollection()
         {
-            return new ValuesSetter(this);
+            return new InputValuesSetter(this);
         }
 
         public IInputOutputItemsStates CollectScalarInputsOutputsStates(GetInputValueTypes inputTypes, GetOutputValueTypes outputTypes, Func<INotifyProgress, bool> waitForCalculation)
