@@ -2,7 +2,8 @@
 ;; The regions live in the core's node map; the math of a region, a form such as
 ;; (define x 3), (define (f y) (+ y 1)) or (eval (+ x 1)), is compiled into a closure over
 ;; the dependency manager's environment that calls the built-in function table (McdRun.values)
-;; by name; depman orders the recalculation.
+;; by name, and the product's operator functions (Elveno.Core, Elveno.Matrix) for + - * / ^;
+;; depman orders the recalculation.
 
 (in-package "front12")
 
@@ -120,11 +121,11 @@
       (setf *nodes* (dotnet.get_Nodes core))
       (setf *engine-id* id)
       (setf *handle-factory* hf)
-      (dotnet.Operator core "+" "add")
-      (dotnet.Operator core "-" "sub")
-      (dotnet.Operator core "*" "mult")
-      (dotnet.Operator core "/" "div")
-      (dotnet.Operator core "^" "pow")
+      (dotnet.Operator core "+" Elveno.Core.add)
+      (dotnet.Operator core "-" Elveno.Core.sub)
+      (dotnet.Operator core "*" Elveno.Matrix.mult)
+      (dotnet.Operator core "/" Elveno.Matrix.div)
+      (dotnet.Operator core "^" Elveno.Matrix.pwr)
       (dotnet.AddNodeCallback *depman*
         (lambda (client h s) (dotnet.Notify *core* *notify* client s)))
       (dotnet.SetAutoCalc *depman* t)

@@ -25,6 +25,8 @@ namespace Engine
             m_depman = d;
             m_interpreter = i;
             m_nodes = new NodeMap(d, 0, NodeMap.NewScope());
+            // The unit system of the worksheet's computations: "none", the base units M, L, T...
+            d.GetRuntimeOptions().m_unit_system = (UnitSystem)McdStaticUnitSystemNone.values.system;
         }
 
         public NodeMap Nodes { get { return m_nodes; } }
@@ -59,8 +61,8 @@ namespace Engine
             return x;
         }
 
-        /// <summary>Operator op of the math text is the built-in registered as name.</summary>
-        public void Operator(string op, string name) { m_operators[op] = name; }
+        /// <summary>Operator op of the math text is the function f (front12 hands the product's operator functions).</summary>
+        public void Operator(string op, Function f) { m_operators[op] = f; }
 
         // ---- evaluation ----
 
@@ -73,14 +75,20 @@ namespace Engine
         {
             if (locals != null && locals.Contains(name)) return locals[name];
             IDictionary d = env.Lookup(name);
-            if (d == null) throw new Condition("undefined_variable", name);
+            if (d == null) {
+                // A name no region defines may be a unit of the worksheet's unit system.
+                UnitSystem units = m_depman.GetRuntimeOptions().m_unit_system;
+                DimVal unit = units == null ? null : units.Find(name);
+                if (unit != null) return unit;
+                throw new Condition("undefined_variable", name);
+            }
             IList errors = d["%errors"] as IList;
             if (errors != null && errors.Count > 0) throw (Exception)errors[0];
             return d["value " + name];
         }
 
         /// <summary>
-        /// Applies name to args: an operator or function of the built-in table, or else a user
+        /// Applies name to args: an operator, a function of the built-in table, or else a user
         /// function defined in the worksheet; op_matrix builds a matrix of its rows, cols and
         /// elements.
         /// </summary>
@@ -92,8 +100,9 @@ namespace Engine
                 for (int i = a.Length - 1; i >= 2; i--) list = new Mpl.Run.Cons(a[i], list);
                 return McdRun.values.init_array(((DimVal)a[0]).asDimlessInt(), ((DimVal)a[1]).asDimlessInt(), list);
             }
-            string bname = (m_operators[name] as string) ?? name;
-            Mpl.Run.Function b = McdRun.values.builtin(bname) as Mpl.Run.Function;
+            Function op = m_operators[name] as Function;
+            if (op != null) return op.Invoke(a);
+            Mpl.Run.Function b = McdRun.values.builtin(name) as Mpl.Run.Function;
             if (b != null) return b.Apply(a);
             UserFunction f = Lookup(env, locals, name) as UserFunction;
             if (f == null) throw new Condition("not_a_function", name);

@@ -41,6 +41,8 @@ namespace Engine
             alnerex.Interpreter i = alnerex.Factory.NewInterpreter();
             i.add_dotnet_assembly(typeof(MCFront12).Assembly);
             i.add_dotnet_assembly(typeof(Depman).Assembly);
+            i.add_dotnet_assembly(typeof(Elveno.Core).Assembly);
+            i.add_dotnet_assembly(typeof(Elveno.Matrix).Assembly);
             i.add_to_load_path(Path.GetDirectoryName(typeof(MCFront12).Assembly.Location));
             foreach (string p in m_paths) i.add_to_load_path(p);
             m_interpreter = i;

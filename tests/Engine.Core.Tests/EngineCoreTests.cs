@@ -1,20 +1,15 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using Engine;
 using Mcd;
 using Xunit;
 
-// Jobs of the engine through IEngine, as the console test runner calls it. Until 038's table is
-// in, the built-in "add" (the operator +) is registered here the way 038 registers its functions.
+// Jobs of the engine through IEngine, as the console test runner calls it.
 public class EngineCoreTests
 {
-    public static object add(object a, object b)
-    {
-        return new NumVal(((DimVal)a).asReal(uint.MaxValue) + ((DimVal)b).asReal(uint.MaxValue));
-    }
-
-    // A built-in whose value changes each time it is computed.
+    // A built-in whose value changes each time it is computed, registered the way 038 registers its functions.
     static int s_ticks;
     public static object tick(object a)
     {
@@ -23,8 +18,6 @@ public class EngineCoreTests
 
     static EngineCoreTests()
     {
-        McdRun.values.menufunc(null, McdRun.Free.singleton, null, McdRun.StdArgs.singleton,
-            Mpl.Run.DelegateFunction.make(new Mpl.Run.F<object, object, object>(add), 2));
         McdRun.values.menufunc(null, McdRun.Free.singleton, null, McdRun.StdArgs.singleton,
             Mpl.Run.DelegateFunction.make(new Mpl.Run.F<object, object>(tick), 1));
     }
@@ -55,6 +48,27 @@ public class EngineCoreTests
         int hf = e.AddAfter(0, "(define (f y) (+ y y))", 0, 0);
         int hv = e.AddAfter(hf, "(eval (f 4))", 0, 0);
         Assert.Equal(8.0, Result(hv));
+        e.Dispose();
+    }
+
+    [Fact]
+    public void AValueWithUnits()
+    {
+        int hx = e.AddAfter(0, "(define x (* 3 L))", 0, 0);
+        int hy = e.AddAfter(hx, "(eval (/ (+ x x) T))", 0, 0);
+        NumVal y = (NumVal)e.GetValueSync(hy, 0)["%result"];
+        Assert.Equal(6.0, y.Real);
+        Assert.Equal(Dim.Parse("Value {Length 60000 Time -60000}").ToString(), y.m_dim.ToString());
+        e.Dispose();
+    }
+
+    [Fact]
+    public void AMatrixProduct()
+    {
+        int ha = e.AddAfter(0, "(define A (op_matrix 2 2 1 2 3 4))", 0, 0);
+        int hp = e.AddAfter(ha, "(eval (* A A))", 0, 0);
+        MatVal p = (MatVal)e.GetValueSync(hp, 0)["%result"];
+        Assert.Equal(new[] { 7.0, 10.0, 15.0, 22.0 }, new[] { p.get(0, 0), p.get(0, 1), p.get(1, 0), p.get(1, 1) }.Select(v => ((DimVal)v).asReal(uint.MaxValue)));
         e.Dispose();
     }
 

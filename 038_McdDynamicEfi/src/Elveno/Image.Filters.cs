@@ -357,12 +357,12 @@ public partial struct Image
       Complex[] row = new Complex[w], col = new Complex[h];
       for (int r = 0; r < h; r++) {
          for (int c = 0; c < w; c++) row[c] = f[r, c];
-         if (inverse) Fourier.Inverse(row, FourierOptions.AsymmetricScaling); else Fourier.Forward(row, FourierOptions.AsymmetricScaling);
+         if (inverse) MathNet.Numerics.IntegralTransforms.Fourier.Inverse(row, FourierOptions.AsymmetricScaling); else MathNet.Numerics.IntegralTransforms.Fourier.Forward(row, FourierOptions.AsymmetricScaling);
          for (int c = 0; c < w; c++) f[r, c] = row[c];
       }
       for (int c = 0; c < w; c++) {
          for (int r = 0; r < h; r++) col[r] = f[r, c];
-         if (inverse) Fourier.Inverse(col, FourierOptions.AsymmetricScaling); else Fourier.Forward(col, FourierOptions.AsymmetricScaling);
+         if (inverse) MathNet.Numerics.IntegralTransforms.Fourier.Inverse(col, FourierOptions.AsymmetricScaling); else MathNet.Numerics.IntegralTransforms.Fourier.Forward(col, FourierOptions.AsymmetricScaling);
          for (int r = 0; r < h; r++) f[r, c] = col[r];
       }
    }
