@@ -20,6 +20,31 @@ namespace Engine
         NodeMap m_nodes;
         Hashtable m_operators = new Hashtable();
 
+        /// <summary>
+        /// The built-in function table, 038: its static constructor runs Update(), which registers
+        /// each built-in with menufunc and keeps it, like the constants, in a field named mc_ and
+        /// the math name (other characters as _XX_ hex: mc__2F_hhmmss, mc_J0_2E_sc). The math
+        /// text finds them by that name, as the compiled modules do (menufunc keys its registry by
+        /// the implementation's method name, which several entries share).
+        /// </summary>
+        static readonly Hashtable s_table = LoadTable();
+
+        static Hashtable LoadTable()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(McdDynamicEfi.values).TypeHandle);
+            Hashtable t = new Hashtable();
+            foreach (Type c in new Type[] { typeof(mc), typeof(McdDynamicEfi.values) }) {
+                foreach (System.Reflection.FieldInfo f in c.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.FlattenHierarchy)) {
+                    object v = f.GetValue(null);
+                    if (f.Name.StartsWith("mc_") && v != null) {
+                        t[System.Text.RegularExpressions.Regex.Replace(f.Name.Substring(3), "_([0-9A-F]{2})_",
+                            m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString())] = v;
+                    }
+                }
+            }
+            return t;
+        }
+
         public MCCore12(Depman d, Interpreter i)
         {
             m_depman = d;
@@ -76,7 +101,9 @@ namespace Engine
             if (locals != null && locals.Contains(name)) return locals[name];
             IDictionary d = env.Lookup(name);
             if (d == null) {
-                // A name no region defines may be a unit of the worksheet's unit system.
+                // A name no region defines may be a built-in or constant of the table, or a unit
+                // of the worksheet's unit system.
+                if (s_table.Contains(name)) return s_table[name];
                 UnitSystem units = m_depman.GetRuntimeOptions().m_unit_system;
                 DimVal unit = units == null ? null : units.Find(name);
                 if (unit != null) return unit;
@@ -102,7 +129,7 @@ namespace Engine
             }
             Function op = m_operators[name] as Function;
             if (op != null) return op.Invoke(a);
-            Mpl.Run.Function b = McdRun.values.builtin(name) as Mpl.Run.Function;
+            Mpl.Run.Function b = (s_table[name] ?? McdRun.values.builtin(name)) as Mpl.Run.Function;
             if (b != null) return b.Apply(a);
             UserFunction f = Lookup(env, locals, name) as UserFunction;
             if (f == null) throw new Condition("not_a_function", name);
@@ -155,7 +182,12 @@ namespace Engine
         }
 
         /// <summary>The names of the built-in function table.</summary>
-        public IList Builtins() { return McdRun.values.builtin_names(); }
+        public IList Builtins()
+        {
+            ArrayList l = new ArrayList();
+            foreach (DictionaryEntry e in s_table) if (e.Value is McdRun.Builtin) l.Add(e.Key);
+            return l;
+        }
 
         /// <summary>
         /// The children of an aggregate: add makes each math text, in order, a sub-region of fnode

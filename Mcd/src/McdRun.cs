@@ -230,9 +230,29 @@ namespace McdRun
                 }
                 object[] all = new object[Inner.Purity];
                 Array.Copy(args, all, Math.Min(args.Length, all.Length));
-                return Inner.Apply(all);
+                return Inner.Apply(Typed(all));
             }
-            return Inner.Apply(args);
+            return Inner.Apply(Typed(args));
+        }
+
+        /// <summary>
+        /// A math value given for a double, int or bool parameter of the implementation is read as
+        /// that type (the delegate is called by DynamicInvoke, which does not convert).
+        /// </summary>
+        object[] Typed(object[] args)
+        {
+            DelegateFunction d = Inner as DelegateFunction;
+            if (d == null) return args;
+            System.Reflection.ParameterInfo[] p = d.Delegate.Method.GetParameters();
+            for (int i = 0; i < args.Length && i < p.Length; i++) {
+                DimVal v = args[i] as DimVal;
+                Type t = p[i].ParameterType;
+                if (v == null || t.IsInstanceOfType(v)) continue;
+                if (t == typeof(double)) args[i] = v.asReal((uint)i + 1);
+                else if (t == typeof(int)) args[i] = v.asInt((uint)i + 1);
+                else if (t == typeof(bool)) args[i] = v.asReal((uint)i + 1) != 0;
+            }
+            return args;
         }
     }
 

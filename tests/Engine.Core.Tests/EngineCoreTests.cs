@@ -102,7 +102,7 @@ public class EngineCoreTests
         double first = (double)Result(h);
         e.RecalculateAll();
         Assert.Equal(first + 1, Result(h));
-        Assert.Contains("tick", new ArrayList(((IBuiltin)e).GetBuiltins()).ToArray());
+        Assert.Contains("hhmmss", new ArrayList(((IBuiltin)e).GetBuiltins()).ToArray());
         e.Dispose();
     }
 

@@ -102,7 +102,7 @@ public partial struct Wavelets
       double[] F = CoifletEquations(h, K, out Matrix<double> J);
       for (int it = 0; it < 2000 && Norm(F) > 1e-14; it++) {
          Matrix<double> A = J.TransposeThisAndMultiply(J) + lambda * Matrix<double>.Build.DenseIdentity(len);
-         Vector<double> step = A.Solve(J.TransposeThisAndMultiply(Vector<double>.Build.DenseOfArray(F)));
+         MathNet.Numerics.LinearAlgebra.Vector<double> step = A.Solve(J.TransposeThisAndMultiply(MathNet.Numerics.LinearAlgebra.Vector<double>.Build.DenseOfArray(F)));
          double[] t = new double[len];
          for (int i = 0; i < len; i++) t[i] = h[i] - step[i];
          double[] Ft = CoifletEquations(t, K, out Matrix<double> Jt);
