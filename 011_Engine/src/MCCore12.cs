@@ -130,7 +130,13 @@ namespace Engine
             Function op = m_operators[name] as Function;
             if (op != null) return op.Invoke(a);
             Mpl.Run.Function b = (s_table[name] ?? McdRun.values.builtin(name)) as Mpl.Run.Function;
-            if (b != null) return b.Apply(a);
+            if (b != null) {
+                // A worksheet function handed to a built-in becomes a math value it can call.
+                for (int i = 0; i < a.Length; i++) {
+                    if (a[i] is UserFunction) a[i] = new FunVal(new BoundFunction((UserFunction)a[i], env));
+                }
+                return b.Apply(a);
+            }
             UserFunction f = Lookup(env, locals, name) as UserFunction;
             if (f == null) throw new Condition("not_a_function", name);
             return f.Apply(env, a);
@@ -269,6 +275,23 @@ namespace Engine
         }
     }
 
+    /// <summary>A function defined in a region, called by a built-in: it sees the definitions of env.</summary>
+    public class BoundFunction : Mpl.Run.Function
+    {
+        UserFunction m_f;
+        depman.Environment m_env;
+
+        public BoundFunction(UserFunction f, depman.Environment env)
+        {
+            m_f = f;
+            m_env = env;
+        }
+
+        public override int Purity { get { return m_f.Arity; } }
+
+        public override object Apply(object[] args) { return m_f.Apply(m_env, args); }
+    }
+
     /// <summary>A function defined in a region: its parameter names and compiled body.</summary>
     public class UserFunction
     {
@@ -280,6 +303,8 @@ namespace Engine
             m_params = parameters;
             m_body = body;
         }
+
+        public int Arity { get { return m_params.Count; } }
 
         public object Apply(depman.Environment env, object[] args)
         {

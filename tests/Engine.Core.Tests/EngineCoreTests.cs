@@ -48,6 +48,10 @@ public class EngineCoreTests
         int hf = e.AddAfter(0, "(define (f y) (+ y y))", 0, 0);
         int hv = e.AddAfter(hf, "(eval (f 4))", 0, 0);
         Assert.Equal(8.0, Result(hv));
+        // handed to a built-in of the table: fold(f, 0, v) = f(f(f(0, 1), 2), 3)
+        int hg = e.AddAfter(hv, "(define (g a b) (+ a (* b b)))", 0, 0);
+        int hs = e.AddAfter(hg, "(eval (fold g 0 (op_matrix 3 1 1 2 3)))", 0, 0);
+        Assert.Equal(14.0, Result(hs));
         e.Dispose();
     }
 

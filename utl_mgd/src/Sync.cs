@@ -88,6 +88,9 @@ namespace utl_mgd
             }
         }
 
+        /// <summary>The messages waiting.</summary>
+        public int Count { get { lock (m_queue) return m_queue.Count; } }
+
         public T GetMessage()
         {
             lock (m_queue) {

@@ -105,15 +105,16 @@ namespace depman
 
 		private unsafe void CheckUptodate()
 		{
-			// Up to date only when the heap is empty and no worker is still busy. A worker still
-			// finishing a node keeps this false.
+			// Up to date only when the heap is empty, no worker is still busy and no message waits.
+			// A worker still finishing a node keeps this false. The stamp is read first: work queued
+			// after it makes a true posted here stale, and the mediator drops it.
+			int stamp = m_uptodate_mediator.Falses;
 			bool uptodate = 
 				(is_heap_empty() && 
-				m_busy_workers.Count == 0); 
-			// Posted only on a change, so no stale true can follow a later SynchronousUpToDateFalse.
+				m_busy_workers.Count == 0 && m_queue_thread.Inbox.Count == 0); 
 			if (uptodate == m_last_uptodate) return;
 			m_last_uptodate = uptodate;
-			m_uptodate_mediator.SetValue(uptodate);
+			m_uptodate_mediator.SetValueAsOf(uptodate, stamp);
 		}
 
 		private void MakeThreadAvailable(NQThreadData d)

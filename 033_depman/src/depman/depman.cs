@@ -894,13 +894,39 @@ internal class BooleanMediatorImp : BooleanMediator {
  	}
  	
  	// The constructor
-	public UpToDateMediatorImp(bool bInitialValue, utl_mgd.TaskQueue tq) : base(bInitialValue, tq) { }
+	public UpToDateMediatorImp(bool bInitialValue, utl_mgd.TaskQueue tq) : base(bInitialValue, tq) { m_tq = tq; }
  	
+	private utl_mgd.TaskQueue m_tq;
+	private int m_falses;
+
  	/// <summary>
  	/// Unlike SetValue this applies at once on the calling thread, so the state is false before the
  	/// caller goes on.
  	/// </summary>
- 	public void SynchronousUpToDateFalse() { set_value(false); }
+ 	public void SynchronousUpToDateFalse() { System.Threading.Interlocked.Increment(ref m_falses); set_value(false); }
+
+	/// <summary>The SynchronousUpToDateFalse calls so far.</summary>
+	public int Falses { get { return System.Threading.Volatile.Read(ref m_falses); } }
+
+	/// <summary>
+	/// As SetValue, but a true decided when Falses was stamp is dropped if another
+	/// SynchronousUpToDateFalse came since: it was decided before that work was queued.
+	/// </summary>
+	public void SetValueAsOf(bool b, int stamp) { m_tq.EnqueueTask(new SetAsOf(this, b, stamp)); }
+
+	class SetAsOf : utl_mgd.FunctionBase {
+		UpToDateMediatorImp m; bool b; int stamp;
+		public SetAsOf(UpToDateMediatorImp m_, bool b_, int stamp_) { m = m_; b = b_; stamp = stamp_; }
+		public override object Invoke(object[] a) {
+			m.m_mutex.WaitOne();
+			try {
+				if (!b || stamp == m.Falses) m.set_value(b);
+			} finally {
+				m.m_mutex.ReleaseMutex();
+			}
+			return null;
+		}
+	}
  	
 	public override bool Value { 
 		[ return : MarshalAs(UnmanagedType.U1) ]
