@@ -94,7 +94,7 @@ namespace Engine
         /// <summary>
         /// The value of name: a parameter of the user function being applied, else the value that
         /// the definition visible from this region gives it (an error of that definition is raised
-        /// again). An undefined name signals undefined_variable.
+        /// again), else a built-in, constant or unit. An undefined name signals undefined_variable.
         /// </summary>
         public object Lookup(depman.Environment env, IDictionary locals, string name)
         {
@@ -103,7 +103,8 @@ namespace Engine
             if (d == null) {
                 // A name no region defines may be a built-in or constant of the table, or a unit
                 // of the worksheet's unit system.
-                if (s_table.Contains(name)) return s_table[name];
+                object b = s_table[name] ?? McdRun.values.builtin(name);
+                if (b != null) return b;
                 UnitSystem units = m_depman.GetRuntimeOptions().m_unit_system;
                 DimVal unit = units == null ? null : units.Find(name);
                 if (unit != null) return unit;
@@ -115,8 +116,8 @@ namespace Engine
         }
 
         /// <summary>
-        /// Applies name to args: an operator, a function of the built-in table, or else a user
-        /// function defined in the worksheet; op_matrix builds a matrix of its rows, cols and
+        /// Applies name to args: an operator, a user function defined in the worksheet, or else a
+        /// function of the built-in table; op_matrix builds a matrix of its rows, cols and
         /// elements.
         /// </summary>
         public object Call(depman.Environment env, IDictionary locals, string name, object args)
@@ -129,17 +130,17 @@ namespace Engine
             }
             Function op = m_operators[name] as Function;
             if (op != null) return op.Invoke(a);
-            Mpl.Run.Function b = (s_table[name] ?? McdRun.values.builtin(name)) as Mpl.Run.Function;
-            if (b != null) {
-                // A worksheet function handed to a built-in becomes a math value it can call.
-                for (int i = 0; i < a.Length; i++) {
-                    if (a[i] is UserFunction) a[i] = new FunVal(new BoundFunction((UserFunction)a[i], env));
-                }
-                return b.Apply(a);
+            // A definition of the worksheet comes before the built-in of the same name.
+            object v = Lookup(env, locals, name);
+            UserFunction f = v as UserFunction;
+            if (f != null) return f.Apply(env, a);
+            FunVal b = v as FunVal;
+            if (b == null) throw new Condition("not_a_function", name);
+            // A worksheet function handed to a built-in becomes a math value it can call.
+            for (int i = 0; i < a.Length; i++) {
+                if (a[i] is UserFunction) a[i] = new FunVal(new BoundFunction((UserFunction)a[i], env));
             }
-            UserFunction f = Lookup(env, locals, name) as UserFunction;
-            if (f == null) throw new Condition("not_a_function", name);
-            return f.Apply(env, a);
+            return b.Apply(a);
         }
 
         /// <summary>The value of name after the last region.</summary>

@@ -52,6 +52,9 @@ public class EngineCoreTests
         int hg = e.AddAfter(hv, "(define (g a b) (+ a (* b b)))", 0, 0);
         int hs = e.AddAfter(hg, "(eval (fold g 0 (op_matrix 3 1 1 2 3)))", 0, 0);
         Assert.Equal(14.0, Result(hs));
+        // a worksheet definition comes before the built-in of the same name
+        int hl = e.AddAfter(hs, "(define (ln y) (* y 2))", 0, 0);
+        Assert.Equal(6.0, Result(e.AddAfter(hl, "(eval (ln 3))", 0, 0)));
         e.Dispose();
     }
 
