@@ -20,11 +20,38 @@ namespace Engine
         NodeMap m_nodes;
         Hashtable m_operators = new Hashtable();
 
+        /// <summary>
+        /// The built-in function table, 038: its static constructor runs Update(), which registers
+        /// each built-in with menufunc and keeps it, like the constants, in a field named mc_ and
+        /// the math name (other characters as _XX_ hex: mc__2F_hhmmss, mc_J0_2E_sc). The math
+        /// text finds them by that name, as the compiled modules do (menufunc keys its registry by
+        /// the implementation's method name, which several entries share).
+        /// </summary>
+        static readonly Hashtable s_table = LoadTable();
+
+        static Hashtable LoadTable()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(McdDynamicEfi.values).TypeHandle);
+            Hashtable t = new Hashtable();
+            foreach (Type c in new Type[] { typeof(mc), typeof(McdDynamicEfi.values) }) {
+                foreach (System.Reflection.FieldInfo f in c.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.FlattenHierarchy)) {
+                    object v = f.GetValue(null);
+                    if (f.Name.StartsWith("mc_") && v != null) {
+                        t[System.Text.RegularExpressions.Regex.Replace(f.Name.Substring(3), "_([0-9A-F]{2})_",
+                            m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString())] = v;
+                    }
+                }
+            }
+            return t;
+        }
+
         public MCCore12(Depman d, Interpreter i)
         {
             m_depman = d;
             m_interpreter = i;
             m_nodes = new NodeMap(d, 0, NodeMap.NewScope());
+            // The unit system of the worksheet's computations: "none", the base units M, L, T...
+            d.GetRuntimeOptions().m_unit_system = (UnitSystem)McdStaticUnitSystemNone.values.system;
         }
 
         public NodeMap Nodes { get { return m_nodes; } }
@@ -59,29 +86,38 @@ namespace Engine
             return x;
         }
 
-        /// <summary>Operator op of the math text is the built-in registered as name.</summary>
-        public void Operator(string op, string name) { m_operators[op] = name; }
+        /// <summary>Operator op of the math text is the function f (front12 hands the product's operator functions).</summary>
+        public void Operator(string op, Function f) { m_operators[op] = f; }
 
         // ---- evaluation ----
 
         /// <summary>
         /// The value of name: a parameter of the user function being applied, else the value that
         /// the definition visible from this region gives it (an error of that definition is raised
-        /// again). An undefined name signals undefined_variable.
+        /// again), else a built-in, constant or unit. An undefined name signals undefined_variable.
         /// </summary>
         public object Lookup(depman.Environment env, IDictionary locals, string name)
         {
             if (locals != null && locals.Contains(name)) return locals[name];
             IDictionary d = env.Lookup(name);
-            if (d == null) throw new Condition("undefined_variable", name);
+            if (d == null) {
+                // A name no region defines may be a built-in or constant of the table, or a unit
+                // of the worksheet's unit system.
+                object b = s_table[name] ?? McdRun.values.builtin(name);
+                if (b != null) return b;
+                UnitSystem units = m_depman.GetRuntimeOptions().m_unit_system;
+                DimVal unit = units == null ? null : units.Find(name);
+                if (unit != null) return unit;
+                throw new Condition("undefined_variable", name);
+            }
             IList errors = d["%errors"] as IList;
             if (errors != null && errors.Count > 0) throw (Exception)errors[0];
             return d["value " + name];
         }
 
         /// <summary>
-        /// Applies name to args: an operator or function of the built-in table, or else a user
-        /// function defined in the worksheet; op_matrix builds a matrix of its rows, cols and
+        /// Applies name to args: an operator, a user function defined in the worksheet, or else a
+        /// function of the built-in table; op_matrix builds a matrix of its rows, cols and
         /// elements.
         /// </summary>
         public object Call(depman.Environment env, IDictionary locals, string name, object args)
@@ -92,12 +128,19 @@ namespace Engine
                 for (int i = a.Length - 1; i >= 2; i--) list = new Mpl.Run.Cons(a[i], list);
                 return McdRun.values.init_array(((DimVal)a[0]).asDimlessInt(), ((DimVal)a[1]).asDimlessInt(), list);
             }
-            string bname = (m_operators[name] as string) ?? name;
-            Mpl.Run.Function b = McdRun.values.builtin(bname) as Mpl.Run.Function;
-            if (b != null) return b.Apply(a);
-            UserFunction f = Lookup(env, locals, name) as UserFunction;
-            if (f == null) throw new Condition("not_a_function", name);
-            return f.Apply(env, a);
+            Function op = m_operators[name] as Function;
+            if (op != null) return op.Invoke(a);
+            // A definition of the worksheet comes before the built-in of the same name.
+            object v = Lookup(env, locals, name);
+            UserFunction f = v as UserFunction;
+            if (f != null) return f.Apply(env, a);
+            FunVal b = v as FunVal;
+            if (b == null) throw new Condition("not_a_function", name);
+            // A worksheet function handed to a built-in becomes a math value it can call.
+            for (int i = 0; i < a.Length; i++) {
+                if (a[i] is UserFunction) a[i] = new FunVal(new BoundFunction((UserFunction)a[i], env));
+            }
+            return b.Apply(a);
         }
 
         /// <summary>The value of name after the last region.</summary>
@@ -146,7 +189,12 @@ namespace Engine
         }
 
         /// <summary>The names of the built-in function table.</summary>
-        public IList Builtins() { return McdRun.values.builtin_names(); }
+        public IList Builtins()
+        {
+            ArrayList l = new ArrayList();
+            foreach (DictionaryEntry e in s_table) if (e.Value is McdRun.Builtin) l.Add(e.Key);
+            return l;
+        }
 
         /// <summary>
         /// The children of an aggregate: add makes each math text, in order, a sub-region of fnode
@@ -228,6 +276,23 @@ namespace Engine
         }
     }
 
+    /// <summary>A function defined in a region, called by a built-in: it sees the definitions of env.</summary>
+    public class BoundFunction : Mpl.Run.Function
+    {
+        UserFunction m_f;
+        depman.Environment m_env;
+
+        public BoundFunction(UserFunction f, depman.Environment env)
+        {
+            m_f = f;
+            m_env = env;
+        }
+
+        public override int Purity { get { return m_f.Arity; } }
+
+        public override object Apply(object[] args) { return m_f.Apply(m_env, args); }
+    }
+
     /// <summary>A function defined in a region: its parameter names and compiled body.</summary>
     public class UserFunction
     {
@@ -239,6 +304,8 @@ namespace Engine
             m_params = parameters;
             m_body = body;
         }
+
+        public int Arity { get { return m_params.Count; } }
 
         public object Apply(depman.Environment env, object[] args)
         {
