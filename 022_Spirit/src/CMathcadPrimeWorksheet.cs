@@ -9,10 +9,8 @@ using Valbeza.Calculation;
 using Valbeza.Controls;
 using Valbeza.Controls.Core;
 using Valbeza.Controls.Core.IORegions;
-using Valbeza.Controls.EquationControl;
 using Valbeza.MathcadPrime.Automation;
 using Valbeza.Wpf;
-using Valbeza.PrimeAddon;
 
 namespace Spirit
 {

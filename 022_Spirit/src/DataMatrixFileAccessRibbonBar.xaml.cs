@@ -4,7 +4,6 @@ namespace Spirit
     using DevComponents.WpfRibbon;
     using Valbeza.Controls;
     using System.Windows;
-    using Valbeza.Controls.Excel;
 
     public partial class DataMatrixFileAccessRibbonBar : RibbonBar
     {

@@ -2,9 +2,6 @@ namespace Spirit
 {
     using DevComponents.WpfRibbon;
     using Valbeza.Controls;
-    using Valbeza.Application.View;
-    using Valbeza.Controls.Entry;
-    using Valbeza.Document.Base;
     using System.Windows;
     
     public partial class DataMatrixRowsAndColumnsRibbonBar : RibbonBar

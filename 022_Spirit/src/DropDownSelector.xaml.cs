@@ -6,7 +6,6 @@ using System.Windows.Data;
 using DevComponents.WpfRibbon;
 using Valbeza.Controls;
 using static Valbeza.DebugTools;
-using Valbeza.Extensions;
 using Valbeza.Xml;
 using System.Windows.Controls;
 using Valbeza.Controls.Plots;
@@ -106,7 +105,7 @@ using Valbeza.Controls.Plots;
         protected static void HandleCurrentValueChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             DropDownSelector selector = d as DropDownSelector;
-            DevAssert.False(selector == null);
+            FailAssertionIf(selector == null);
             selector.UpdateChildrenToValue(e.NewValue);
         }
 

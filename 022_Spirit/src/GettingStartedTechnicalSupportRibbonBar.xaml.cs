@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using DevComponents.WpfRibbon;
-using Valbeza.Framework.Commands;
 
 namespace Spirit
 {

@@ -1,10 +1,8 @@
 using System.ComponentModel.Design;
 using System.Windows;
 using System.Windows.Controls;
-using DesignerHosting;
 using DevComponents.WpfRibbon;
 using Valbeza.Controls;
-using Valbeza.Windows.Design;
 
 namespace Spirit
 {

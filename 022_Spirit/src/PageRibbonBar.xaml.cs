@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Threading;
 
-using Valbeza.Serializer.Definition;
 
 using DevComponents.WpfRibbon;
 

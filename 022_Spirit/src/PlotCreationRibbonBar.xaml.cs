@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Valbeza.Serializer.Definition;
 
 using DevComponents.WpfRibbon;
 

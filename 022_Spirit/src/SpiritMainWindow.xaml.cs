@@ -35,10 +35,7 @@ namespace Spirit
     using Valbeza.Controls.Core.Dialogs;
     using Valbeza.Controls.Core.IORegions;
     using Valbeza.Controls.Core.Serialization;
-    using Valbeza.Controls.ExcelComponent.Model;
-    using Valbeza.Controls.IO.IOManager;
     using Valbeza.Controls.Worksheet;
-    using Valbeza.Core.Serialization;
     using Valbeza.FunctionalitiesLimitation;
     using Valbeza.Services;
     using Valbeza.Wpf;
@@ -383,8 +380,8 @@ namespace Spirit
             extendedCommands.RegisterCommands();
 
             // tooltip open, close events
-            EventManager.RegisterClassHandler(typeof(ToolTip), ToolTip.OpenedEvent, new RoutedEventHandler(ToolTipOpened));
-            EventManager.RegisterClassHandler(typeof(ToolTip), ToolTip.ClosedEvent, new RoutedEventHandler(ToolTipClosed));
+            EventManager.RegisterClassHandler(typeof(ToolTip), System.Windows.Controls.ToolTip.OpenedEvent, new RoutedEventHandler(ToolTipOpened));
+            EventManager.RegisterClassHandler(typeof(ToolTip), System.Windows.Controls.ToolTip.ClosedEvent, new RoutedEventHandler(ToolTipClosed));
             InitializeHelpIds();
 
             // Licensing, template folders and the first document wait for Loaded. isEmbedding is

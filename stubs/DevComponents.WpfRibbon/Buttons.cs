@@ -202,6 +202,7 @@ namespace DevComponents.WpfRibbon
 
         private void OpenPopup()
         {
+            RibbonCommandManager.Extend(this);
             var preview = new RoutedEventArgs(PreviewOpenPopupEvent, this);
             RaiseEvent(preview);
             if (preview.Handled || Popup == null)

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using Valbeza;
 using Valbeza.FunctionalitiesLimitation;
-using Valbeza.Varun;
 
 namespace Spirit.MruFiles
 {
