@@ -10,8 +10,6 @@ namespace Valbeza.FeLines
   using Valbeza.Calculation;
   using Valbeza.Controls;
   using Valbeza.Controls.Core;
-  using Valbeza.Controls.Plots.Plot3D.View;
-  using Valbeza.Controls.WindowsPresentationFramework;
   using Valbeza.SpiritAutomation;
   using Valbeza.Wpf;
   using Spirit;
