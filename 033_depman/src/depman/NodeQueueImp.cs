@@ -110,10 +110,11 @@ namespace depman
 			bool uptodate = 
 				(is_heap_empty() && 
 				m_busy_workers.Count == 0); 
-			// Posted only on a change, so no stale true can follow a later SynchronousUpToDateFalse.
+			// Posted only on a change. The mediator applies it later, on the task queue, and drops a
+			// true whose generation an enqueue has since overtaken.
 			if (uptodate == m_last_uptodate) return;
 			m_last_uptodate = uptodate;
-			m_uptodate_mediator.SetValue(uptodate);
+			m_uptodate_mediator.SetValue(uptodate, m_generation);
 		}
 
 		private void MakeThreadAvailable(NQThreadData d)
@@ -279,20 +280,20 @@ namespace depman
 				    ? MsgCode.MSG_PREPEND_SYM : MsgCode.MSG_APPEND_SYM;
 			    Msg msg = new Msg(code, p, PositionNative.GetOrder((PositionBase*)p), d);
 			    m_queue_thread.Inbox.PutMessage(msg);
+       		    // The up-to-date flag is cleared right away, so a caller checking it straight after
+       		    // Enqueue never sees a stale true. The new generation follows the node to the queue
+       		    // thread, in enqueue order.
+			    Msg m4;
+			    m4.Code = MsgCode.MSG_UPDATE_NONLEAF_NODES_SYN;
+			    m4.Data1 = 0;
+			    m4.Data2 = m_uptodate_mediator.SynchronousUpToDateFalse();
+			    m4.Sender = d;
+			    m_queue_thread.Inbox.PutMessage(m4);
             }
             finally
             {
                 m_thread_context.ReleaseMutex(false);
             }
-       		// The up-to-date flag is cleared right away, so a caller checking it straight after
-       		// Enqueue never sees a stale true.
-       		m_uptodate_mediator.SynchronousUpToDateFalse();
-			Msg m4;
-			m4.Code = MsgCode.MSG_UPDATE_NONLEAF_NODES_SYN;
-			m4.Data1 = 0;
-			m4.Data2 = 0;
-			m4.Sender = d;
-			m_queue_thread.Inbox.PutMessage(m4);
 			// The queue thread is woken only under automatic calculation. Otherwise the node waits
 			// until SetAutoCalc(true).
 			if (m_autocalc)

@@ -12,6 +12,8 @@ namespace depman
 		// Positions waiting for a worker, in queue order (the native heap).
 		private readonly List<IntPtr> m_pending = new List<IntPtr>();
 		private bool m_last_uptodate = true;
+		// The generation of the last enqueue this thread has seen.
+		private int m_generation;
 
 		public NodeQueueImp(SharedThreadContext tc, utl_mgd.TaskQueue c, utl_mgd.SafeMutex m)
 		{
@@ -56,6 +58,11 @@ namespace depman
 				case MsgCode.MSG_SET_NUM_THREADS:
 					SetWorkers(m.Data1);
 					m.Sender.Inbox.PutMessage(m);
+					break;
+				case MsgCode.MSG_UPDATE_NONLEAF_NODES_SYN:
+					// The enqueue has set the flag false already, so a true is posted again from here.
+					m_generation = m.Data2;
+					m_last_uptodate = false;
 					break;
 				case MsgCode.MSG_INTERRUPT_THREAD:
 					m_thread_context.Abort(m.Data2);

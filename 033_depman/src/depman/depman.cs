@@ -778,7 +778,7 @@ internal class BooleanMediatorImp : BooleanMediator {
 	private Engine.BooleanCallback m_callback;
 	private utl_mgd.SafeEvent m_event;
 	private bool m_value;
-	private utl_mgd.TaskQueue m_task_queue;
+	protected utl_mgd.TaskQueue m_task_queue;
 	
 	protected virtual void set_value(bool b)
 	{
@@ -896,11 +896,55 @@ internal class BooleanMediatorImp : BooleanMediator {
  	// The constructor
 	public UpToDateMediatorImp(bool bInitialValue, utl_mgd.TaskQueue tq) : base(bInitialValue, tq) { }
  	
+ 	// The enqueues so far; each one starts a generation of the value.
+ 	private int m_generation;
+ 	
  	/// <summary>
  	/// Unlike SetValue this applies at once on the calling thread, so the state is false before the
- 	/// caller goes on.
+ 	/// caller goes on. Returns the new generation, which the enqueue hands to the queue thread.
  	/// </summary>
- 	public void SynchronousUpToDateFalse() { set_value(false); }
+ 	public int SynchronousUpToDateFalse()
+ 	{
+ 		m_mutex.WaitOne();
+ 		try {
+ 			m_generation++;
+ 			set_value(false);
+ 			return m_generation;
+ 		} finally {
+ 			m_mutex.ReleaseMutex();
+ 		}
+ 	}
+ 	
+ 	/// <summary>
+ 	/// The queue thread's state once it has seen the enqueue of that generation. It is applied on
+ 	/// the task queue, so a true that a later enqueue overtook is dropped there.
+ 	/// </summary>
+ 	public void SetValue(bool b, int generation)
+ 	{
+ 		m_task_queue.EnqueueTask(new SetValueF(this, b, generation));
+ 	}
+ 	
+ 	private class SetValueF : utl_mgd.FunctionBase {
+ 		private readonly UpToDateMediatorImp m_mediator;
+ 		private readonly bool m_value;
+ 		private readonly int m_gen;
+ 		
+ 		public SetValueF(UpToDateMediatorImp mediator, bool b, int generation) {
+ 			m_mediator = mediator;
+ 			m_value = b;
+ 			m_gen = generation;
+ 		}
+ 		
+ 		public override object Invoke(object[] a) {
+ 			m_mediator.m_mutex.WaitOne();
+ 			try {
+ 				if (!m_value || m_gen == m_mediator.m_generation) m_mediator.set_value(m_value);
+ 			} finally {
+ 				m_mediator.m_mutex.ReleaseMutex();
+ 			}
+ 			return null;
+ 		}
+ 	}
  	
 	public override bool Value { 
 		[ return : MarshalAs(UnmanagedType.U1) ]
