@@ -88,9 +88,6 @@ namespace utl_mgd
             }
         }
 
-        /// <summary>The messages waiting.</summary>
-        public int Count { get { lock (m_queue) return m_queue.Count; } }
-
         public T GetMessage()
         {
             lock (m_queue) {

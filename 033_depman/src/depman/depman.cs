@@ -778,7 +778,7 @@ internal class BooleanMediatorImp : BooleanMediator {
 	private Engine.BooleanCallback m_callback;
 	private utl_mgd.SafeEvent m_event;
 	private bool m_value;
-	private utl_mgd.TaskQueue m_task_queue;
+	protected utl_mgd.TaskQueue m_task_queue;
 	
 	protected virtual void set_value(bool b)
 	{
@@ -894,39 +894,57 @@ internal class BooleanMediatorImp : BooleanMediator {
  	}
  	
  	// The constructor
-	public UpToDateMediatorImp(bool bInitialValue, utl_mgd.TaskQueue tq) : base(bInitialValue, tq) { m_tq = tq; }
+	public UpToDateMediatorImp(bool bInitialValue, utl_mgd.TaskQueue tq) : base(bInitialValue, tq) { }
  	
-	private utl_mgd.TaskQueue m_tq;
-	private int m_falses;
-
+ 	// The enqueues so far; each one starts a generation of the value.
+ 	private int m_generation;
+ 	
  	/// <summary>
  	/// Unlike SetValue this applies at once on the calling thread, so the state is false before the
- 	/// caller goes on.
+ 	/// caller goes on. Returns the new generation, which the enqueue hands to the queue thread.
  	/// </summary>
- 	public void SynchronousUpToDateFalse() { System.Threading.Interlocked.Increment(ref m_falses); set_value(false); }
-
-	/// <summary>The SynchronousUpToDateFalse calls so far.</summary>
-	public int Falses { get { return System.Threading.Volatile.Read(ref m_falses); } }
-
-	/// <summary>
-	/// As SetValue, but a true decided when Falses was stamp is dropped if another
-	/// SynchronousUpToDateFalse came since: it was decided before that work was queued.
-	/// </summary>
-	public void SetValueAsOf(bool b, int stamp) { m_tq.EnqueueTask(new SetAsOf(this, b, stamp)); }
-
-	class SetAsOf : utl_mgd.FunctionBase {
-		UpToDateMediatorImp m; bool b; int stamp;
-		public SetAsOf(UpToDateMediatorImp m_, bool b_, int stamp_) { m = m_; b = b_; stamp = stamp_; }
-		public override object Invoke(object[] a) {
-			m.m_mutex.WaitOne();
-			try {
-				if (!b || stamp == m.Falses) m.set_value(b);
-			} finally {
-				m.m_mutex.ReleaseMutex();
-			}
-			return null;
-		}
-	}
+ 	public int SynchronousUpToDateFalse()
+ 	{
+ 		m_mutex.WaitOne();
+ 		try {
+ 			m_generation++;
+ 			set_value(false);
+ 			return m_generation;
+ 		} finally {
+ 			m_mutex.ReleaseMutex();
+ 		}
+ 	}
+ 	
+ 	/// <summary>
+ 	/// The queue thread's state once it has seen the enqueue of that generation. It is applied on
+ 	/// the task queue, so a true that a later enqueue overtook is dropped there.
+ 	/// </summary>
+ 	public void SetValue(bool b, int generation)
+ 	{
+ 		m_task_queue.EnqueueTask(new SetValueF(this, b, generation));
+ 	}
+ 	
+ 	private class SetValueF : utl_mgd.FunctionBase {
+ 		private readonly UpToDateMediatorImp m_mediator;
+ 		private readonly bool m_value;
+ 		private readonly int m_gen;
+ 		
+ 		public SetValueF(UpToDateMediatorImp mediator, bool b, int generation) {
+ 			m_mediator = mediator;
+ 			m_value = b;
+ 			m_gen = generation;
+ 		}
+ 		
+ 		public override object Invoke(object[] a) {
+ 			m_mediator.m_mutex.WaitOne();
+ 			try {
+ 				if (!m_value || m_gen == m_mediator.m_generation) m_mediator.set_value(m_value);
+ 			} finally {
+ 				m_mediator.m_mutex.ReleaseMutex();
+ 			}
+ 			return null;
+ 		}
+ 	}
  	
 	public override bool Value { 
 		[ return : MarshalAs(UnmanagedType.U1) ]
