@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using Valbeza.Controls.Core;
 
@@ -7,5 +8,15 @@ namespace Valbeza.Controls
     public class SpecTableControl : Control
     {
         public IEquationControl ActiveCell { get; set; }
+
+        /// <summary>Hands keyboard focus on to the cell being edited, else takes it itself.</summary>
+        public void DelegateFocus()
+        {
+            var cell = ActiveCell as IInputElement;
+            if (cell == null || !cell.Focus())
+            {
+                Focus();
+            }
+        }
     }
 }

@@ -32,25 +32,3 @@ namespace Valbeza.Calculation.Core
         }
     }
 }
-
-namespace Valbeza.Wpf
-{
-    using System;
-    using System.Windows;
-    using System.Windows.Media.Imaging;
-
-    public static class ImageUtils
-    {
-        /// <summary>Loads the image at once, so the file is not kept open.</summary>
-        public static BitmapImage CreateBitmapImageWithCacheOptions(Uri uri)
-        {
-            var image = new BitmapImage();
-            image.BeginInit();
-            image.CacheOption = BitmapCacheOption.OnLoad;
-            image.UriSource = uri;
-            image.EndInit();
-            return image;
-        }
-    }
-
-}

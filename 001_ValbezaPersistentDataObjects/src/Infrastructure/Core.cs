@@ -96,8 +96,6 @@ namespace Valbeza.Controls.Core
 
     public enum PageOrientation { Portrait, Landscape }
 
-    public enum PageMarginType { Type1, Type2, Type3 }
-
     /// <summary>Page sizes in device-independent pixels (1/96 inch).</summary>
     public static class PageLayoutConstants
     {

@@ -52,16 +52,35 @@ namespace Valbeza.SpiritAutomation
     }
 
     /// <summary>Counts the main window's document events since the last Reset.</summary>
-    public class SpiritApplicationEventListener
+    public class SpiritApplicationEventListener : System.IDisposable
     {
         private readonly Dictionary<SpiritApplicationEventNames, int> _counts = new Dictionary<SpiritApplicationEventNames, int>();
+        private readonly SpiritMainWindow _window;
+        private readonly System.Action<string, string, string, string> _renamed;
+        private readonly System.Action<string, string> _closed;
+        private readonly System.Action<Valbeza.Controls.Core.IEngineeringDocument> _saved;
+        private readonly System.Action<Valbeza.Controls.Core.IEngineeringDocument> _modified;
 
         public SpiritApplicationEventListener(SpiritMainWindow window)
         {
-            window.DocumentRenamed += (oldPath, oldName, newPath, newName) => Record(SpiritApplicationEventNames.DocumentRenamed);
-            window.DocumentClosed += (path, name) => Record(SpiritApplicationEventNames.DocumentClosed);
-            window.DocumentSaved += document => Record(SpiritApplicationEventNames.DocumentSaved);
-            window.DocumentModified += document => Record(SpiritApplicationEventNames.DocumentModified);
+            _window = window;
+            _renamed = (oldPath, oldName, newPath, newName) => Record(SpiritApplicationEventNames.DocumentRenamed);
+            _closed = (path, name) => Record(SpiritApplicationEventNames.DocumentClosed);
+            _saved = document => Record(SpiritApplicationEventNames.DocumentSaved);
+            _modified = document => Record(SpiritApplicationEventNames.DocumentModified);
+            window.DocumentRenamed += _renamed;
+            window.DocumentClosed += _closed;
+            window.DocumentSaved += _saved;
+            window.DocumentModified += _modified;
+        }
+
+        /// <summary>Stops counting: unhooks the window's events, so a closed window keeps no listener.</summary>
+        public void Dispose()
+        {
+            _window.DocumentRenamed -= _renamed;
+            _window.DocumentClosed -= _closed;
+            _window.DocumentSaved -= _saved;
+            _window.DocumentModified -= _modified;
         }
 
         public int Count(SpiritApplicationEventNames eventName)

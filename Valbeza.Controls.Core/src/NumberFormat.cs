@@ -1,0 +1,7 @@
+namespace Valbeza.Controls.Core
+{
+    /// <summary>Number format constants, listed to the test scripts by FeLines; no part names one yet.</summary>
+    public static class NumberFormat
+    {
+    }
+}

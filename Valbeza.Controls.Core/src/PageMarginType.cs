@@ -1,0 +1,4 @@
+namespace Valbeza.Controls.Core
+{
+    public enum PageMarginType { Type1, Type2, Type3 }
+}

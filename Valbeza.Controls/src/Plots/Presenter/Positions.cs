@@ -1,0 +1,7 @@
+namespace Valbeza.Controls.Plots.Presenter
+{
+    /// <summary>Listed to the test scripts by FeLines; no part names its values yet.</summary>
+    public enum Positions
+    {
+    }
+}
