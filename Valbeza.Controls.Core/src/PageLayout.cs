@@ -11,6 +11,8 @@ namespace Valbeza.Controls.Core
         Letter,
         Legal,
         Ledger,
+        /// <summary>The same 11 x 17 inch page under its other name.</summary>
+        Tabloid = Ledger,
         A3,
         A4,
         A5,

@@ -92,10 +92,6 @@ namespace Valbeza.Controls.Core
 {
     using System.Windows.Media.Media3D;
 
-    public enum PageSize { Letter, Legal, Tabloid, A3, A4, A5 }
-
-    public enum PageOrientation { Portrait, Landscape }
-
     /// <summary>Page sizes in device-independent pixels (1/96 inch).</summary>
     public static class PageLayoutConstants
     {
