@@ -226,6 +226,8 @@ namespace depman
     		// Blocks until the queue thread answers, so disposal does not return while it is still
     		// running.
     		msg = d.Inbox.GetMessage();
+			// Nor while a stopped worker still holds a position: the positions are freed next.
+			foreach (NQThreadData w in m_aborted_workers.Values) w.Thread.Join();
 		}
 
 		public SharedThreadContext GetSharedThreadContext()
