@@ -123,6 +123,7 @@
       (setf *handle-factory* hf)
       (dotnet.Operator core "+" Elveno.Core.add)
       (dotnet.Operator core "-" Elveno.Core.sub)
+      (dotnet.Operator core "neg" Elveno.Core.neg)
       (dotnet.Operator core "*" Elveno.Matrix.mult)
       (dotnet.Operator core "/" Elveno.Matrix.div)
       (dotnet.Operator core "^" Elveno.Matrix.pwr)

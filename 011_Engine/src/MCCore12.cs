@@ -128,6 +128,8 @@ namespace Engine
                 for (int i = a.Length - 1; i >= 2; i--) list = new Mpl.Run.Cons(a[i], list);
                 return McdRun.values.init_array(((DimVal)a[0]).asDimlessInt(), ((DimVal)a[1]).asDimlessInt(), list);
             }
+            // The emitter writes a negation as - with one operand.
+            if (name == "-" && a.Length == 1) name = "neg";
             Function op = m_operators[name] as Function;
             if (op != null) return op.Invoke(a);
             // A definition of the worksheet comes before the built-in of the same name.

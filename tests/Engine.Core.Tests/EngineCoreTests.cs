@@ -39,6 +39,7 @@ public class EngineCoreTests
         Assert.Equal(4.0, Result(hy));
         e.Update(hx, "(define x 5)", 0, 0);
         Assert.Equal(6.0, Result(hy));
+        Assert.Equal(-5.0, Result(e.AddAfter(hy, "(eval (- x))", 0, 0)));
         e.Dispose();
     }
 
