@@ -1,8 +1,11 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
+using System.Xml.Linq;
 using LicenseService;
 using LicenseWizard;
 using LicenseWizard.Model;
@@ -11,7 +14,8 @@ using Valbeza.ThirdParty;
 using Xunit;
 
 // The wizard's pages and the helper hold WPF types, which Mono lacks: these tests go through the
-// command-line arguments, the service client with the messages the helper sends, and ProductSpy.
+// command-line arguments, the service client with the messages the helper sends, ProductSpy, and
+// the account page's lists as its markup holds them.
 public class LicenseWizardTests
 {
 	[Fact]
@@ -54,5 +58,18 @@ public class LicenseWizardTests
 		var checkLicense = typeof(ProductSpy).GetMethod("CheckLicense", BindingFlags.NonPublic | BindingFlags.Static);
 		Assert.False((bool)checkLicense.Invoke(null, new object[] { ProductName.MathcadPrime }));
 		Assert.False((bool)checkLicense.Invoke(null, new object[] { ProductName.MathcadClassic }));
+	}
+
+	[Fact]
+	public void AccountPageListsEveryCountryWithStatesAndTheirStates()
+	{
+		var page = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CreateVALBEZAAccountPage.xaml"));
+		Func<string, string[]> codes = list => page.Descendants().Single(e => (string)e.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Name") == list)
+			.Elements().Select(e => ((string)e.Attribute("Code")).ToLower()).ToArray();
+		// The countries SetProvinceStateSelection switches on, each with its own list.
+		Assert.Subset(codes("COUNTRY").ToHashSet(), new[] { "us", "ca", "jp" }.ToHashSet());
+		Assert.Equal(51, codes("USSTATES").Length);
+		Assert.Equal(13, codes("CAPROVINCESS").Length);
+		Assert.Equal(47, codes("JPPERFECTURES").Length);
 	}
 }
