@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Valbeza.Controls.Core;
 using Valbeza.IO;
 using Valbeza.Services;
 using Valbeza.ThirdParty;
@@ -30,6 +31,8 @@ namespace Valbeza.FeLines
             AppServiceRegistry.AddService<IDialogManager>(responseHandler);
             AppServiceRegistry.AddService<IFileOperationsProvider>(new FileOperationsProvider());
             AppServiceRegistry.AddService<IExceptionLogger>(new ExceptionLogger { SubProduct = SubProductName });
+            AppServiceRegistry.AddService<IPrimeExceptionLogger>(new PrimeExceptionLogger());
+            AppServiceRegistry.AddService<IFrameworkElementFacade>(new FrameworkElementFacade());
 
             var runner = FeLinesRunner.CreateRunner(options);
             if (!string.IsNullOrEmpty(options.Culture))
