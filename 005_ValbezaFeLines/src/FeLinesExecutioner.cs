@@ -52,6 +52,23 @@ namespace Valbeza.FeLines
             _scope.SetVariable(variableName, value);
         }
 
+        /// <summary>
+        /// Each type under its name (LineStyle::Solid), each type with constants, unless an enum,
+        /// under its name with Constants (NumberFormatConstants::X), as felines lists them; in
+        /// this and each later scope.
+        /// </summary>
+        public void DefineConstants(IEnumerable<Type> types, IEnumerable<Type> typesWithConstants)
+        {
+            foreach (var type in types)
+            {
+                DefineGlobalVariable(type.Name, type);
+            }
+            foreach (var type in typesWithConstants)
+            {
+                DefineGlobalVariable(type.IsEnum ? type.Name : type.Name + "Constants", type);
+            }
+        }
+
         /// <summary>False only for code that further lines would complete; code with errors is valid, and fails when run.</summary>
         public bool IsCodeValid(string code)
         {
@@ -73,9 +90,10 @@ namespace Valbeza.FeLines
             return Run(() => _engine.Execute(code, _scope));
         }
 
-        /// <summary>A fresh scope: the globals defined so far and the included files, without the last test's variables.</summary>
+        /// <summary>A fresh scope: the globals defined so far and the included files, without the last test's variables; no timeouts counted yet.</summary>
         public void InitializeScriptScope()
         {
+            _timeouts = 0;
             _scope = _engine.CreateScope();
             foreach (var global in _globals)
             {

@@ -284,6 +284,11 @@ namespace Valbeza.FeLines
 
             // Make the felines object available to the Ruby code.
             _executioner.DefineGlobalVariable(RubyVariableFeLines, _feLines);
+            // The enums and constants felines lists, under the names it lists them by.
+            if (_feLines != null)
+            {
+                _executioner.DefineConstants(_feLines.EnumsToConvert.Concat(_feLines.StaticClassesToConvert), _feLines.TypesWithConstantsToConvert);
+            }
             // Load felines.rb and see what happens...
             var currentDirectory = Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(FeLinesRunner)).Location);
             // felines.rb is loaded from the folder that holds this assembly, not from the working

@@ -10,6 +10,10 @@ namespace Valbeza.FeLines
 
         Type[] EnumsToConvert { get; }
 
+        Type[] TypesWithConstantsToConvert { get; }
+
+        Type[] StaticClassesToConvert { get; }
+
         /// <summary>
         /// Because this is a Func event, with several subscribers only the last handler's result is
         /// returned.

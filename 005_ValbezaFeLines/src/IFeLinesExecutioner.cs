@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Windows.Threading;
 using Valbeza.TestFramework;
 
@@ -8,6 +10,8 @@ namespace Valbeza.FeLines
         void IncludeFile(string filePath);
 
         void DefineGlobalVariable(string variableName, object value);
+
+        void DefineConstants(IEnumerable<Type> types, IEnumerable<Type> typesWithConstants);
 
         bool IsCodeValid(string code);
 
