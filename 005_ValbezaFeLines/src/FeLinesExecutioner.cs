@@ -53,9 +53,9 @@ namespace Valbeza.FeLines
         }
 
         /// <summary>
-        /// Each type under its name (LineStyle::Solid), each type with constants, unless an enum,
-        /// under its name with Constants (NumberFormatConstants::X), as felines lists them; in
-        /// this and each later scope.
+        /// The short names felines lists, for this scope and each later one: a type by its name
+        /// (LineStyle::Solid), a class of constants by its name and Constants
+        /// (NumberFormatConstants::X).
         /// </summary>
         public void DefineConstants(IEnumerable<Type> types, IEnumerable<Type> typesWithConstants)
         {
