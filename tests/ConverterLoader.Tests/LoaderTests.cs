@@ -1,6 +1,10 @@
+using System;
 using System.Collections;
 using System.IO;
+using System.IO.Packaging;
+using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
 using ConverterLoader;
 using ConverterShared;
 using Xunit;
@@ -21,16 +25,22 @@ public class LoaderTests
     }
 
     [Fact]
-    public void ConvertWritesTheOutputAndALogThroughTheHost()
+    public void ConvertWritesAPackageOfTheWorksheetsRegionsAndALogThroughTheHost()
     {
         string dir = Dir(), source = Path.Combine(dir, "a.xmcd"), target = Path.Combine(dir, "a.mcdx");
-        File.WriteAllText(source, "<worksheet version=\"3.0.3\"/>");
+        File.WriteAllText(source, "<worksheet version='3.0.3' xmlns='http://schemas.selnozo.com/worksheet30' xmlns:ml='http://schemas.selnozo.com/math30'><regions>" +
+            "<region region-id='2' left='10' top='200'><math><ml:eval><ml:id>x</ml:id></ml:eval></math></region>" +
+            "<region region-id='1' left='0' top='100'><pageBreak/></region></regions></worksheet>");
         using (var loader = new XmcdToMcdxConverter(Messages))
         {
             Assert.True(loader.CanConversionProceed);
             Assert.Equal(ConverterResults.S_OK, loader.ConvertWorksheet(source, target, "14/15"));
         }
-        Assert.Equal("<worksheet version=\"3.0.3\"/>", File.ReadAllText(target));
+        using (Package package = Package.Open(target, FileMode.Open, FileAccess.Read))
+        {
+            var worksheet = XDocument.Load(package.GetPart(new Uri("/mathcad/worksheet.xml", UriKind.Relative)).GetStream());
+            Assert.Equal(new[] { "pageBreak", "math" }, worksheet.Descendants(XName.Get("region", "http://schemas.selnozo.com/worksheet50")).Select(r => r.Elements().First().Name.LocalName));
+        }
         var log = new XmlDocument();
         log.Load(LogUtilities.GetLogFile(target));
         Assert.Equal(source, log.SelectSingleNode("/converter/messages/message/@source").Value);

@@ -26,6 +26,7 @@ namespace ConverterLoader
         private dynamic _application;
         private volatile bool _running;
         private volatile bool _abortRequested;
+        private string _failure;
 
         public XmcdToMcdxConverter(IDictionary messages)
         {
@@ -67,6 +68,7 @@ namespace ConverterLoader
         public ConverterResults ConvertWorksheet(string originalFileName, string destinationFileName, string mathcadVersion)
         {
             _abortRequested = false;
+            _failure = null;
             ConverterResults result = Convert(originalFileName, destinationFileName);
             if (result != ConverterResults.E_FAIL_WORKSHEET_NAME_ERROR)
             {
@@ -135,8 +137,9 @@ namespace ConverterLoader
                 if (_abortRequested) return ConverterResults.S_ABORTED_BY_USER;
                 return File.Exists(destinationFileName) ? ConverterResults.S_OK : ConverterResults.E_FAIL_MCDX_CONVERTER_INTERNAL_ERROR;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                _failure = e.Message;
                 return _abortRequested ? ConverterResults.S_ABORTED_BY_USER : ConverterResults.E_FAIL_MATHCAD_COM_UNKNOWN_ERROR;
             }
             finally
@@ -210,7 +213,8 @@ namespace ConverterLoader
                 writer.WriteEndElement();
                 writer.WriteElementString("details", string.Format(
                     "Source: {0}{4}Destination: {1}{4}Worksheet version: {2}{4}Result: {3}",
-                    originalFileName, destinationFileName, version, result, Environment.NewLine));
+                    originalFileName, destinationFileName, version, result, Environment.NewLine) +
+                    (_failure == null ? "" : Environment.NewLine + "Message: " + _failure));
                 writer.WriteEndElement();
             }
         }
