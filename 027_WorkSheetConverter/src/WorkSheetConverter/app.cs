@@ -14,6 +14,9 @@ namespace WorkSheetConverter
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>The worksheets of the command line, which the main window lists when it opens.</summary>
+        internal static string[] SourcePaths { get; private set; }
+
         /// <summary>
         /// Handles exceptions no thread caught. The exception is logged only if it is an Exception
         /// and a logger is registered, and the process always exits with -1.
@@ -73,6 +76,7 @@ namespace WorkSheetConverter
             // The culture is applied only after parsing succeeds. It applies to the current thread
             // only.
             SetupCultureInfo(argsBlock.Culture);
+            SourcePaths = argsBlock.SourcePaths;
         }
 
         static void SetupCultureInfo(string culture)

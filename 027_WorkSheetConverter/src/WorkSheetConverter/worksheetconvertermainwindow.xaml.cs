@@ -53,6 +53,7 @@ namespace WorkSheetConverter
                 PauseOrResumeConversion,
                 OnPauseOrResumeConversion,
                 OnCanPauseOrResumeConversion));
+            ConverterControl.AddSourceWorksheets(App.SourcePaths);
         }
 
         private void OnAddWorksheet(object sender, ExecutedRoutedEventArgs e)
