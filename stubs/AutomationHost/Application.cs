@@ -3,8 +3,9 @@
 // worksheets only (a binary .mcd is refused), reports no regions, and draws nothing. SaveAs to the
 // new format does the program's part of the conversion through 037's CMcdxConverter: the worksheet's
 // settings (no header or footer images), each region by the kind of its content, one it refuses as an
-// image (a blank of the region's size), then CreateMcdxFile writes the package. The loader creates it
-// by the name in its ConverterHost setting: "AutomationHost.Application, AutomationHost".
+// image, then CreateMcdxFile writes the package. Its image of a picture or a refused region is a blank
+// of the region's size. The loader creates it by the name in its ConverterHost setting:
+// "AutomationHost.Application, AutomationHost".
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -114,13 +115,20 @@ namespace AutomationHost
                 if (area != null)
                     foreach (XmlElement inner in region.GetElementsByTagName("region", region.NamespaceURI))
                         area.AddIncludedRegionID(uint.Parse(inner.GetAttribute("region-id")));
-                if (converter.AddRegion(converted)) return;
+                var picture = converted as IPictureRegion;
+                if (picture != null) picture.AddPicture(Image(region, images), ImageType.PNG, 100);
+                if (!converter.AddRegion(converted) && !converter.AddRegionAsImage(converted, Image(region, images)))
+                    throw new InvalidOperationException("Region " + region.GetAttribute("region-id") + " (" + kind + ") could not be converted, nor added as an image.");
+            }
+
+            /// <summary>What the stand-in draws of a region: a blank PNG of its size.</summary>
+            private static string Image(XmlElement region, List<string> images)
+            {
                 string image = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
                 images.Add(image);
                 using (var bitmap = new Bitmap(Size(region, "width"), Size(region, "height")))
                     bitmap.Save(image, ImageFormat.Png);
-                if (!converter.AddRegionAsImage(converted, image))
-                    throw new InvalidOperationException("Region " + region.GetAttribute("region-id") + " (" + kind + ") could not be converted, nor added as an image.");
+                return image;
             }
 
             private static int Size(XmlElement region, string name)
