@@ -176,7 +176,9 @@
 (setf iengine/remove (lambda (h) (dotnet.RemoveFrontNode *nodes* h False)))
 (setf iengine/update (lambda (h expr priority) (set-math h expr priority)))
 (setf iengine/replace (lambda (h expr priority) (set-math h expr priority)))
-(setf iengine/set-value (lambda (h valuespec) (progn (set-math h nil 0) (set-region-value h valuespec))))
+;; The value read from valuespec (2.5, "text", (op_matrix rows cols ...)) becomes what region h defines.
+(setf iengine/set-value
+  (lambda (h valuespec) (set-math h (dotnet.ValueForm *core* (iengine/get-defined h) valuespec) 0)))
 
 (setf iengine/set-priority (lambda (h p) (dotnet.SetPriority *core* h p)))
 (setf iengine/get-priority (lambda (h) (dotnet.GetPriority *core* h)))

@@ -166,6 +166,12 @@ namespace Engine
             return d;
         }
 
+        /// <summary>The math of a region set to the value read from valuespec: it defines the name it defined before, if any.</summary>
+        public string ValueForm(IList defined, string valuespec)
+        {
+            return defined != null && defined.Count > 0 ? "(define " + defined[0] + " " + valuespec + ")" : valuespec;
+        }
+
         /// <summary>The region's value once the dependency manager is up to date.</summary>
         public IDictionary Value(int fnode, bool sync)
         {

@@ -874,6 +874,12 @@ namespace Spirit
 
         private void UpdateShowLicenseErrorProperty()
         {
+            // The licence manager reports from the thread that checked the licence out (after the wizard's exit, a pool thread).
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.BeginInvoke(new Action(UpdateShowLicenseErrorProperty));
+                return;
+            }
             DependencyProperty property = ShowLicenseErrorProperty;
             // True for commercial or subscription licenses, or when DaysLeft is known and below 30
             // (29 counts, 30 does not). A null DaysLeft counts only through the license type.

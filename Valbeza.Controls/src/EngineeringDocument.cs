@@ -26,7 +26,8 @@ namespace Valbeza.Controls
     /// <summary>
     /// The WPF document: a control whose worksheet holds the regions and computes them through the
     /// engine. It opens and saves the package's worksheet part (one math element per region, the
-    /// region's engine request as its text) and prints the worksheet.
+    /// region's engine request as its text; math XML, as converted worksheets hold, is read into a
+    /// request) and prints the worksheet.
     /// </summary>
     public class EngineeringDocument : UserControl, IEngineeringDocument
     {
@@ -252,9 +253,9 @@ namespace Valbeza.Controls
                         document.Load(stream);
                     var ns = new XmlNamespaceManager(document.NameTable);
                     ns.AddNamespace("ws", WorksheetNamespace);
-                    foreach (XmlElement math in document.SelectNodes("//ws:regions/ws:region/ws:math", ns))
+                    foreach (string request in EngineValue.Requests(document.SelectNodes("//ws:regions/ws:region/ws:math", ns).Cast<XmlElement>().ToList()))
                     {
-                        try { _worksheet.AddRegion(math.InnerText); }
+                        try { _worksheet.AddRegion(request); }
                         catch (Exception e) { regionErrors.Add(e); }
                     }
                 }

@@ -7,7 +7,7 @@ namespace Valbeza.Controls.IO
 {
     /// <summary>
     /// A region designated as input or output under an alias. Its value is read from the engine
-    /// when asked: a number is a scalar, a string a string, anything else an error state.
+    /// when asked: a number is a scalar, a string a string, a matrix a matrix, anything else an error state.
     /// </summary>
     public class IOItem : ICommonValueItem, IScalarItemWithOriginalState
     {
@@ -25,10 +25,10 @@ namespace Valbeza.Controls.IO
         internal Func<int, IDictionary> ValueOf { get; private set; }
         public IUnitedScalarState OriginalScalarState { get; internal set; }
 
-        public IUnitedScalarState ScalarState { get { return ReadState() as IUnitedScalarState; } }
-        public IUnitedMatrixState MatrixState { get { return ReadState() as IUnitedMatrixState; } }
-        public IStringState StringState { get { return ReadState() as IStringState; } }
-        public IValueState ErrorState { get { IValueState s = ReadState(); return s.ErrorCode == IOManagerErrorCode.NONE ? null : s; } }
+        public IUnitedScalarState ScalarState { get { IOValueState s = ReadState(); return s.Value is double ? s : null; } }
+        public IUnitedMatrixState MatrixState { get { IOValueState s = ReadState(); return s.Value is double[][] ? s : null; } }
+        public IStringState StringState { get { IOValueState s = ReadState(); return s.Value is string ? s : null; } }
+        public IValueState ErrorState { get { return ReadState(); } }
 
         public void ShowInWorksheet()
         {
@@ -36,19 +36,11 @@ namespace Valbeza.Controls.IO
             Region.Focus();
         }
 
-        /// <summary>The region's value as the engine holds it, in the state of its kind.</summary>
-        public IValueState ReadState()
+        /// <summary>The region's value as the engine holds it (its %result: a number, a string or a matrix), in the state of its kind; an error is an error state.</summary>
+        public IOValueState ReadState()
         {
-            IDictionary value = ValueOf(Region.Handle);
-            object v = value == null ? null : value.Contains("value") ? value["value"] : null;
-            string units = value != null && value.Contains("units") ? Convert.ToString(value["units"]) : "";
-            if (v is string)
-                return new IOValueState(IOManagerErrorCode.NONE, v, units);
-            if (v is IConvertible)
-                return new IOValueState(IOManagerErrorCode.NONE, Convert.ToDouble(v), units);
-            if (v is double[][])
-                return new IOValueState(IOManagerErrorCode.NONE, v, units);
-            return new IOValueState(IOManagerErrorCode.UndefinedError, null, units);
+            object v = EngineValue.Plain(ValueOf(Region.Handle));
+            return new IOValueState(v == null ? IOManagerErrorCode.UndefinedError : IOManagerErrorCode.NONE, v, "");
         }
     }
 }

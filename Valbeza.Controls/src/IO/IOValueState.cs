@@ -15,6 +15,7 @@ namespace Valbeza.Controls.IO
         }
 
         public IOManagerErrorCode ErrorCode { get; private set; }
+        public object Value { get { return _value; } }
         public string Units { get; private set; }
         double IUnitedScalarState.Value { get { return _value is double ? (double)_value : double.NaN; } }
         double[][] IUnitedMatrixState.Value { get { return _value as double[][]; } }

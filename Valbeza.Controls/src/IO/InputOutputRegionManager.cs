@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Valbeza.Controls.Core;
 using Valbeza.Controls.Core.IORegions;
@@ -63,17 +62,17 @@ namespace Valbeza.Controls.IO
 
         public IOManagerErrorCode SetValue(string alias, double value, string units)
         {
-            return Set(alias, value.ToString("R", CultureInfo.InvariantCulture));
+            return Set(alias, EngineValue.Spec(value));
         }
 
         public IOManagerErrorCode SetValue(string alias, double[][] value, string units)
         {
-            return Set(alias, "(matrix " + string.Join(" ", value.Select(r => "(" + string.Join(" ", r.Select(v => v.ToString("R", CultureInfo.InvariantCulture))) + ")")) + ")");
+            return Set(alias, EngineValue.Spec(value));
         }
 
         public IOManagerErrorCode SetStringValue(string alias, string value)
         {
-            return Set(alias, "\"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"");
+            return Set(alias, EngineValue.Spec(value));
         }
 
         public IOManagerErrorCode SetSExprValue(string alias, string sexpression)

@@ -25,7 +25,19 @@ namespace Valbeza.Controls.Worksheet
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public IEngine Engine { get { return _engine ?? (_engine = EngineProvider.NewEngine()); } }
+        public IEngine Engine
+        {
+            get
+            {
+                if (_engine == null)
+                {
+                    _engine = EngineProvider.NewEngine();
+                    // Once the engine is up to date, each region shows its value (on the control's thread).
+                    _engine.OnUpToDate += upToDate => { if (upToDate) Dispatcher.BeginInvoke(new Action(() => ShowResults(0))); };
+                }
+                return _engine;
+            }
+        }
         public bool HasEngine { get { return _engine != null; } }
         public IList<WorksheetRegion> Regions { get { return Children.OfType<WorksheetRegion>().ToList(); } }
         public WorksheetPageManager PageManager { get; private set; }
@@ -62,14 +74,14 @@ namespace Valbeza.Controls.Worksheet
             Children.Remove(region);
         }
 
-        /// <summary>Waits for the engine to be up to date, then shows each region's value.</summary>
+        /// <summary>Waits up to the timeout for the engine to be up to date, then shows each region's value as far as it is computed.</summary>
         public void ShowResults(int timeoutMilliseconds)
         {
             if (!HasEngine)
                 return;
             Engine.WaitUpToDateWithTimeout(timeoutMilliseconds);
             foreach (WorksheetRegion region in Regions)
-                region.ShowResult(Engine.GetValueSync(region.Handle, 0));
+                region.ShowResult(Engine.GetValueAsync(region.Handle, 0));
         }
 
         public void UpdateWorksheetLayoutOnScrollChanged(double verticalOffset, double viewportHeight)

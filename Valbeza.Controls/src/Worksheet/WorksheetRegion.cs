@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Linq;
 using System.Windows.Controls;
 
 namespace Valbeza.Controls.Worksheet
@@ -20,15 +19,10 @@ namespace Valbeza.Controls.Worksheet
 
         public string Result { get; private set; }
 
-        /// <summary>Shows the value the engine gave back: its "value" entry, else all its entries.</summary>
+        /// <summary>Shows the value the engine gave back: its result (number, string, matrix) or its error.</summary>
         public void ShowResult(IDictionary value)
         {
-            if (value == null)
-                Result = null;
-            else if (value.Contains("value"))
-                Result = System.Convert.ToString(value["value"]);
-            else
-                Result = string.Join(", ", value.Cast<DictionaryEntry>().Select(e => e.Key + ": " + e.Value));
+            Result = EngineValue.Text(value);
             Text = Result == null ? Expression : Expression + " = " + Result;
         }
 
