@@ -10,22 +10,30 @@ namespace Spirit.Tests
     public class EngineValueTests
     {
         [Fact]
-        public void TheEngineFoundByNameShowsValuesAndTakesInputs()
+        public void TheEngineFoundByNameGivesRegionsTheirValuesAsShown()
+        {
+            IEngine e = EngineProvider.NewEngine();
+            int ha = e.AddAfter(0, "(define a 3)", 0, 0);
+            int hs = e.AddAfter(ha, "(eval (num2str a))", 0, 0);
+            int hm = e.AddAfter(hs, "(eval (* (op_matrix 2 2 1 2 3 4) a))", 0, 0);
+            int he = e.AddAfter(hm, "(eval (+ q 1))", 0, 0);
+            Assert.Equal(new[] { "3", "\"3\"", "[3, 6; 9, 12]", "error: undefined_variable\tq" },
+                new[] { ha, hs, hm, he }.Select(h => EngineValue.Text(e.GetValueSync(h, 0))));
+            Assert.Equal(new[] { 9.0, 12.0 }, ((double[][])EngineValue.Plain(e.GetValueSync(hm, 0)))[1]);
+            Assert.Null(EngineValue.Plain(e.GetValueSync(he, 0)));
+            e.Dispose();
+        }
+
+        [Fact]
+        public void AnInputSetThroughTheEngineIsWhatItsRegionDefines()
         {
             IEngine e = EngineProvider.NewEngine();
             int ha = e.AddAfter(0, "(define a 3)", 0, 0);
             int hb = e.AddAfter(ha, "(eval (* a 2))", 0, 0);
-            int hs = e.AddAfter(hb, "(eval (num2str a))", 0, 0);
-            Assert.Equal("6", EngineValue.Text(e.GetValueSync(hb, 0)));
-            Assert.Equal("\"3\"", EngineValue.Text(e.GetValueSync(hs, 0)));
             e.SetValue(ha, EngineValue.Spec(5.0));
             Assert.Equal(10.0, EngineValue.Plain(e.GetValueSync(hb, 0)));
             e.SetValue(ha, EngineValue.Spec(new[] { new[] { 1.0, 2.0 }, new[] { 3.0, 4.0 } }));
             Assert.Equal("[2, 4; 6, 8]", EngineValue.Text(e.GetValueSync(hb, 0)));
-            Assert.Equal(new[] { 6.0, 8.0 }, ((double[][])EngineValue.Plain(e.GetValueSync(hb, 0)))[1]);
-            e.SetValue(ha, EngineValue.Spec("x"));
-            Assert.StartsWith("error: ", EngineValue.Text(e.GetValueSync(hb, 0)));
-            Assert.Null(EngineValue.Plain(e.GetValueSync(hb, 0)));
             e.Dispose();
         }
 
