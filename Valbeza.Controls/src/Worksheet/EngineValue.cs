@@ -39,7 +39,7 @@ namespace Valbeza.Controls.Worksheet
             var m = v as MatVal;
             if (m != null)
                 return "[" + string.Join("; ", Enumerable.Range(0, m.Rows).Select(r => string.Join(", ", Enumerable.Range(0, m.Cols).Select(c => Text(m.get(r, c)))))) + "]";
-            return v is StrVal ? "\"" + v + "\"" : Convert.ToString(v, CultureInfo.InvariantCulture);
+            return v is StrVal ? "\"" + v + "\"" : v == null ? null : v.ToString();
         }
 
         /// <summary>The result as a double, a string or a matrix's rows (double[][]); null for an error or another kind.</summary>
