@@ -34,10 +34,14 @@
   (lambda (name fs)
     (lambda (env locals) (dotnet.Call *core* env locals name (eval-list fs env locals)))))
 
+;; Solve blocks, (solveblock (constraint...) (Find x y)), and symbolic evaluations,
+;; (symeval (symbolic (keyword...) e)), forms the core's Scan (*scan*) marks, are compiled by the core.
 (setf compile-expr
   (lambda (x)
     (if (dotnet.IsList *core* x)
-        (compile-call (dotnet.Name *core* (car x)) (compile-list (cdr x)))
+        (if (dotnet.IsBlock *core* *scan* x)
+            (dotnet.CompileBlock *core* x compile-expr)
+            (compile-call (dotnet.Name *core* (car x)) (compile-list (cdr x))))
         (if (dotnet.IsSymbol *core* x)
             (compile-var (dotnet.Name *core* x))
             (compile-const (dotnet.Constant *core* x))))))
@@ -67,9 +71,11 @@
     (if (dotnet.IsList *core* form)
         (if (dotnet.Named *core* (car form) "define")
             (define-action (car (cdr form)) (car (cdr (cdr form))))
-            (if (dotnet.Named *core* (car form) "eval")
-                (make-action nil (compile-expr (car (cdr form))))
-                (make-action nil (compile-expr form))))
+            (if (dotnet.IsSymbolicDefinition *core* form)
+                (define-action (car (cdr form)) form)
+                (if (dotnet.Named *core* (car form) "eval")
+                    (make-action nil (compile-expr (car (cdr form))))
+                    (make-action nil (compile-expr form)))))
         (make-action nil (compile-expr form)))))
 
 ;; Replaces the math of region h: its old computation goes, the new one is ordered by depman.

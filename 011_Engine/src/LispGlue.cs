@@ -77,6 +77,8 @@ namespace Mathcad.Automation
 
         public int Size { get { return Count(Expression); } }
 
+        public override string ToString() { return Engine.PCons._ToString(Expression); }
+
         static int Count(object x)
         {
             Engine.PCons c = x as Engine.PCons;

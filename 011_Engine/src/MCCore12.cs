@@ -13,7 +13,7 @@ namespace Engine
     /// the values of names, calling the built-in function table and user functions, and building
     /// the region's value.
     /// </summary>
-    public class MCCore12
+    public partial class MCCore12
     {
         Depman m_depman;
         Interpreter m_interpreter;

@@ -1,3 +1,4 @@
+extern alias efi;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -200,6 +201,12 @@ namespace Engine.Test {
 
         if (s.Equals("--symbolics")) {
           CommandKernel.SymbolicEngine = GetArg(args,++i,"symbolics","symbolic engine");
+          // The engine's symbolic evaluations go to the evaluator of that name (MuPad by default).
+          object evaluator = Array.Find(new object[] { DorroNia.MuPad.singleton, DorroNia.Axiom.singleton },
+            d => d.ToString().Equals(CommandKernel.SymbolicEngine, StringComparison.OrdinalIgnoreCase));
+          if (evaluator == null)
+            Exit("Unknown symbolic engine \"{0}\": MuPad or Axiom.", CommandKernel.SymbolicEngine);
+          efi::EfiSymbolics.values.default_symbolic_evaluator = evaluator;
           continue;
         }
         if (s.Equals("--assemblyPath") || s.Equals("--assemblypath") || s.Equals("-ap")) {

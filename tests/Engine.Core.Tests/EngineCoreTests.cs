@@ -124,6 +124,34 @@ public class EngineCoreTests
     }
 
     [Fact]
+    public void ASolveBlockFindsItsUnknownsFromTheGuesses()
+    {
+        int hx = e.AddAfter(0, "(define x 1)", 0, 0);
+        int hy = e.AddAfter(hx, "(define y 1)", 0, 0);
+        int hs = e.AddAfter(hy, "(eval (solveblock ((= (+ x y) 3) (= (- x y) 1)) (Find x y)))", 0, 0);
+        IDictionary d = e.GetValueSync(hs, 0);
+        Assert.False(d.Contains("%errors"), d.Contains("%errors") ? ((IList)d["%errors"])[0].ToString() : "");
+        MatVal r = (MatVal)d["%result"];
+        Assert.Equal(2.0, ((DimVal)r.get(0)).asReal(uint.MaxValue), 6);
+        Assert.Equal(1.0, ((DimVal)r.get(1)).asReal(uint.MaxValue), 6);
+        // Minimize goes to Knitro, whose licence the stand-in refuses.
+        int hf = e.AddAfter(hs, "(define (f x) (* x x))", 0, 0);
+        int hm = e.AddAfter(hf, "(eval (solveblock ((>= x 1)) (Minimize f x)))", 0, 0);
+        Assert.Contains("Knitro: Could not validate license", ((IList)e.GetValueSync(hm, 0)["%errors"])[0].ToString());
+        e.Dispose();
+    }
+
+    [Fact]
+    public void ASymbolicEvaluationCollectsLikeTerms()
+    {
+        int h = e.AddAfter(0, "(eval (symeval (symbolic () (+ (* 2 a) (* 3 a)))))", 0, 0);
+        IDictionary d = e.GetValueSync(h, 0);
+        Assert.False(d.Contains("%errors"), d.Contains("%errors") ? ((IList)d["%errors"])[0].ToString() : "");
+        Assert.Equal("(* 5 a)", d["%result"].ToString());
+        e.Dispose();
+    }
+
+    [Fact]
     public void WithALogDirectoryTheEngineLogsItsCallsAsAScript()
     {
         e.GetTopNodes();
