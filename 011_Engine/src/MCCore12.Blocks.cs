@@ -31,9 +31,8 @@ namespace Engine
 
         public bool IsBlock(Scan scan, object x)
         {
-            int flags = (int)((PCons)scan.DoScan(x)).hd;
-            return Scan.HasFlag(flags, Scan.HAS_SOLVE_BLOCK | Scan.HAS_SYM | Scan.HAS_EMBEDDED_OR_AGG)
-                && (Named(((PCons)x).hd, "solveblock") || Named(((PCons)x).hd, "symeval") || IsSymbolicDefinition(x));
+            return (Named(((PCons)x).hd, "solveblock") || Named(((PCons)x).hd, "symeval") || IsSymbolicDefinition(x))
+                && Scan.HasFlag((int)((PCons)scan.DoScan(x)).hd, Scan.HAS_SOLVE_BLOCK | Scan.HAS_SYM | Scan.HAS_EMBEDDED_OR_AGG);
         }
 
         /// <summary>The form as front12 compiles an expression: a function of (env locals).</summary>
