@@ -3536,7 +3536,9 @@ namespace Spirit
 
         private void DisplayFreemiumAboutBox(object sender, ExecutedRoutedEventArgs e)
         {
-            FreemiumAboutBox.Instance.Show(e.Parameter, this);
+            // The Premium button names its functionality only; a locked element passes the full parameter.
+            FreemiumAboutBox.Instance.Show(e.Parameter is EnumFunctionalityKey
+                ? new DisplayFreemiumAboutBoxCommandParameter(e.OriginalSource as FrameworkElement, (EnumFunctionalityKey)e.Parameter) : e.Parameter, this);
         }
 
         private bool AskCancelPrintInProgressDialog()
@@ -3763,13 +3765,13 @@ namespace Spirit
 
         private void HandleReplaceAndFindNext(object sender, ExecutedRoutedEventArgs e)
         {
-            RegionCommands.Replace.Execute(e.Parameter, null);
+            RegionCommands.Replace.Execute(e.Parameter, ActiveDocument as IInputElement);
             HandleFindNext(sender, e);
         }
 
         private static void CanReplaceAndFindNext(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = RegionCommands.Replace.CanExecute(e.Parameter, null);
+            e.CanExecute = RegionCommands.Replace.CanExecute(e.Parameter, ((SpiritMainWindow)sender).ActiveDocument as IInputElement);
         }
 
         private void Find(LogicalDirection direction)

@@ -12,6 +12,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Xps;
+using System.Windows.Xps.Packaging;
 using System.Xml;
 using Valbeza.Controls.Core;
 using Valbeza.Controls.Core.IORegions;
@@ -39,6 +40,7 @@ namespace Valbeza.Controls
         private double _zoom = 1;
         private WorksheetRegion _lastFound;
         private string _lastFindText;
+        private bool _showDesignations;
 
         public EngineeringDocument(DocumentReadonlyOptions readonlyOptions)
         {
@@ -54,6 +56,11 @@ namespace Valbeza.Controls
             }, (s, e) => e.CanExecute = e.Parameter is InsertFunctionCommandParameter));
             CommandBindings.Add(new CommandBinding(RegionCommands.Replace, (s, e) => ReplaceFoundText(e.Parameter as string),
                 (s, e) => e.CanExecute = CanReplaceFoundText()));
+            CommandBindings.Add(new CommandBinding(IORegionCommands.ToggleInputRegion, (s, e) => ToggleDesignation(true),
+                (s, e) => e.CanExecute = _worksheet.ActiveItem is WorksheetRegion));
+            CommandBindings.Add(new CommandBinding(IORegionCommands.ToggleOutputRegion, (s, e) => ToggleDesignation(false),
+                (s, e) => e.CanExecute = _worksheet.ActiveItem is WorksheetRegion));
+            CommandBindings.Add(new CommandBinding(IORegionCommands.ShowInputOutputDesignation, (s, e) => ShowDesignations(!_showDesignations)));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -71,8 +78,8 @@ namespace Valbeza.Controls
         public IDocCalculationVariables DocCalculationVariables { get { return _calculationVariables; } }
         public IMetadataModel MetadataModel { get; set; }
         public IInputOutputRegionManager InputOutputRegionManager { get; private set; }
-        public IList Inputs { get { return InputOutputRegionManager.Inputs.ToList(); } }
-        public IList Outputs { get { return InputOutputRegionManager.Outputs.ToList(); } }
+        public IList Inputs { get { return (IList)InputOutputRegionManager.Inputs; } }
+        public IList Outputs { get { return (IList)InputOutputRegionManager.Outputs; } }
         public IFileOperationsProvider FileOpsProvider { get; set; }
         public IPackageOperationsProvider PackageOpsProvider { get; set; }
         public string DocumentTabIcon { get; set; }
@@ -195,7 +202,7 @@ namespace Valbeza.Controls
             var regions = _worksheet.Regions;
             if (direction == LogicalDirection.Backward)
                 regions = regions.Reverse().ToList();
-            int start = regions.IndexOf(_worksheet.ActiveItem as WorksheetRegion);
+            int start = startRight ? regions.IndexOf(_worksheet.ActiveItem as WorksheetRegion) : -1;
             WorksheetRegion found = regions.Skip(start + 1).FirstOrDefault(r => r.Text.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0);
             if (found == null)
                 return false;
@@ -218,6 +225,27 @@ namespace Valbeza.Controls
         private bool CanReplaceFoundText()
         {
             return _lastFound != null && ReferenceEquals(_worksheet.ActiveItem, _lastFound);
+        }
+
+        /// <summary>Designates the active region as an input (or output) under the name it defines; one already so designated loses it.</summary>
+        private void ToggleDesignation(bool isInput)
+        {
+            var region = (WorksheetRegion)_worksheet.ActiveItem;
+            var manager = (InputOutputRegionManager)InputOutputRegionManager;
+            bool? was = (bool?)region.GetValue(IOTag.IsInputProperty);
+            manager.Undesignate(region);
+            if (was != isInput)
+                manager.Designate(IODesignations.AliasOf(region.Expression), isInput, region);
+            ShowDesignations(_showDesignations);
+            IsDirty = true;
+        }
+
+        /// <summary>Marks the designated regions while shown; the others unmarked.</summary>
+        private void ShowDesignations(bool show)
+        {
+            _showDesignations = show;
+            foreach (WorksheetRegion region in _worksheet.Regions)
+                region.SetValue(DocumentAttachedProperties.ShowInputOutputDesignationProperty, show && region.GetValue(IOTag.IsInputProperty) != null);
         }
 
         public FileLoadResult OpenFileAndUpdateCWDState(string fileName)
@@ -252,11 +280,16 @@ namespace Valbeza.Controls
                         document.Load(stream);
                     var ns = new XmlNamespaceManager(document.NameTable);
                     ns.AddNamespace("ws", WorksheetNamespace);
+                    int first = _worksheet.Regions.Count;
                     foreach (XmlElement math in document.SelectNodes("//ws:regions/ws:region/ws:math", ns))
                     {
                         try { _worksheet.AddRegion(math.InnerText); }
                         catch (Exception e) { regionErrors.Add(e); }
                     }
+                    IList<WorksheetRegion> regions = _worksheet.Regions;
+                    foreach (var designation in IODesignations.Read(document, ns))
+                        if (first + designation.Item1 < regions.Count)
+                            ((InputOutputRegionManager)InputOutputRegionManager).Designate(designation.Item2, designation.Item3, regions[first + designation.Item1]);
                 }
                 _calculationOptions.ApplyToEngine();
                 return new FileLoadResult(null, regionErrors);
@@ -276,6 +309,16 @@ namespace Valbeza.Controls
         {
             try
             {
+                string extension = Path.GetExtension(fileName).ToLowerInvariant();
+                if (extension == ".xps" || extension == ".rtf")
+                {
+                    // An export: the document keeps its own name and state.
+                    if (extension == ".xps")
+                        SaveXps(fileName);
+                    else
+                        RtfDocConstructor.Save(_worksheet.Regions.Select(r => r.Text), fileName);
+                    return null;
+                }
                 IPackageOperationsProvider provider = PackageOpsProvider ?? PackageOperationsProvider.Instance;
                 using (Package package = provider.GetPackageForWrite(fileName))
                 {
@@ -291,6 +334,8 @@ namespace Valbeza.Controls
                         {
                             writer.WriteStartElement("region", WorksheetNamespace);
                             writer.WriteAttributeString("region-id", (id++).ToString());
+                            IOItem item = InputOutputRegionManager.Inputs.Concat(InputOutputRegionManager.Outputs).OfType<IOItem>().FirstOrDefault(i => i.Region == region);
+                            IODesignations.Write(writer, item == null ? null : item.Alias, item == null ? null : (bool?)item.IsInput);
                             writer.WriteElementString("math", WorksheetNamespace, region.Expression);
                             writer.WriteEndElement();
                         }
@@ -323,18 +368,31 @@ namespace Valbeza.Controls
         /// <summary>Prints the worksheet on the dialog's printer with its ticket.</summary>
         public void PrintDocument(Valbeza.Wpf.Printing.PrintDialog printDialog)
         {
+            WritePages(() => System.Printing.PrintQueue.CreateXpsDocumentWriter(printDialog.PrintQueue), printDialog.PrintTicket);
+        }
+
+        /// <summary>Writes the worksheet's pages to the writer, with the snapshot events around it.</summary>
+        private void WritePages(Func<XpsDocumentWriter> writer, System.Printing.PrintTicket ticket)
+        {
             IsPrinting = true;
             try
             {
                 RaiseSnapshot(OnPrepareSnapshotStart);
-                XpsDocumentWriter writer = System.Printing.PrintQueue.CreateXpsDocumentWriter(printDialog.PrintQueue);
-                writer.Write(_worksheet, printDialog.PrintTicket);
+                writer().Write(_worksheet, ticket);
             }
             finally
             {
                 RaiseSnapshot(OnPrepareSnapshotEnd);
                 IsPrinting = false;
             }
+        }
+
+        /// <summary>Writes the worksheet's pages to an XPS document, as printing does.</summary>
+        private void SaveXps(string fileName)
+        {
+            File.Delete(fileName);
+            using (var xps = new XpsDocument(fileName, FileAccess.ReadWrite))
+                WritePages(() => XpsDocument.CreateXpsDocumentWriter(xps), null);
         }
 
         public void Dispose()
@@ -349,6 +407,7 @@ namespace Valbeza.Controls
         {
             _filePath = fileName;
             DocumentName = Path.GetFileName(fileName);
+            OnPropertyChanged("DisplayFilePath");
             var handler = FilePathChanged;
             if (handler != null)
                 handler(this);

@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Windows;
+using System.Windows.Documents;
+
 namespace Valbeza.Controls
 {
     /// <summary>
@@ -7,5 +12,15 @@ namespace Valbeza.Controls
     public static class RtfDocConstructor
     {
         public static bool IsRtfCopyEnabled { get; set; } = true;
+
+        /// <summary>Writes an RTF document with one paragraph per region text.</summary>
+        public static void Save(IEnumerable<string> regionTexts, string fileName)
+        {
+            var document = new FlowDocument();
+            foreach (string text in regionTexts)
+                document.Blocks.Add(new Paragraph(new Run(text)));
+            using (var stream = File.Create(fileName))
+                new TextRange(document.ContentStart, document.ContentEnd).Save(stream, DataFormats.Rtf);
+        }
     }
 }

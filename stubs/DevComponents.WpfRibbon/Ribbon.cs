@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace DevComponents.WpfRibbon
 {
@@ -33,9 +34,16 @@ namespace DevComponents.WpfRibbon
         public object ItemCopy { get; private set; }
     }
 
+    /// <summary>The ribbon is a focus scope, as the real control is: a command its buttons raise
+    /// that nothing on the way handles goes on to the element focused in the window (the document).</summary>
     public class Ribbon : ItemsControl
     {
         private ApplicationMenu _applicationMenu;
+
+        static Ribbon()
+        {
+            FocusManager.IsFocusScopeProperty.OverrideMetadata(typeof(Ribbon), new FrameworkPropertyMetadata(true));
+        }
 
         /// <summary>The menu shown first in the ribbon.</summary>
         public ApplicationMenu ApplicationMenu

@@ -320,6 +320,7 @@ namespace Spirit.MruFiles
         private void UpdateMruSubLists()
         {
             RegularMruList = new ObservableCollection<MruFileItem>(MruList.Where(item => (item.MruFileType & MruFileTypes.RegularMruFileType) != 0).Take(ItemsToDisplay));
+            FixAccessKey(RegularMruList);
             MixedMruList = new ObservableCollection<MruFileItem>(MruList.Where(item => (item.MruFileType & MruFileTypes.MruFileTypeThatIsBothRegularAndTemplate) != 0).Take(MixedDocumentsToDisplay));
             TemplateMruList = new ObservableCollection<MruFileItem>(MruList.Where(item => (item.MruFileType & MruFileTypes.NewFromTemplatesMruFileType) != 0).Take(TemplatesToDisplay));
         }

@@ -216,7 +216,7 @@ namespace Spirit.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Part_Qat_NewDocument;Part_Qat_OpenDocument;Part_Qat_SaveDocument;Part_Qat_Undo;Part_Qat_Redo")]
         public string QuickAccessToolbarLayout {
             get {
                 return Valbeza.SettingsHelper.GetSettingsProperty<string>(((global::System.Configuration.ApplicationSettingsBase)(this)), "QuickAccessToolbarLayout");

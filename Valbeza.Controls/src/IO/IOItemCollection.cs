@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Valbeza.Controls.Core.IORegions;
 
 namespace Valbeza.Controls.IO
 {
-    /// <summary>The inputs or the outputs of a document.</summary>
-    public class IOItemCollection : List<IOItem>, IIOItemCollection
+    /// <summary>The inputs or the outputs of a document; views over it follow designations as they change.</summary>
+    public class IOItemCollection : ObservableCollection<IOItem>, IIOItemCollection
     {
         IEnumerator<IIOItem> IEnumerable<IIOItem>.GetEnumerator()
         {

@@ -40,6 +40,15 @@ namespace Valbeza.Controls.IO
             return item;
         }
 
+        /// <summary>Takes the region's designation away.</summary>
+        public void Undesignate(WorksheetRegion region)
+        {
+            foreach (IOItemCollection items in new[] { _inputs, _outputs })
+                foreach (IOItem item in Enumerable.Where<IOItem>(items, i => i.Region == region).ToList())
+                    items.Remove(item);
+            IOTag.SetIsInput(region, null);
+        }
+
         /// <summary>Tells the listeners which inputs and outputs are selected.</summary>
         public void SelectRegions(IEnumerable<IOItem> items)
         {

@@ -1,6 +1,9 @@
 using System.Collections;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
+using Valbeza.Controls.Core;
 
 namespace Valbeza.Controls.Worksheet
 {
@@ -30,6 +33,13 @@ namespace Valbeza.Controls.Worksheet
             else
                 Result = string.Join(", ", value.Cast<DictionaryEntry>().Select(e => e.Key + ": " + e.Value));
             Text = Result == null ? Expression : Expression + " = " + Result;
+        }
+
+        /// <summary>A region whose designation is shown (ShowInputOutputDesignation) is marked by its background.</summary>
+        static WorksheetRegion()
+        {
+            DocumentAttachedProperties.ShowInputOutputDesignationProperty.OverrideMetadata(typeof(WorksheetRegion), new FrameworkPropertyMetadata(false,
+                (d, e) => ((WorksheetRegion)d).Background = (bool)e.NewValue ? Brushes.LightYellow : null));
         }
 
         /// <summary>Takes a new request (the engine's node is updated by the worksheet).</summary>
