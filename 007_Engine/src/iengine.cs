@@ -230,4 +230,15 @@ namespace Engine
 		AUTO_EVAL_ON = 0,
 		AUTO_EVAL_OFF = 1
 	}
+
+	/// <summary>Variables and built-ins of the engine's Lisp side (the function browser lists the built-ins by their categories).</summary>
+	public interface IBuiltin
+	{
+		object GetVariable(string name);
+		void SetVariable(string name, object value);
+		void UnsetVariable(string name);
+		IList GetBuiltins();
+		/// <summary>The menu categories of the built-in of that name (e.g. SolvingFns); empty for another name.</summary>
+		IList GetBuiltinCategories(string name);
+	}
 }

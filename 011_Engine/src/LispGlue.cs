@@ -53,15 +53,6 @@ namespace Engine
         }
     }
 
-    /// <summary>Variables and built-ins of the engine's Lisp side.</summary>
-    public interface IBuiltin
-    {
-        object GetVariable(string name);
-        void SetVariable(string name, object value);
-        void UnsetVariable(string name);
-        IList GetBuiltins();
-    }
-
     /// <summary>Cursor moves between regions.</summary>
     internal enum Direction { up, next, back, child }
 }

@@ -198,6 +198,15 @@ namespace Engine
             return l;
         }
 
+        /// <summary>The menu categories of the table's built-in of that name, as their markers' names.</summary>
+        public static IList BuiltinCategories(string name)
+        {
+            ArrayList l = new ArrayList();
+            McdRun.Builtin b = s_table[name] as McdRun.Builtin;
+            for (object c = b == null ? null : b.Categories; c is Mpl.Run.Cons; c = ((Mpl.Run.Cons)c).Field2) l.Add(((Mpl.Run.Cons)c).Field1.ToString());
+            return l;
+        }
+
         /// <summary>
         /// The children of an aggregate: add makes each math text, in order, a sub-region of fnode
         /// under a new handle of hf.

@@ -1703,6 +1703,10 @@ public virtual int AddChild(int h, string expr, int priority, int pad /*padding 
             return m_get_builtins.Invoke0() as IList;
         }
 
+        public virtual IList GetBuiltinCategories(string name) {
+            return MCCore12.BuiltinCategories(name);
+        }
+
         // Callbacks ---------------------------------------------------------------
 
         public virtual void AddNotify(int hwnd) {

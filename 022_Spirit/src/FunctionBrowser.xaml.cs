@@ -46,6 +46,18 @@ namespace Spirit
             // shared collection.
             SearchCommand.InputGestures.Add(new KeyGesture(Key.Return));
             CommandBindings.Add(new CommandBinding(SearchCommand, SearchCommandExecuted));
+
+            // The lists show the built-ins of the engine of the active document.
+            var window = Application.Current.MainWindow as SpiritMainWindow;
+            var document = window == null ? null : window.ActiveDocument as EngineeringDocument;
+            var builtins = document == null ? null : document.WorksheetControl.Engine as Engine.IBuiltin;
+            if (builtins != null)
+            {
+                SortedList functions = VisualFunctionDescriptor.FromBuiltins(builtins);
+                ((CollectionViewSource)Resources[FunctionViewByCategory]).Source = functions;
+                ((CollectionViewSource)Resources[FunctionViewByName]).Source = functions;
+            }
+            View = ViewMode.TreeView;
         }
 
         public ViewMode View
@@ -99,21 +111,12 @@ namespace Spirit
         }
 
         /// <summary>
-        /// Matching ignores case and looks at the name, the description and every category. An
-        /// empty box accepts everything.
+        /// An empty box accepts everything (VisualFunctionDescriptor.Matches).
         /// </summary>
         private void FunctionFilter(object sender, FilterEventArgs e)
         {
             var vfunc = (VisualFunctionDescriptor)((DictionaryEntry)e.Item).Value;
-            var name = vfunc.DisplayName.ToLower();
-            var match = matchingTextBox.Text.ToLower();
-            var desc = vfunc.Description.ToLower();
-            e.Accepted = name.Contains(match) || desc.Contains(match) || ContainedInCategories(match, vfunc.Categories);
-        }
-
-        private static bool ContainedInCategories(string match, IEnumerable<string> categories)
-        {
-            return categories.Any(category => category.ToLower().Contains(match));
+            e.Accepted = vfunc.Matches(matchingTextBox.Text);
         }
 
         private void SearchCommandExecuted(object sender, ExecutedRoutedEventArgs e)
@@ -124,6 +127,15 @@ namespace Spirit
         private void SearchCommandCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = true;
+        }
+
+        /// <summary>
+        /// A click checks the view button clicked and unchecks the other one.
+        /// </summary>
+        private void ViewButton_Click(object sender, RoutedEventArgs e)
+        {
+            treeButton.IsChecked = sender == treeButton;
+            listButton.IsChecked = sender == listButton;
         }
 
         /// <summary>
