@@ -76,6 +76,9 @@ namespace Spirit.License
 				LicenseFilePath = LicenseManager.LicenseSourceInfo.FilePath;
 				LicenseURIType = LicenseManager.LicenseSourceInfo.Type;
                 LicenseSourceList = LicenseManager.LicenseSourceInfo.SourceList;
+                licenseStatusTextBox.Text = (string)Resources[LicenseManager.HasValidLicense ? "LicenseStatusValid" : "LicenseStatusNotValid"];
+                licenseTypeTextBox.Text = LicenseManager.LicenseType.ToString();
+                licenseExpirationDateTextBox.Text = LicenseManager.ExpirationDate == null ? string.Empty : LicenseManager.ExpirationDate.Value.ToShortDateString();
 			}			
 		}
 
@@ -309,21 +312,24 @@ namespace Spirit.License
 		}
 
 		/// <summary>
-		/// This and the other Checked and TextChanged handlers flag unapplied edits. The bound text
+		/// This and the other Checked handlers choose the source that Apply sets; they and the TextChanged handlers flag unapplied edits. The bound text
 		/// boxes also raise TextChanged when the code sets their properties.
 		/// </summary>
 		private void server_Checked(object sender, RoutedEventArgs e)
 		{
+			LicenseURIType = LicenseUriType.Enterprise;
 			SetIsLicenseDataModified(true);
 		}
 
 		private void file_Checked(object sender, RoutedEventArgs e)
 		{
+			LicenseURIType = LicenseUriType.File;
 			SetIsLicenseDataModified(true);
 		}
 
 		private void sourceListLicensePath_Checked(object sender, RoutedEventArgs e)
 		{
+			LicenseURIType = LicenseUriType.SourceList;
 			SetIsLicenseDataModified(true);
 		}
 

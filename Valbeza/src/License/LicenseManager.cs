@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace Valbeza.License
 {
@@ -63,9 +65,13 @@ namespace Valbeza.License
             get { return _borrowed && HasValidLicense ? LicenseBorrowStatus.Borrowed : LicenseBorrowStatus.NotBorrowed; }
         }
 
-        /// <summary>Checks a licence out of the configured source.</summary>
+        /// <summary>Checks a licence out of the configured source, else of the one the licence wizard configured.</summary>
         public void InitLicense()
         {
+            if (!LicenseSourceInfo.IsConfigured)
+            {
+                LicenseSourceInfo = ReadWizardSource(WizardConfigFile);
+            }
             SetGrant(LicenseSourceInfo.IsConfigured ? _impl.CheckOut(LicenseSourceInfo) : null);
         }
 
@@ -83,7 +89,11 @@ namespace Valbeza.License
         {
             var folder = Path.GetDirectoryName(typeof(LicenseManager).Assembly.Location);
             var wizard = new Process { StartInfo = new ProcessStartInfo(Path.Combine(folder, "LicenseWizard.exe")), EnableRaisingEvents = true };
-            wizard.Exited += (sender, args) => InitLicense();
+            wizard.Exited += (sender, args) =>
+            {
+                if (!SetSource(ReadWizardSource(WizardConfigFile)))
+                    InitLicense();
+            };
             wizard.Start();
         }
 
@@ -133,6 +143,60 @@ namespace Valbeza.License
         public bool SetLicenseSourceList(string sourceList)
         {
             return SetSource(new LicenseSourceInfo { SourceList = sourceList });
+        }
+
+        /// <summary>The program's settings that the licence wizard writes, in the all-users configuration folder.</summary>
+        private static string WizardConfigFile
+        {
+            get { return Path.Combine(AllUsersSettingsProvider.ConfigFolderName, "MathcadPrime.exe.config"); }
+        }
+
+        /// <summary>
+        /// The source that the licence wizard wrote to the program's settings (LicensePathForm and
+        /// LicensePath): Server, Hostname or Lservdat "port@host", File a path, Source a source list;
+        /// none when the file or the settings are missing.
+        /// </summary>
+        private static LicenseSourceInfo ReadWizardSource(string configFile)
+        {
+            var source = new LicenseSourceInfo();
+            if (!File.Exists(configFile))
+            {
+                return source;
+            }
+            var settings = XDocument.Load(configFile).Descendants("Valbeza.Properties.Settings").Elements("setting")
+                .ToDictionary(s => (string)s.Attribute("name"), s => (string)s.Element("value"));
+            string form, path;
+            settings.TryGetValue("LicensePathForm", out form);
+            settings.TryGetValue("LicensePath", out path);
+            if (string.IsNullOrEmpty(path))
+            {
+                return source;
+            }
+            switch (form)
+            {
+                case "Server":
+                case "Hostname":
+                case "Lservdat":
+                    var parts = path.Split('@');
+                    uint port;
+                    if (parts.Length == 2 && uint.TryParse(parts[0], out port))
+                    {
+                        source.Host = parts[1];
+                        source.Port = port;
+                    }
+                    else
+                    {
+                        source.Host = path;
+                    }
+                    break;
+                case "File":
+                    source.FilePath = path;
+                    break;
+                case "Source":
+                    source.SourceList = path;
+                    break;
+            }
+            return source;
         }
 
         private bool SetSource(LicenseSourceInfo source)
