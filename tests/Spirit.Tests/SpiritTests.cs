@@ -1,4 +1,14 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Engine;
 using Spirit;
+using Spirit.MruFiles;
+using Valbeza.Controls;
+using Valbeza.Controls.IO;
+using Valbeza.Controls.Worksheet;
 using Valbeza.MathcadPrime.Automation;
 using Valbeza.ThirdParty;
 using Xunit;
@@ -44,6 +54,52 @@ namespace Spirit.Tests
             Assert.False(converted.FileLocationHistoryEnabled);
             Assert.True(converted.GenerateInputsOutputsStatesOnSave);
             Assert.False(converted.RequestToUpdateInputsEnabled);
+        }
+    
+        [Fact]
+        public void RecentFilesAreNumberedInTheirOrder()
+        {
+            var items = Enumerable.Range(1, 10).Select(i => new MruFileItem("/tmp/sheet" + i + ".mcdx")).ToList();
+            MruFileManager.FixAccessKey(items);
+            Assert.Equal("_1. sheet1.mcdx", items[0].NumberedName);
+            Assert.Equal("sheet10.mcdx", items[9].NumberedName);
+        }
+
+        [Fact]
+        public void DesignationsAreSavedWithTheirRegionsAndReadBack()
+        {
+            // The worksheet part as EngineeringDocument writes it: the second region is not designated.
+            var text = new StringWriter();
+            using (var writer = XmlWriter.Create(text))
+            {
+                writer.WriteStartElement("worksheet", EngineeringDocument.WorksheetNamespace);
+                writer.WriteStartElement("regions", EngineeringDocument.WorksheetNamespace);
+                foreach (var region in new[] { Tuple.Create("(define x 3)", (bool?)true), Tuple.Create("(define z 1)", (bool?)null), Tuple.Create("(eval y)", (bool?)false) })
+                {
+                    writer.WriteStartElement("region", EngineeringDocument.WorksheetNamespace);
+                    IODesignations.Write(writer, IODesignations.AliasOf(region.Item1), region.Item2);
+                    writer.WriteElementString("math", EngineeringDocument.WorksheetNamespace, region.Item1);
+                    writer.WriteEndElement();
+                }
+            }
+            var document = new XmlDocument();
+            document.LoadXml(text.ToString());
+            var ns = new XmlNamespaceManager(document.NameTable);
+            ns.AddNamespace("ws", EngineeringDocument.WorksheetNamespace);
+            Assert.Equal(new[] { Tuple.Create(0, "x", true), Tuple.Create(2, "y", false) }, IODesignations.Read(document, ns).ToArray());
+        }
+
+        [Fact]
+        public void FunctionBrowserListsTheEnginesBuiltinsWithTheirCategoriesAndFilters()
+        {
+            using (IEngine engine = EngineProvider.NewEngine())
+            {
+                SortedList functions = VisualFunctionDescriptor.FromBuiltins((IBuiltin)engine);
+                var lsolve = (VisualFunctionDescriptor)functions["lsolve"];
+                Assert.Equal(new[] { "SolvingFns", "VectorFns" }, lsolve.Categories);
+                Assert.True(lsolve.Matches("VECTOR") && lsolve.Matches("lso") && lsolve.Matches(""));
+                Assert.False(lsolve.Matches("bessel"));
+            }
         }
     }
 }

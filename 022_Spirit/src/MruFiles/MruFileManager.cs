@@ -229,7 +229,7 @@ namespace Spirit.MruFiles
         /// <summary>
         /// Numbers each item by its position in the given sequence.
         /// </summary>
-        public void FixAccessKey(IEnumerable<MruFileItem> list)
+        public static void FixAccessKey(IEnumerable<MruFileItem> list)
         {
             list.EachWithIndex((index, item) => item.SetNumberedName(index));
         }
