@@ -1758,9 +1758,10 @@ namespace Spirit
 
             // The chosen name's extension decides the format, falling back to the requested
             // extension, then to .mcdx. The template flag follows it case-insensitively, so
-            // "calc.MCTX" is saved as a template.
+            // "calc.MCTX" is saved as a template. An XPS or RTF export leaves the document as it is.
             extension = Path.GetExtension(fileName) ?? extension ?? ".mcdx";
-            doc.IsDocumentATemplate = extension.Equals(".mctx", StringComparison.OrdinalIgnoreCase);
+            if (!extension.Equals(".xps", StringComparison.OrdinalIgnoreCase) && !extension.Equals(".rtf", StringComparison.OrdinalIgnoreCase))
+                doc.IsDocumentATemplate = extension.Equals(".mctx", StringComparison.OrdinalIgnoreCase);
             bool result = TrySaveFile(doc, fileName, options);
             return result;
         }

@@ -202,7 +202,7 @@ namespace Valbeza.Controls
             var regions = _worksheet.Regions;
             if (direction == LogicalDirection.Backward)
                 regions = regions.Reverse().ToList();
-            int start = startRight ? regions.IndexOf(_worksheet.ActiveItem as WorksheetRegion) : -1;
+            int start = startRight ? regions.IndexOf(_worksheet.ActiveItem as WorksheetRegion ?? _lastFound) : -1;
             WorksheetRegion found = regions.Skip(start + 1).FirstOrDefault(r => r.Text.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0);
             if (found == null)
                 return false;
@@ -212,7 +212,7 @@ namespace Valbeza.Controls
             return true;
         }
 
-        /// <summary>Replaces the first occurrence of the text last found, in the region it was found in while that region is active.</summary>
+        /// <summary>Replaces the first occurrence of the text last found, in the region it was found in while that region is in the worksheet (the focus may be in the find bar).</summary>
         private void ReplaceFoundText(string replacement)
         {
             int at = _lastFound.Expression.IndexOf(_lastFindText, StringComparison.CurrentCultureIgnoreCase);
@@ -224,7 +224,7 @@ namespace Valbeza.Controls
 
         private bool CanReplaceFoundText()
         {
-            return _lastFound != null && ReferenceEquals(_worksheet.ActiveItem, _lastFound);
+            return _lastFound != null && _worksheet.Children.Contains(_lastFound);
         }
 
         /// <summary>Designates the active region as an input (or output) under the name it defines; one already so designated loses it.</summary>

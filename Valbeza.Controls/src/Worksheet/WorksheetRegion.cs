@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using Valbeza.Controls.Core;
 
@@ -14,6 +15,14 @@ namespace Valbeza.Controls.Worksheet
         {
             Expression = expression;
             Text = expression;
+            Focusable = true;
+        }
+
+        /// <summary>A click makes the region the worksheet's active item (the one it finds from, designates, replaces in).</summary>
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            Focus();
         }
 
         public string Expression { get; private set; }
