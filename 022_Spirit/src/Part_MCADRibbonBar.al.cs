@@ -13,9 +13,9 @@ namespace Spirit
     {
 
         #region region information
-        internal global::DevComponents.WpfRibbon.ButtonEx Part_MCADRibbonBar_ToggleInputRegion;
-        internal global::DevComponents.WpfRibbon.ButtonEx Part_MCADRibbonBar_ToggleOutputRegion;
-        internal global::DevComponents.WpfRibbon.ButtonEx Part_MCADRibbonBar_OpenInputOutputDesignationWindow;
+        internal global::DevComponents.WpfRibbon.ButtonDropDown Part_MCADRibbonBar_ToggleInputRegion;
+        internal global::DevComponents.WpfRibbon.ButtonDropDown Part_MCADRibbonBar_ToggleOutputRegion;
+        internal global::DevComponents.WpfRibbon.ButtonDropDown Part_MCADRibbonBar_OpenInputOutputDesignationWindow;
         internal global::DevComponents.WpfRibbon.ButtonEx Part_MCADRibbonBar_ShowInputOutputDesignation;
         internal global::DevComponents.WpfRibbon.ButtonEx Part_MCADRibbonBar_RequestToUpdateInputs;
         #endregion
@@ -59,13 +59,13 @@ namespace Spirit
             {
 #pragma warning disable 618
             case 1:
-              this.Part_MCADRibbonBar_ToggleInputRegion = ((global::DevComponents.WpfRibbon.ButtonEx)(target));
+              this.Part_MCADRibbonBar_ToggleInputRegion = ((global::DevComponents.WpfRibbon.ButtonDropDown)(target));
               break;
             case 2:
-              this.Part_MCADRibbonBar_ToggleOutputRegion = ((global::DevComponents.WpfRibbon.ButtonEx)(target));
+              this.Part_MCADRibbonBar_ToggleOutputRegion = ((global::DevComponents.WpfRibbon.ButtonDropDown)(target));
               break;
             case 3:
-              this.Part_MCADRibbonBar_OpenInputOutputDesignationWindow = ((global::DevComponents.WpfRibbon.ButtonEx)(target));
+              this.Part_MCADRibbonBar_OpenInputOutputDesignationWindow = ((global::DevComponents.WpfRibbon.ButtonDropDown)(target));
               break;
             case 4:
               this.Part_MCADRibbonBar_ShowInputOutputDesignation = ((global::DevComponents.WpfRibbon.ButtonEx)(target));
