@@ -1764,9 +1764,10 @@ namespace Spirit
 
             // The chosen name's extension decides the format, falling back to the requested
             // extension, then to .mcdx. The template flag follows it case-insensitively, so
-            // "calc.MCTX" is saved as a template.
+            // "calc.MCTX" is saved as a template. An XPS or RTF export leaves the document as it is.
             extension = Path.GetExtension(fileName) ?? extension ?? ".mcdx";
-            doc.IsDocumentATemplate = extension.Equals(".mctx", StringComparison.OrdinalIgnoreCase);
+            if (!extension.Equals(".xps", StringComparison.OrdinalIgnoreCase) && !extension.Equals(".rtf", StringComparison.OrdinalIgnoreCase))
+                doc.IsDocumentATemplate = extension.Equals(".mctx", StringComparison.OrdinalIgnoreCase);
             bool result = TrySaveFile(doc, fileName, options);
             return result;
         }
@@ -3542,7 +3543,9 @@ namespace Spirit
 
         private void DisplayFreemiumAboutBox(object sender, ExecutedRoutedEventArgs e)
         {
-            FreemiumAboutBox.Instance.Show(e.Parameter, this);
+            // The Premium button names its functionality only; a locked element passes the full parameter.
+            FreemiumAboutBox.Instance.Show(e.Parameter is EnumFunctionalityKey
+                ? new DisplayFreemiumAboutBoxCommandParameter(e.OriginalSource as FrameworkElement, (EnumFunctionalityKey)e.Parameter) : e.Parameter, this);
         }
 
         private bool AskCancelPrintInProgressDialog()
@@ -3769,13 +3772,13 @@ namespace Spirit
 
         private void HandleReplaceAndFindNext(object sender, ExecutedRoutedEventArgs e)
         {
-            RegionCommands.Replace.Execute(e.Parameter, null);
+            RegionCommands.Replace.Execute(e.Parameter, ActiveDocument as IInputElement);
             HandleFindNext(sender, e);
         }
 
         private static void CanReplaceAndFindNext(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = RegionCommands.Replace.CanExecute(e.Parameter, null);
+            e.CanExecute = RegionCommands.Replace.CanExecute(e.Parameter, ((SpiritMainWindow)sender).ActiveDocument as IInputElement);
         }
 
         private void Find(LogicalDirection direction)

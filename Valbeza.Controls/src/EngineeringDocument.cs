@@ -12,6 +12,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Xps;
+using System.Windows.Xps.Packaging;
 using System.Xml;
 using Valbeza.Controls.Core;
 using Valbeza.Controls.Core.IORegions;
@@ -40,6 +41,7 @@ namespace Valbeza.Controls
         private double _zoom = 1;
         private WorksheetRegion _lastFound;
         private string _lastFindText;
+        private bool _showDesignations;
 
         public EngineeringDocument(DocumentReadonlyOptions readonlyOptions)
         {
@@ -55,6 +57,11 @@ namespace Valbeza.Controls
             }, (s, e) => e.CanExecute = e.Parameter is InsertFunctionCommandParameter));
             CommandBindings.Add(new CommandBinding(RegionCommands.Replace, (s, e) => ReplaceFoundText(e.Parameter as string),
                 (s, e) => e.CanExecute = CanReplaceFoundText()));
+            CommandBindings.Add(new CommandBinding(IORegionCommands.ToggleInputRegion, (s, e) => ToggleDesignation(true),
+                (s, e) => e.CanExecute = _worksheet.ActiveItem is WorksheetRegion));
+            CommandBindings.Add(new CommandBinding(IORegionCommands.ToggleOutputRegion, (s, e) => ToggleDesignation(false),
+                (s, e) => e.CanExecute = _worksheet.ActiveItem is WorksheetRegion));
+            CommandBindings.Add(new CommandBinding(IORegionCommands.ShowInputOutputDesignation, (s, e) => ShowDesignations(!_showDesignations)));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -72,8 +79,8 @@ namespace Valbeza.Controls
         public IDocCalculationVariables DocCalculationVariables { get { return _calculationVariables; } }
         public IMetadataModel MetadataModel { get; set; }
         public IInputOutputRegionManager InputOutputRegionManager { get; private set; }
-        public IList Inputs { get { return InputOutputRegionManager.Inputs.ToList(); } }
-        public IList Outputs { get { return InputOutputRegionManager.Outputs.ToList(); } }
+        public IList Inputs { get { return (IList)InputOutputRegionManager.Inputs; } }
+        public IList Outputs { get { return (IList)InputOutputRegionManager.Outputs; } }
         public IFileOperationsProvider FileOpsProvider { get; set; }
         public IPackageOperationsProvider PackageOpsProvider { get; set; }
         public string DocumentTabIcon { get; set; }
@@ -196,7 +203,7 @@ namespace Valbeza.Controls
             var regions = _worksheet.Regions;
             if (direction == LogicalDirection.Backward)
                 regions = regions.Reverse().ToList();
-            int start = regions.IndexOf(_worksheet.ActiveItem as WorksheetRegion);
+            int start = startRight ? regions.IndexOf(_worksheet.ActiveItem as WorksheetRegion ?? _lastFound) : -1;
             WorksheetRegion found = regions.Skip(start + 1).FirstOrDefault(r => r.Text.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0);
             if (found == null)
                 return false;
@@ -206,7 +213,7 @@ namespace Valbeza.Controls
             return true;
         }
 
-        /// <summary>Replaces the first occurrence of the text last found, in the region it was found in while that region is active.</summary>
+        /// <summary>Replaces the first occurrence of the text last found, in the region it was found in while that region is in the worksheet (the focus may be in the find bar).</summary>
         private void ReplaceFoundText(string replacement)
         {
             int at = _lastFound.Expression.IndexOf(_lastFindText, StringComparison.CurrentCultureIgnoreCase);
@@ -218,7 +225,28 @@ namespace Valbeza.Controls
 
         private bool CanReplaceFoundText()
         {
-            return _lastFound != null && ReferenceEquals(_worksheet.ActiveItem, _lastFound);
+            return _lastFound != null && _worksheet.Children.Contains(_lastFound);
+        }
+
+        /// <summary>Designates the active region as an input (or output) under the name it defines; one already so designated loses it.</summary>
+        private void ToggleDesignation(bool isInput)
+        {
+            var region = (WorksheetRegion)_worksheet.ActiveItem;
+            var manager = (InputOutputRegionManager)InputOutputRegionManager;
+            bool? was = (bool?)region.GetValue(IOTag.IsInputProperty);
+            manager.Undesignate(region);
+            if (was != isInput)
+                manager.Designate(IODesignations.AliasOf(region.Expression), isInput, region);
+            ShowDesignations(_showDesignations);
+            IsDirty = true;
+        }
+
+        /// <summary>Marks the designated regions while shown; the others unmarked.</summary>
+        private void ShowDesignations(bool show)
+        {
+            _showDesignations = show;
+            foreach (WorksheetRegion region in _worksheet.Regions)
+                region.SetValue(DocumentAttachedProperties.ShowInputOutputDesignationProperty, show && region.GetValue(IOTag.IsInputProperty) != null);
         }
 
         public FileLoadResult OpenFileAndUpdateCWDState(string fileName)
@@ -253,11 +281,16 @@ namespace Valbeza.Controls
                         document.Load(stream);
                     var ns = new XmlNamespaceManager(document.NameTable);
                     ns.AddNamespace("ws", WorksheetNamespace);
+                    int first = _worksheet.Regions.Count;
                     foreach (string request in EngineValue.Requests(document.SelectNodes("//ws:regions/ws:region/ws:math", ns).Cast<XmlElement>().ToList()))
                     {
                         try { _worksheet.AddRegion(request); }
                         catch (Exception e) { regionErrors.Add(e); }
                     }
+                    IList<WorksheetRegion> regions = _worksheet.Regions;
+                    foreach (var designation in IODesignations.Read(document, ns))
+                        if (first + designation.Item1 < regions.Count)
+                            ((InputOutputRegionManager)InputOutputRegionManager).Designate(designation.Item2, designation.Item3, regions[first + designation.Item1]);
                 }
                 _calculationOptions.ApplyToEngine();
                 return new FileLoadResult(null, regionErrors);
@@ -277,6 +310,16 @@ namespace Valbeza.Controls
         {
             try
             {
+                string extension = Path.GetExtension(fileName).ToLowerInvariant();
+                if (extension == ".xps" || extension == ".rtf")
+                {
+                    // An export: the document keeps its own name and state.
+                    if (extension == ".xps")
+                        SaveXps(fileName);
+                    else
+                        RtfDocConstructor.Save(_worksheet.Regions.Select(r => r.Text), fileName);
+                    return null;
+                }
                 IPackageOperationsProvider provider = PackageOpsProvider ?? PackageOperationsProvider.Instance;
                 using (Package package = provider.GetPackageForWrite(fileName))
                 {
@@ -292,6 +335,8 @@ namespace Valbeza.Controls
                         {
                             writer.WriteStartElement("region", WorksheetNamespace);
                             writer.WriteAttributeString("region-id", (id++).ToString());
+                            IOItem item = InputOutputRegionManager.Inputs.Concat(InputOutputRegionManager.Outputs).OfType<IOItem>().FirstOrDefault(i => i.Region == region);
+                            IODesignations.Write(writer, item == null ? null : item.Alias, item == null ? null : (bool?)item.IsInput);
                             writer.WriteElementString("math", WorksheetNamespace, region.Expression);
                             writer.WriteEndElement();
                         }
@@ -324,18 +369,31 @@ namespace Valbeza.Controls
         /// <summary>Prints the worksheet on the dialog's printer with its ticket.</summary>
         public void PrintDocument(Valbeza.Wpf.Printing.PrintDialog printDialog)
         {
+            WritePages(() => System.Printing.PrintQueue.CreateXpsDocumentWriter(printDialog.PrintQueue), printDialog.PrintTicket);
+        }
+
+        /// <summary>Writes the worksheet's pages to the writer, with the snapshot events around it.</summary>
+        private void WritePages(Func<XpsDocumentWriter> writer, System.Printing.PrintTicket ticket)
+        {
             IsPrinting = true;
             try
             {
                 RaiseSnapshot(OnPrepareSnapshotStart);
-                XpsDocumentWriter writer = System.Printing.PrintQueue.CreateXpsDocumentWriter(printDialog.PrintQueue);
-                writer.Write(_worksheet, printDialog.PrintTicket);
+                writer().Write(_worksheet, ticket);
             }
             finally
             {
                 RaiseSnapshot(OnPrepareSnapshotEnd);
                 IsPrinting = false;
             }
+        }
+
+        /// <summary>Writes the worksheet's pages to an XPS document, as printing does.</summary>
+        private void SaveXps(string fileName)
+        {
+            File.Delete(fileName);
+            using (var xps = new XpsDocument(fileName, FileAccess.ReadWrite))
+                WritePages(() => XpsDocument.CreateXpsDocumentWriter(xps), null);
         }
 
         public void Dispose()
@@ -350,6 +408,7 @@ namespace Valbeza.Controls
         {
             _filePath = fileName;
             DocumentName = Path.GetFileName(fileName);
+            OnPropertyChanged("DisplayFilePath");
             var handler = FilePathChanged;
             if (handler != null)
                 handler(this);

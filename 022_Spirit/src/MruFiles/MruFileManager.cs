@@ -229,7 +229,7 @@ namespace Spirit.MruFiles
         /// <summary>
         /// Numbers each item by its position in the given sequence.
         /// </summary>
-        public void FixAccessKey(IEnumerable<MruFileItem> list)
+        public static void FixAccessKey(IEnumerable<MruFileItem> list)
         {
             list.EachWithIndex((index, item) => item.SetNumberedName(index));
         }
@@ -320,6 +320,7 @@ namespace Spirit.MruFiles
         private void UpdateMruSubLists()
         {
             RegularMruList = new ObservableCollection<MruFileItem>(MruList.Where(item => (item.MruFileType & MruFileTypes.RegularMruFileType) != 0).Take(ItemsToDisplay));
+            FixAccessKey(RegularMruList);
             MixedMruList = new ObservableCollection<MruFileItem>(MruList.Where(item => (item.MruFileType & MruFileTypes.MruFileTypeThatIsBothRegularAndTemplate) != 0).Take(MixedDocumentsToDisplay));
             TemplateMruList = new ObservableCollection<MruFileItem>(MruList.Where(item => (item.MruFileType & MruFileTypes.NewFromTemplatesMruFileType) != 0).Take(TemplatesToDisplay));
         }

@@ -1,5 +1,10 @@
 using System.Collections;
+using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using Valbeza.Controls.Core;
 
 namespace Valbeza.Controls.Worksheet
 {
@@ -10,6 +15,14 @@ namespace Valbeza.Controls.Worksheet
         {
             Expression = expression;
             Text = expression;
+            Focusable = true;
+        }
+
+        /// <summary>A click makes the region the worksheet's active item (the one it finds from, designates, replaces in).</summary>
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            Focus();
         }
 
         public string Expression { get; private set; }
@@ -24,6 +37,13 @@ namespace Valbeza.Controls.Worksheet
         {
             Result = EngineValue.Text(value);
             Text = Result == null ? Expression : Expression + " = " + Result;
+        }
+
+        /// <summary>A region whose designation is shown (ShowInputOutputDesignation) is marked by its background.</summary>
+        static WorksheetRegion()
+        {
+            DocumentAttachedProperties.ShowInputOutputDesignationProperty.OverrideMetadata(typeof(WorksheetRegion), new FrameworkPropertyMetadata(false,
+                (d, e) => ((WorksheetRegion)d).Background = (bool)e.NewValue ? Brushes.LightYellow : null));
         }
 
         /// <summary>Takes a new request (the engine's node is updated by the worksheet).</summary>
