@@ -101,9 +101,14 @@ namespace Engine
                 && m_intern_func_labeled != null) {
                 return m_intern_func_labeled(ss, label, tag);
             } else {
-                // Whole numbers come back as parsed values; anything else is interned, e.g. "42"
-                // gives a number and "x42" a symbol.
+                // Numbers come back as parsed values (whole ones as int or long, others in the
+                // invariant culture as double: 2.5, .5, 1e-3); anything else is interned, e.g.
+                // "42" gives a number and "x42" a symbol.
                 Object o = StringUtils.ParseInt(ss);
+                double d;
+                if (o == null && ss.Length > 0 && (char.IsDigit(ss[ss.Length - 1]) || ss[ss.Length - 1] == '.')
+                    && double.TryParse(ss, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d))
+                    o = d;
                 if (o != null) 
                     return o;
                 else
