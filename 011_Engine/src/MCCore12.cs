@@ -79,10 +79,14 @@ namespace Engine
             return a;
         }
 
-        /// <summary>A number of the math text becomes a math value; anything else stays.</summary>
+        /// <summary>
+        /// A number or string of the math text becomes a math value (in a string, a backslash
+        /// makes the next character stand for itself: \" and \\); anything else stays.
+        /// </summary>
         public object Constant(object x)
         {
             if (x is int || x is long || x is double || x is float) return new NumVal(Convert.ToDouble(x));
+            if (x is string) return new StrVal(System.Text.RegularExpressions.Regex.Replace((string)x, @"\\(.)", "$1", System.Text.RegularExpressions.RegexOptions.Singleline));
             return x;
         }
 

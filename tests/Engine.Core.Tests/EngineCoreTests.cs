@@ -81,6 +81,23 @@ public class EngineCoreTests
     }
 
     [Fact]
+    public void RealLiterals()
+    {
+        int ha = e.AddAfter(0, "(define a 2.5)", 0, 0);
+        Assert.Equal(5.0, Result(e.AddAfter(ha, "(eval (+ (* a 2) (- .5 5e-1)))", 0, 0)));
+        e.Dispose();
+    }
+
+    [Fact]
+    public void StringLiterals()
+    {
+        int h = e.AddAfter(0, "(eval (concat \"a\\\"b\" \"cd\"))", 0, 0);
+        Assert.Equal("a\"bcd", ((DimVal)e.GetValueSync(h, 0)["%result"]).IsString);
+        Assert.Equal(4.0, Result(e.AddAfter(h, "(eval (strlen \"abcd\"))", 0, 0)));
+        e.Dispose();
+    }
+
+    [Fact]
     public void RemovingTheDefinitionLeavesTheNameUndefined()
     {
         int hx = e.AddAfter(0, "(define x 3)", 0, 0);
