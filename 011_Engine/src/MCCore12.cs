@@ -36,14 +36,63 @@ namespace Engine
             foreach (Type c in new Type[] { typeof(mc), typeof(McdDynamicEfi.values) }) {
                 foreach (System.Reflection.FieldInfo f in c.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.FlattenHierarchy)) {
                     object v = f.GetValue(null);
-                    if (f.Name.StartsWith("mc_") && v != null) {
-                        t[System.Text.RegularExpressions.Regex.Replace(f.Name.Substring(3), "_([0-9A-F]{2})_",
-                            m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString())] = v;
-                    }
+                    if (f.Name.StartsWith("mc_") && v != null) t[MathName(f.Name)] = v;
                 }
             }
             return t;
         }
+
+        /// <summary>The math name of a name of the table or of a function it calls: mc_ dropped, _XX_ as the character of hex XX.</summary>
+        static string MathName(string name)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(name.StartsWith("mc_") ? name.Substring(3) : name, "_([0-9A-F]{2})_",
+                m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
+        }
+
+        /// <summary>
+        /// The built-ins of the table that take worksheet settings first, which Update() does not
+        /// register: the methods of values that give the built-in for its settings (mc_csort(ORIGIN),
+        /// mc_polyfit(TOL), mc_APPENDPRN(CWD, ...)), and the functions of its fields whose first
+        /// parameters are settings (READPRN350: CWD, submatrix277: ORIGIN, genfit21: TOL), under the
+        /// name of the function each calls. A name the table holds keeps Update's entry (numol).
+        /// </summary>
+        static readonly Hashtable s_with_settings = LoadWithSettings();
+
+        static Hashtable LoadWithSettings()
+        {
+            Hashtable t = new Hashtable();
+            System.Reflection.BindingFlags pub = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly;
+            foreach (System.Reflection.MethodInfo m in typeof(McdDynamicEfi.values).GetMethods(pub)) {
+                if (m.Name.StartsWith("mc_") && Settings(m.GetParameters(), true).Length > 0 && s_table[MathName(m.Name)] == null) t[MathName(m.Name)] = m;
+            }
+            foreach (System.Reflection.FieldInfo f in typeof(McdDynamicEfi.values).GetFields(pub)) {
+                Mpl.Run.DelegateFunction d = f.GetValue(null) as Mpl.Run.DelegateFunction;
+                string name = d == null ? null : MathName(d.Delegate.Method.Name);
+                int n = d == null ? 0 : Settings(d.Delegate.Method.GetParameters(), false).Length;
+                if (n > 0 && n < d.Purity && !t.Contains(name) && s_table[name] == null) t[name] = d;
+            }
+            return t;
+        }
+
+        /// <summary>
+        /// The worksheet settings that the first parameters p stand for: an int ORIGIN, a double
+        /// TOL, a string CWD, and after CWD two ints PRNCOLWIDTH and PRNPRECISION (the PRN
+        /// writers' column width and precision). With all, every parameter is one, an object a CWD.
+        /// </summary>
+        static string[] Settings(System.Reflection.ParameterInfo[] p, bool all)
+        {
+            ArrayList s = new ArrayList();
+            foreach (System.Reflection.ParameterInfo q in p) {
+                Type t = q.ParameterType;
+                string n = t == typeof(int) ? (!s.Contains("CWD") ? "ORIGIN" : s.Contains("PRNCOLWIDTH") ? "PRNPRECISION" : "PRNCOLWIDTH")
+                    : t == typeof(double) ? "TOL" : t == typeof(string) || (all && t == typeof(object)) ? "CWD" : null;
+                if (n == null) break;
+                s.Add(n);
+            }
+            return all && s.Count < p.Length ? new string[0] : (string[])s.ToArray(typeof(string));
+        }
+
+        static readonly Hashtable s_setting_defaults = new Hashtable { { "ORIGIN", 0 }, { "TOL", 0.001 }, { "PRNCOLWIDTH", 8 }, { "PRNPRECISION", 4 } };
 
         public MCCore12(Depman d, Interpreter i)
         {
@@ -107,7 +156,7 @@ namespace Engine
             if (d == null) {
                 // A name no region defines may be a built-in or constant of the table, or a unit
                 // of the worksheet's unit system.
-                object b = s_table[name] ?? McdRun.values.builtin(name);
+                object b = s_table[name] ?? McdRun.values.builtin(name) ?? WithSettings(env, name);
                 if (b != null) return b;
                 UnitSystem units = m_depman.GetRuntimeOptions().m_unit_system;
                 DimVal unit = units == null ? null : units.Find(name);
@@ -117,6 +166,39 @@ namespace Engine
             IList errors = d["%errors"] as IList;
             if (errors != null && errors.Count > 0) throw (Exception)errors[0];
             return d["value " + name];
+        }
+
+        /// <summary>
+        /// The built-in name of s_with_settings given its settings as region env sees them; null
+        /// when name is none of them.
+        /// </summary>
+        object WithSettings(depman.Environment env, string name)
+        {
+            object e = s_with_settings[name];
+            if (e == null) return null;
+            System.Reflection.MethodInfo m = e as System.Reflection.MethodInfo;
+            System.Reflection.ParameterInfo[] p = (m ?? ((Mpl.Run.DelegateFunction)e).Delegate.Method).GetParameters();
+            string[] s = Settings(p, m != null);
+            object[] a = new object[s.Length];
+            for (int i = 0; i < a.Length; i++) a[i] = Setting(env, s[i], p[i].ParameterType);
+            if (m != null) return m.Invoke(null, a);
+            // Each argument after the settings may be left out, as the built-ins' optional ones are.
+            return new McdRun.Builtin((Mpl.Run.Function)((Mpl.Run.Function)e).Invoke(a), null, false, false,
+                p[p.Length - 1].ParameterType == typeof(object[]) ? (object)McdRun.VarArgs.singleton : new McdRun.OptArgs(1, p.Length - a.Length));
+        }
+
+        /// <summary>
+        /// The worksheet setting name as region env sees it, as a value of type t: the worksheet's
+        /// definition of it, else the engine's option (CWD: else the process's current folder).
+        /// </summary>
+        public object Setting(depman.Environment env, string name, Type t)
+        {
+            object v = env.Lookup(name) != null ? Lookup(env, null, name)
+                : Option(name, name == "CWD" ? System.IO.Directory.GetCurrentDirectory() : s_setting_defaults[name]);
+            DimVal d = v as DimVal;
+            if (t == typeof(int)) return d != null ? d.asDimlessInt() : Convert.ToInt32(v, System.Globalization.CultureInfo.InvariantCulture);
+            if (t == typeof(double)) return d != null ? d.asReal() : Convert.ToDouble(v, System.Globalization.CultureInfo.InvariantCulture);
+            return d != null && d.IsString != null ? d.IsString : v.ToString();
         }
 
         /// <summary>
@@ -265,6 +347,12 @@ namespace Engine
 
         public object GetOption(string name) { lock (m_options) return m_options[name]; }
         public void SetOption(string name, object v) { lock (m_options) m_options[name] = v; }
+
+        /// <summary>
+        /// The engine's option name (ORIGIN, TOL, CWD...), set by IEngine.SetOption, or as a host
+        /// sets a worksheet variable by IBuiltin.SetVariable, mc_name (mcengtest's mc_CWD); else dflt.
+        /// </summary>
+        public object Option(string name, object dflt) { return GetOption(name) ?? GetOption("mc_" + name) ?? dflt; }
 
         /// <summary>o holds name, value, name, value...</summary>
         public void SetOptions(object[] o)

@@ -98,6 +98,22 @@ public class EngineCoreTests
     }
 
     [Fact]
+    public void BuiltinsTakingWorksheetSettingsGetThemFromTheEngine()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "d.prn"), "5 3\n1 4\n");
+        e.SetOption("CWD", dir);
+        int hm = e.AddAfter(0, "(define M (READPRN \"d.prn\"))", 0, 0);
+        int hs = e.AddAfter(hm, "(eval (submatrix (csort M 0) 0 0 1 1))", 0, 0);
+        Assert.Equal(4.0, Result(hs));
+        int ho = e.AddAfter(hs, "(define ORIGIN 1)", 0, 0);
+        Assert.Equal(3.0, Result(e.AddAfter(ho, "(eval (submatrix M 1 1 2 2))", 0, 0)));
+        Directory.Delete(dir, true);
+        e.Dispose();
+    }
+
+    [Fact]
     public void RemovingTheDefinitionLeavesTheNameUndefined()
     {
         int hx = e.AddAfter(0, "(define x 3)", 0, 0);
