@@ -88,8 +88,8 @@ namespace Engine.Command
         // --- editing
 
         /// <summary>
-        /// Puts a request into the document at the cursor as the mode says; Mathcad and MuPad
-        /// input is translated to RL first, and request is then the RL text.
+        /// Puts an RL request (the script translates Mathcad and MuPad input first) into the
+        /// document at the cursor as the mode says.
         /// </summary>
         public void StartRequest(ref string request, EditingModeName mode, string value_spec)
         {

@@ -104,6 +104,7 @@ namespace Engine.Test
         /// </summary>
         public void ProcessRequests()
         {
+            if (m_Requests.Count == 0) return;
             TestScript script = TestScript.TryCreateMinimal(this);
             StringBuilder lines = new StringBuilder();
             while (m_Requests.Count > 0)
@@ -118,6 +119,7 @@ namespace Engine.Test
                     continue;
                 }
                 string rl = CommandUtils.ToRL(p.Request, p.Mode);
+                if (!CurrentDocument.UsingWorkers) CurrentDocument.StartWorkers();
                 CurrentDocument.StartRequest(ref rl, EditingModeName.InsertModeName, null);
             }
             if (lines.Length > 0) script.ExecuteLines(lines.ToString());

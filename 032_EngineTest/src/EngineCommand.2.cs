@@ -347,8 +347,10 @@ namespace Engine.Test {
 
         public void DoEdit(EditingModeName mode, string request, string value_spec) {
             string original_request = request;
-            // StartRequest may rewrite the request; a changed request is replaced in the saved
-            // script by its translated RL text and the original command.
+            // A request typed in another input mode (mode input Mathcad) is translated to RL; a
+            // changed request is replaced in the saved script by its translated RL text and the
+            // original command.
+            if (request.Length > 0) request = CommandUtils.ToRL(request, m_Script.InputMode);
             m_Script.CurrentDocument.StartRequest(ref request, mode, value_spec);
             // An unchanged request leaves the saved-command queue as it was.
             if (!request.Equals(original_request)) {

@@ -594,6 +594,8 @@ namespace Engine.Test {
         }
       }
 
+      // The requests of --eval, --RLeval, --mcEval and --muEval run once the arguments are read.
+      kernel.ProcessRequests();
       // The plural "s" is added only when more than one file argument was given.
       if (param_FilesNamed > 0 && param_TestScripts.Count==0)
         Say("Warning: No files matched the file name{0} given.",(param_FilesNamed==1)?"":"s");

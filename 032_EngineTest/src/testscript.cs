@@ -1553,8 +1553,11 @@ namespace Engine.Test
             m_Supervisor.ShowStringInteractively(">");
             StringBuilder sb = new StringBuilder();
             // An empty first line returns empty input at once; a line ending in a backslash
-            // continues on the next console line.
-            sb.Append(Console.ReadLine());
+            // continues on the next console line. The end of console input ends the session, as
+            // quit does.
+            string line = Console.ReadLine();
+            if (line == null) Done();
+            sb.Append(line);
             if (sb.Length == 0)
             {
                 return "";

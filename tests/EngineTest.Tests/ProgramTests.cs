@@ -40,6 +40,17 @@ public class ProgramTests
     }
 
     [Fact]
+    public void EvalOptionsAndTheMathcadInputModeRunTranslatedToRL()
+    {
+        string d = TempDir(), o;
+        File.WriteAllText(Path.Combine(d, "m.test"),
+            "mode input Mathcad\nstart\ninsert \"a:=2.5\"\nwait all\nassert value 0 = <ml:real>2.5</ml:real>\n");
+        Assert.True(0 == Run("mcengtest.exe", "-e \"(+ 2.5 1)\" -mce \"f(x):=x+1\" -mce f(2) m.test", d, out o), o);
+        Assert.Contains("(+ 2.5 1) = <ml:real>3.5</ml:real>", o);
+        Assert.Contains("(f 2) = <ml:real>3</ml:real>", o);
+    }
+
+    [Fact]
     public void UnknownCommandFailsTheScript()
     {
         string d = TempDir(), o;
