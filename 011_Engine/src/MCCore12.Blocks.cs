@@ -84,7 +84,7 @@ namespace Engine
                 });
             }
             object g = guess.Length == 1 ? guess[0] : guess;
-            NumVal tol = new NumVal(Convert.ToDouble(GetOption("TOL") ?? 0.001)), ctol = new NumVal(Convert.ToDouble(GetOption("CTOL") ?? 0.001));
+            NumVal tol = new NumVal((double)Setting(env, "TOL", typeof(double))), ctol = new NumVal((double)Setting(env, "CTOL", typeof(double)));
             if (solver == "find") return JalneNex.values.op_find(null, tol, ctol, g, cons, kinds);
             if (solver == "minerr") return JalneNex.values.op_minerr(null, tol, ctol, g, cons, kinds);
             if (!optimize) throw new Condition("not_a_solve_block_function", solver);

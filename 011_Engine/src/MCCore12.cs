@@ -92,7 +92,7 @@ namespace Engine
             return all && s.Count < p.Length ? new string[0] : (string[])s.ToArray(typeof(string));
         }
 
-        static readonly Hashtable s_setting_defaults = new Hashtable { { "ORIGIN", 0 }, { "TOL", 0.001 }, { "PRNCOLWIDTH", 8 }, { "PRNPRECISION", 4 } };
+        static readonly Hashtable s_setting_defaults = new Hashtable { { "ORIGIN", 0 }, { "TOL", 0.001 }, { "CTOL", 0.001 }, { "PRNCOLWIDTH", 8 }, { "PRNPRECISION", 4 } };
 
         public MCCore12(Depman d, Interpreter i)
         {
