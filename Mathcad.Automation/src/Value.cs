@@ -247,5 +247,18 @@ namespace Mathcad.Automation
                     GetElement(i, j).WriteXml(w, simplify);
             w.WriteEndElement();
         }
+
+        /// <summary>The rows, as the string display shows a matrix: [a, b; c, d].</summary>
+        public override string ToString()
+        {
+            string[] rows = new string[Rows];
+            for (int i = 0; i < Rows; i++)
+            {
+                string[] row = new string[Cols];
+                for (int j = 0; j < Cols; j++) row[j] = GetElement(i, j).ToString();
+                rows[i] = string.Join(", ", row);
+            }
+            return "[" + string.Join("; ", rows) + "]";
+        }
     }
 }

@@ -86,13 +86,15 @@ public class ProgramTests
             "<ml:apply><ml:pow/><ml:id>t</ml:id><ml:real>2</ml:real></ml:apply></ml:define></math></region>" +
             "<region><math><ml:define><ml:id>M</ml:id><ml:matrix rows='2' cols='2'><ml:real>1</ml:real><ml:real>3</ml:real>" +
             "<ml:real>2</ml:real><ml:real>4</ml:real></ml:matrix></ml:define></math></region>" +
+            "<region><math><ml:eval><ml:id>M</ml:id></ml:eval></math></region>" +
             "<region><math><ml:eval><ml:foo/></ml:eval></math></region>" +
             "<region><math><ml:eval><ml:apply><ml:id>g</ml:id><ml:apply><ml:neg/><ml:real>3</ml:real></ml:apply></ml:apply>" +
             "<ml:result><ml:real>9</ml:real></ml:result></ml:eval></math></region></regions></worksheet>");
         Assert.True(0 == Run("ReformatCommand.exe", "f.xmcd", d, out o), o);
         Assert.Contains("insert (define (g t) (^ t 2))\ninsert (define M (op_matrix 2 2 1 2 3 4))\n" +
-            "insert (eval (error \"ml:foo is not translated\"))\ninsert (eval (g (- 3)))\n", o);
+            "insert (eval M)\ninsert (eval (error \"ml:foo is not translated\"))\ninsert (eval (g (- 3)))\n", o);
         Assert.True(0 == Run("ReformatCommand.exe", "--eval f.xmcd", d, out o), o);
         Assert.Contains("(eval (g (- 3))) = 9", o);
+        Assert.Contains("(eval M) = [1, 2; 3, 4]", o);
     }
 }
