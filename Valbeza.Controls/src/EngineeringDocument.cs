@@ -281,16 +281,16 @@ namespace Valbeza.Controls
                         document.Load(stream);
                     var ns = new XmlNamespaceManager(document.NameTable);
                     ns.AddNamespace("ws", WorksheetNamespace);
-                    int first = _worksheet.Regions.Count;
+                    // The regions in the part's order, null for one that failed to load.
+                    var regions = new List<WorksheetRegion>();
                     foreach (string request in EngineValue.Requests(document.SelectNodes("//ws:regions/ws:region/ws:math", ns).Cast<XmlElement>().ToList()))
                     {
-                        try { _worksheet.AddRegion(request); }
-                        catch (Exception e) { regionErrors.Add(e); }
+                        try { regions.Add(_worksheet.AddRegion(request)); }
+                        catch (Exception e) { regions.Add(null); regionErrors.Add(e); }
                     }
-                    IList<WorksheetRegion> regions = _worksheet.Regions;
                     foreach (var designation in IODesignations.Read(document, ns))
-                        if (first + designation.Item1 < regions.Count)
-                            ((InputOutputRegionManager)InputOutputRegionManager).Designate(designation.Item2, designation.Item3, regions[first + designation.Item1]);
+                        if (designation.Item1 < regions.Count && regions[designation.Item1] != null)
+                            ((InputOutputRegionManager)InputOutputRegionManager).Designate(designation.Item2, designation.Item3, regions[designation.Item1]);
                 }
                 _calculationOptions.ApplyToEngine();
                 return new FileLoadResult(null, regionErrors);

@@ -26,11 +26,11 @@ namespace Valbeza.Controls.IO
             writer.WriteAttributeString("alias", alias);
         }
 
-        /// <summary>The designations of the worksheet part's regions, in order: the region's position, alias and whether it is an input.</summary>
+        /// <summary>The designations of the worksheet part's math regions, in order: the region's position among them, alias and whether it is an input.</summary>
         public static IEnumerable<Tuple<int, string, bool>> Read(XmlDocument document, XmlNamespaceManager ns)
         {
             int position = 0;
-            foreach (XmlElement region in document.SelectNodes("//ws:regions/ws:region", ns))
+            foreach (XmlElement region in document.SelectNodes("//ws:regions/ws:region[ws:math]", ns))
             {
                 string io = region.GetAttribute("io");
                 if (io.Length > 0)
