@@ -4,6 +4,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 
@@ -53,7 +54,9 @@ namespace DevComponents.WpfRibbon
     }
 
     /// <summary>A ribbon button whose items drop down in a popup. A click runs the command, or opens
-    /// the popup when there is no command.</summary>
+    /// the popup when there is no command; the arrow beside the header, shown when there are items,
+    /// opens the popup (a split button when there is a command). Its items' containers are
+    /// ButtonDropDowns.</summary>
     public class ButtonDropDown : HeaderedItemsControl, ICommandSource
     {
         public static readonly DependencyProperty CommandProperty =
@@ -79,11 +82,18 @@ namespace DevComponents.WpfRibbon
 
         static ButtonDropDown()
         {
-            // The default template, below any style's: header, then the items in a popup below it.
+            // The default template, below any style's: header, the drop-down arrow when there are
+            // items, then the items in a popup below it.
             var root = new FrameworkElementFactory(typeof(StackPanel));
+            root.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
             var header = new FrameworkElementFactory(typeof(ContentPresenter));
             header.SetValue(ContentPresenter.ContentSourceProperty, "Header");
             root.AppendChild(header);
+            var arrow = new FrameworkElementFactory(typeof(Button), "PART_DropDownArrow");
+            arrow.SetValue(ContentControl.ContentProperty, "\u25BE");
+            arrow.SetBinding(VisibilityProperty, new Binding("HasItems")
+                { RelativeSource = RelativeSource.TemplatedParent, Converter = new BooleanToVisibilityConverter() });
+            root.AppendChild(arrow);
             var popup = new FrameworkElementFactory(typeof(Popup), "PART_Popup");
             popup.SetValue(Popup.StaysOpenProperty, false);
             popup.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
@@ -164,6 +174,15 @@ namespace DevComponents.WpfRibbon
             {
                 Popup.PlacementTarget = this;
             }
+            // The arrow's click opens the popup and is not this button's Click.
+            var arrow = GetTemplateChild("PART_DropDownArrow") as ButtonBase;
+            if (arrow != null)
+                arrow.Click += (sender, e) => { e.Handled = true; OpenPopup(); };
+        }
+
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new ButtonDropDown();
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
