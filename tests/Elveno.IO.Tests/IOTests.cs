@@ -82,4 +82,15 @@ public class IOTests : IDisposable
         Assert.Equal(-2.0, ((MatVal)IO.READWAV(dir, S("d.wav"))).get_real(1, 0));
         Assert.Equal(8000.0, ((MatVal)IO.GETWAVINFO(dir, S("d.wav"))).get_real(1));
     }
+
+    [Fact]
+    public void ExcelRangeReadsThatBlockOfTheSheet()
+    {
+        IO.WRITEEXCEL(dir, S("r.xlsx"), new MatVal(new double[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, null, 3, 3), null, null, S("Data!A1"));
+        // The Read Excel dialog inserts READEXCEL("r.xlsx", "Data!B1:D2"); D lies past the data.
+        MatVal x = (MatVal)IO.READEXCEL(dir, S("r.xlsx"), S("Data!B1:D2"), null, null);
+        Assert.Equal(new[] { 2, 3 }, new[] { x.Rows, x.Cols });
+        Assert.Equal(new[] { 4.0, 8.0 }, new[] { x.get_real(0, 0), x.get_real(1, 1) });
+        Assert.True(double.IsNaN(x.get_real(1, 2)));
+    }
 }
