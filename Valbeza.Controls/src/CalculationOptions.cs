@@ -1,22 +1,26 @@
+using System;
 using System.Windows;
+using Engine;
 using Valbeza.Controls.Core;
-using Valbeza.Controls.Worksheet;
 
 namespace Valbeza.Controls
 {
-    /// <summary>A document's calculation options, handed on to its worksheet's engine.</summary>
+    /// <summary>A document's calculation options and its folder, handed on to its worksheet's engine.</summary>
     public class CalculationOptions : DocCalculationOptions
     {
         public static readonly DependencyProperty NumberOfWorkerThreadsProperty = DependencyProperty.Register(
             "NumberOfWorkerThreads", typeof(int), typeof(CalculationOptions),
             new PropertyMetadata(0, (d, e) => ((CalculationOptions)d).ApplyToEngine()));
 
-        private readonly WorksheetControl _worksheet;
+        private readonly Func<IEngine> _engine;
+        private readonly IDocCalculationVariables _variables;
         private bool _isCalculationsEnabled = true;
 
-        public CalculationOptions(WorksheetControl worksheet)
+        /// <summary>engine: the worksheet's engine once it exists, else null.</summary>
+        public CalculationOptions(Func<IEngine> engine, IDocCalculationVariables variables)
         {
-            _worksheet = worksheet;
+            _engine = engine;
+            _variables = variables;
         }
 
         public int NumberOfWorkerThreads
@@ -32,14 +36,17 @@ namespace Valbeza.Controls
             set { _isCalculationsEnabled = value; ApplyToEngine(); }
         }
 
-        /// <summary>The engine takes the options once it exists; AddRegion makes it.</summary>
+        /// <summary>The engine takes the options once it exists (the worksheet makes it for its first region); the document's folder is its CWD.</summary>
         public void ApplyToEngine()
         {
-            if (!_worksheet.HasEngine)
+            IEngine engine = _engine();
+            if (engine == null)
                 return;
-            _worksheet.Engine.SetAutoCalc(_isCalculationsEnabled);
+            if (_variables.CurrentWorkingDirectory != null)
+                engine.SetOption("CWD", _variables.CurrentWorkingDirectory);
+            engine.SetAutoCalc(_isCalculationsEnabled);
             if (NumberOfWorkerThreads > 0)
-                _worksheet.Engine.SetNumThreads(NumberOfWorkerThreads);
+                engine.SetNumThreads(NumberOfWorkerThreads);
         }
     }
 }

@@ -46,7 +46,8 @@ namespace Valbeza.Controls
         public EngineeringDocument(DocumentReadonlyOptions readonlyOptions)
         {
             ReadonlyOptions = readonlyOptions ?? new DocumentReadonlyOptions(false, true, false, false);
-            _calculationOptions = new CalculationOptions(_worksheet);
+            _calculationOptions = new CalculationOptions(() => _worksheet.HasEngine ? _worksheet.Engine : null, _calculationVariables);
+            _worksheet.EngineCreated += _calculationOptions.ApplyToEngine;
             InputOutputRegionManager = new InputOutputRegionManager(this);
             Content = _worksheet;
             IsNew = true;
@@ -112,6 +113,7 @@ namespace Valbeza.Controls
             {
                 _cwd = value;
                 _calculationVariables.CurrentWorkingDirectory = value;
+                _calculationOptions.ApplyToEngine();
                 var handler = CwdUpdated;
                 if (handler != null)
                     handler(value);
@@ -251,12 +253,13 @@ namespace Valbeza.Controls
 
         public FileLoadResult OpenFileAndUpdateCWDState(string fileName)
         {
+            // The engine computes the regions in the document's folder (a document whose open failed is closed).
+            CWD = Path.GetDirectoryName(fileName);
             FileLoadResult result = NewFromDocument(fileName);
             if (result.LoadException == null)
             {
                 SetFilePath(fileName);
                 IsNew = false;
-                CWD = Path.GetDirectoryName(fileName);
                 IsDirty = false;
             }
             return result;
@@ -292,7 +295,8 @@ namespace Valbeza.Controls
                         if (designation.Item1 < regions.Count && regions[designation.Item1] != null)
                             ((InputOutputRegionManager)InputOutputRegionManager).Designate(designation.Item2, designation.Item3, regions[designation.Item1]);
                 }
-                _calculationOptions.ApplyToEngine();
+                // The document's own option is the file's: the part holds none (Save writes none), so calculation is on.
+                _calculationOptions.IsCalculationsEnabled = true;
                 return new FileLoadResult(null, regionErrors);
             }
             catch (Exception e)

@@ -10,7 +10,7 @@ namespace Valbeza.Controls.IO
 {
     /// <summary>
     /// The designated inputs and outputs of a document: reads their values from the engine and
-    /// sets the inputs' values on their nodes.
+    /// sets the inputs' values in their regions (the region holds the definition with the value, the document is modified).
     /// </summary>
     public class InputOutputRegionManager : IInputOutputRegionManager
     {
@@ -89,7 +89,8 @@ namespace Valbeza.Controls.IO
             IOItem item = Find(alias, true);
             if (item == null)
                 return IOManagerErrorCode.ITEM_NOT_EXISTS;
-            _document.WorksheetControl.Engine.Update(item.Region.Handle, sexpression, 0, 0);
+            _document.WorksheetControl.UpdateRegion(item.Region, sexpression);
+            _document.IsDirty = true;
             return IOManagerErrorCode.NONE;
         }
 
@@ -123,7 +124,9 @@ namespace Valbeza.Controls.IO
             IOItem item = Find(alias, true);
             if (item == null)
                 return IOManagerErrorCode.ITEM_NOT_EXISTS;
-            _document.WorksheetControl.Engine.SetValue(item.Region.Handle, valuespec);
+            WorksheetControl worksheet = _document.WorksheetControl;
+            worksheet.UpdateRegion(item.Region, EngineValue.Definition(worksheet.Engine.GetDefined(item.Region.Handle), valuespec));
+            _document.IsDirty = true;
             return IOManagerErrorCode.NONE;
         }
     }

@@ -70,6 +70,12 @@ namespace Valbeza.Controls.Worksheet
             return "(op_matrix " + rows.Length + " " + (rows.Length == 0 ? 0 : rows[0].Length) + string.Concat(rows.SelectMany(r => r).Select(v => " " + Spec(v))) + ")";
         }
 
+        /// <summary>The request of a region set to the value spec, as the engine's set-value forms it: the definition of the name the region defines (defined: the engine's GetDefined), else the value.</summary>
+        public static string Definition(IList defined, string valuespec)
+        {
+            return defined != null && defined.Count > 0 ? "(define " + defined[0] + " " + valuespec + ")" : valuespec;
+        }
+
         /// <summary>
         /// The engine requests of the regions' ws:math elements, in order: the text of one that
         /// holds text (as the document saves it); for one that holds math XML (a converted

@@ -24,6 +24,8 @@ namespace Valbeza.Controls.Worksheet
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
+        /// <summary>The engine is made: raised before any region is in it.</summary>
+        public event Action EngineCreated;
 
         public IEngine Engine
         {
@@ -34,6 +36,8 @@ namespace Valbeza.Controls.Worksheet
                     _engine = EngineProvider.NewEngine();
                     // Once the engine is up to date, each region shows its value (on the control's thread).
                     _engine.OnUpToDate += upToDate => { if (upToDate) Dispatcher.BeginInvoke(new Action(() => ShowResults(0))); };
+                    if (EngineCreated != null)
+                        EngineCreated();
                 }
                 return _engine;
             }
