@@ -7,6 +7,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Valbeza.Controls;
+using Valbeza.Controls.Worksheet;
 using Spirit.Properties;
 
 namespace Spirit
@@ -47,16 +48,19 @@ namespace Spirit
             SearchCommand.InputGestures.Add(new KeyGesture(Key.Return));
             CommandBindings.Add(new CommandBinding(SearchCommand, SearchCommandExecuted));
 
-            // The lists show the built-ins of the engine of the active document.
+            // The lists show the built-ins of the engine of the active document, or with no document, of an engine made for them.
             var window = Application.Current.MainWindow as SpiritMainWindow;
             var document = window == null ? null : window.ActiveDocument as EngineeringDocument;
-            var builtins = document == null ? null : document.WorksheetControl.Engine as Engine.IBuiltin;
+            Engine.IEngine made = document == null ? EngineProvider.NewEngine() : null;
+            var builtins = (made ?? document.WorksheetControl.Engine) as Engine.IBuiltin;
             if (builtins != null)
             {
                 SortedList functions = VisualFunctionDescriptor.FromBuiltins(builtins);
                 ((CollectionViewSource)Resources[FunctionViewByCategory]).Source = functions;
                 ((CollectionViewSource)Resources[FunctionViewByName]).Source = functions;
             }
+            if (made != null)
+                made.Dispose();
             View = ViewMode.TreeView;
         }
 

@@ -158,7 +158,6 @@ namespace Valbeza.Controls
         public WorksheetRegion AddRegion(string expression)
         {
             WorksheetRegion region = _worksheet.AddRegion(expression);
-            _calculationOptions.ApplyToEngine();
             IsDirty = true;
             return region;
         }
