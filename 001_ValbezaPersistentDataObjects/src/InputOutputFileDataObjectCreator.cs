@@ -432,7 +432,7 @@ namespace Valbeza.PersistentDataObjects
          "<ml:sequence><ml:str xml:space=\"preserve\">{1}</ml:str><ml:str xml:space=\"preserve\">{2}</ml:str>{3}{4}{5}" +
          "</ml:sequence></ml:apply>", 
          "http://schemas.selnozo.com/math30", fileName, contentType, 
-         CreateBoundsXml(row, useCommaAsSeparator), CreateBoundsXml(column, useCommaAsSeparator),
+         CreateBoundsXml(row, useCommaAsSeparator || !IsDefaultBounds(column)), CreateBoundsXml(column, useCommaAsSeparator),
          useCommaAsSeparator ? MissigValueReplacementAndSeparatorFormat : string.Empty);
       }
 
@@ -481,7 +481,7 @@ namespace Valbeza.PersistentDataObjects
          "<ml:sequence>{2}{3}{4}{5}{6}" +
          "</ml:sequence></ml:apply>", 
          "http://schemas.selnozo.com/math30", name, firstArg, secondArg,
-         CreateBoundsXml(row, useCommaAsSeparator),
+         CreateBoundsXml(row, useCommaAsSeparator || !IsDefaultBounds(column)),
          CreateBoundsXml(column, useCommaAsSeparator), useCommaAsSeparator ? SeparatorFormat : string.Empty);      
       }
 
@@ -681,11 +681,11 @@ namespace Valbeza.PersistentDataObjects
 
             return string.Format (StringArgumentFormat, rangeData);
          }
-         else if (createDefault)
+         else if (createDefault || start > 1)
          {
             // "1-" means every row or column from the first one, and keeps the argument slot
-            // filled for the arguments after it.
-            return string.Format (StringArgumentFormat, "1-");
+            // filled for the arguments after it; a starting row above 1 opens the range there.
+            return string.Format (StringArgumentFormat, (start > 1 ? start : 1) + "-");
          }
          return string.Empty;
       }
