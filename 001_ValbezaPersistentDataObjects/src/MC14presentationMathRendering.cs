@@ -84,7 +84,7 @@ namespace Valbeza.PersistentDataObjects {
         }
         
         /// <remarks/>
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute("results", Order=4)]
         public MC14resultFormatType MC14MC14results {
             get {
                 return this.MC14MC14resultsField;
