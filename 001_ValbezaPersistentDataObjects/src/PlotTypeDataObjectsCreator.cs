@@ -399,9 +399,8 @@ namespace Valbeza.PersistentDataObjects
         private static void AddRealElementChildToSequence(XmlNode sequenceChild, double realValue, XmlDocument doc)
         {
             XmlElement element = doc.CreateElement("real", "http://schemas.mathsoft.com/math30");
-            // ToString() here uses the current culture. A culture with a decimal comma would write
-            // values such as 2,5.
-            element.InnerText = realValue.ToString();
+            // The invariant culture keeps the decimal point regardless of the machine's locale.
+            element.InnerText = realValue.ToString(CultureInfo.InvariantCulture);
             sequenceChild.AppendChild(element);
         }
 
