@@ -307,6 +307,7 @@ namespace Valbeza.PersistentDataObjects
             using (var stream = new MemoryStream())
             {
                 stream.Write(Encoding.Default.GetBytes(hfPaneText), 0, hfPaneText.Length);
+                stream.Position = 0;
                 // Loading the text as RTF into a FlowDocument lets the region height be measured
                 // from the laid-out content.
                 documentContent.Load(stream, DataFormats.Rtf);
