@@ -216,7 +216,7 @@ namespace Valbeza.PersistentDataObjects
                 {
                     // Regions to be extracted are not shifted and not checked for support, because
                     // they leave the block unchanged.
-                    if (!ShouldExtractRegionFromSolveBlock(region))
+                    if (IsSolveBlockEnd(region) || !ShouldExtractRegionFromSolveBlock(region))
                     {
                         if (!IsSupportedRegion(region))
                         {
