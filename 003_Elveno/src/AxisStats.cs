@@ -77,7 +77,7 @@ namespace Elveno
 				if (y > max1)
 					nmax1 = nCurrentPoint;
 			}
-			base.Adjust(x, y, nCurrentTrace, nCurrentPoint);
+			base.Adjust(y, x, nCurrentTrace, nCurrentPoint);
 		}
 		
 		public double SQmin = Util.MARKER;
