@@ -320,9 +320,9 @@ namespace Elveno
 
                 // The fill loop indexes ymat and xmat as (j, i), which matches the swap of rows
                 // and columns above.
-                for (int i = 0; i < m_rows; ++i)
+                for (int i = 0; i < ymat.Cols; ++i)
                 {
-                    for (int j = 0; j < m_cols; ++j)
+                    for (int j = 0; j < xmat.Rows; ++j)
                     {
                         double yij = ymat.get_real(j, i);
 
