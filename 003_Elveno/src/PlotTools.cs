@@ -132,9 +132,9 @@ namespace Elveno
                 double d = Math.Abs(a1 - a2);
                 if (d < Max_Angle)
                 {
-                    // j is always 2*i, so the flag lands on sorted position 2*i, the first point
-                    // of the triple. It is not the middle point.
-                    flags[j] = -1;
+                    // j is always 2*i, so the flag lands on sorted position 2*i+1, the middle
+                    // point of the triple.
+                    flags[j + 1] = -1;
                     remove_count++;
                 }
                 j += 2;
