@@ -18,7 +18,7 @@ namespace Elveno
 
 		internal static bool FuzzyEquals(double val, double tst)
 		{
-			return tst < 1 ? Math.Abs(val - tst) < 1e-323 : Math.Abs(val - tst)/tst < 1e-323;
+			return Math.Abs(val - tst) <= 1e-10 * Math.Abs(tst);
 		}
 
 		internal static bool SameSign(double a, double b)
