@@ -219,8 +219,8 @@ internal class pltContour
 		c_cnt = traceBoundary(myLastCol, row, levelNum, cell, gridMap, false);
 		if (c_cnt == 10)
 		{
-			this.myStartEdge = pltGridCell.EdgeID.EDGE_TOP;
-			cell.startEdge(pltGridCell.EdgeID.EDGE_TOP);
+			this.myStartEdge = pltGridCell.EdgeID.EDGE_RIGHT;
+			cell.startEdge(pltGridCell.EdgeID.EDGE_RIGHT);
 			traceBoundary(myLastCol, row, levelNum, cell, gridMap, true);
 		}
 		//
