@@ -677,9 +677,15 @@ namespace Valbeza.FeLines
     /// </summary>
     public void SwitchCurrentCulture(CultureInfo cultureInfo)
     {
-      if (_app != null && _app.MainWindow != null)
+      if (_app != null)
       {
-        _app.MainWindow.Close();
+        _app.Dispatcher.Invoke(DispatcherPriority.Normal, new Delegate0(() =>
+          {
+            if (_app.MainWindow != null)
+            {
+              _app.MainWindow.Close();
+            }
+          }));
       }
 
       CurrentCulture = cultureInfo;
