@@ -81,6 +81,10 @@ namespace Valbeza.FeLines
         // A null input throws at the index check on the next line. An empty string is returned
         // unchanged.
         if (str == string.Empty) return str;
+        if (str.Length >= 3 && str[0] == NoUnescapeArgPrefix && str[1] == '"' && str.EndsWith("\""))
+        {
+            return str.Substring(2, str.Length - 3);
+        }
         if (str[0] != '"') return str;
         // A single quote, or text that opens with a quote but does not close with one, is
         // rejected. For example, "\"ab\"" becomes "ab".
