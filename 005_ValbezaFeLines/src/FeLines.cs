@@ -565,14 +565,17 @@ namespace Valbeza.FeLines
                 using (var expectedReader = File.OpenText(outputExpectedFile))
                 {
                     string line;
-                    // Lines are compared up to the end of the actual file only, so when the
-                    // expected file has extra trailing lines the result is still true.
+                    // Lines are compared in order, and both files must end at the same line.
                     while ((line = actualReader.ReadLine()) != null)
                     {
                         if (line != expectedReader.ReadLine())
                         {
                             return false;
                         }
+                    }
+                    if (expectedReader.ReadLine() != null)
+                    {
+                        return false;
                     }
                 }
             }
