@@ -246,13 +246,13 @@ namespace Valbeza.FeLines
         {
             _appHost.UnhandledDispatcherExceptionHandler += UnhandledDispatcherExceptionHandler;
             _appHost.UnhandledAppExceptionHandler += UnhandledAppExceptionHandler;
-            // The handler writes to _currentTest directly, so a message raised before
-            // CreateCustomerTest finds a null test.
+            // The handler writes to _currentTest directly when a test exists; a message raised
+            // before CreateCustomerTest is only shown.
             _appHost.ShowMessage += (msg, ex) =>
             {
                 var exmessage = LogException(ex);
                 msg += " " + exmessage;
-                _currentTest.AddDisplayText(msg);
+                if (_currentTest != null) _currentTest.AddDisplayText(msg);
                 ResponseHandler.ShowError(msg);
             };
 
@@ -717,9 +717,10 @@ namespace Valbeza.FeLines
             if (lineNumberIndex < 0) return snippet;
 
             // The search is for the first "assert" after the marker, ignoring case. If none is
-            // found, startIndex is -1 and the IndexOf on the next line throws.
+            // found, the whole snippet is returned.
             var startIndex = snippet.IndexOf("assert", lineNumberIndex,
                                              StringComparison.CurrentCultureIgnoreCase);
+            if (startIndex < 0) return snippet;
             var endIndex = snippet.IndexOf(Environment.NewLine, startIndex);
             if (endIndex == -1) endIndex = snippet.Length;
             var assertionLine = snippet.Substring(startIndex, endIndex - startIndex);
