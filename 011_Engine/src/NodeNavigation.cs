@@ -46,8 +46,9 @@ namespace Engine {
 			directions.Add(dc);
 
 			int j = i - 1;
-			// Reads index i - 1, so at least one shared component is required; with none, j is -1
-			// and the indexer throws.
+			// Reads index i - 1, so the sideways step needs at least one shared component; with
+			// none, j is -1 and the step is skipped.
+			if (j >= 0) {
 			PathComponent fromPathComponent = from_path[j];
 
 			int fromChildNoAtParent = fromPathComponent.child_no;
@@ -70,6 +71,7 @@ namespace Engine {
 				infacedc.direction = Direction.back;
 				infacedc.count = fromChildNoAtParent - toChildNoAtParent;
 				directions.Add(infacedc);
+			}
 			}
 
 			int k = i;
