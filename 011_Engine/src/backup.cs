@@ -213,9 +213,9 @@ namespace Engine {
 		// Returns the list defining "var" normally, or the empty set.
 		private HashSet<NodeData> GetNormals(string var) {
 			HashSet<NodeData> ps = null;
-			// Only top-level normals are returned, so a normal definition nested deeper never
-			// receives an error or a cleared one from CheckGlobals.
-			return FilterTopLevel(m_normal_map.TryGetValue(var, out ps) ? ps : s_empty_set);
+			// All normals are returned, nested ones included, so CheckGlobals can clear their
+			// error.
+			return m_normal_map.TryGetValue(var, out ps) ? ps : s_empty_set;
 		}
 
 		// Check all out of date variables for global definitons. Produce a
