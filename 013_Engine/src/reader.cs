@@ -311,6 +311,8 @@ namespace Engine
             } else if (ch < 256 && m_macro_places[ch]) {
                 ReaderMacro m;
                 m = m_macro_table[ch];
+                if (m.function == null)
+                    throw new ReaderException("unexpected '" + (char)ch + "'");
                 return m.function(this, t, tf, ch);
             } else {
                 // The first character goes back so the symbol reader sees the whole token.
