@@ -376,7 +376,7 @@ internal partial class Module1
 				}
 			} while (true);
 		}
-		return new MatVal(re, im, rows, len/rows);
+		return new MatVal(re, im, rows, x.Data.m_cols);
 	}
 	/// <summary>
 	/// Handles a nested matrix a with step b. Each element is paired with the same b, and every
@@ -598,7 +598,7 @@ internal partial class Module1
 				}
 			} while (true);
 		}
-		return new MatVal(re, im, rows, len/rows);
+		return new MatVal(re, im, rows, x.Data.m_cols);
 	}
 	internal static MatVal vn(MatVal a, NumVal b)
 	{
@@ -763,7 +763,7 @@ internal partial class Module1
 				}
 			} while (true);
 		}
-		return new MatVal(re, (double[])null, rows, len/rows);
+		return new MatVal(re, (double[])null, rows, x.Data.m_cols);
 	}
 	internal static MatVal wa(MatVal x)
 	{
@@ -796,7 +796,7 @@ internal partial class Module1
 				}
 			} while (true);
 		}
-		return new MatVal(re, (double[])null, rows, len/rows);
+		return new MatVal(re, (double[])null, rows, x.Data.m_cols);
 	}
 	/// <summary>
 	/// Rounds y down to a multiple of the step |x|. First y is nudged slightly upward (scaled above
