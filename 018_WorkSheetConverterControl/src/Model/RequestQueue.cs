@@ -98,6 +98,7 @@ namespace WorkSheetConverterControl.Model
             if (!IsClosing)
             {
                 _closing = lastRequest;
+                _waitForEmptyQ.Reset();
                 _waitForNonEmptyQ.Set();
             }
             Monitor.Exit(_queue);
@@ -148,9 +149,9 @@ namespace WorkSheetConverterControl.Model
                 // ended is not missed.
                 if (!requestQueue.CanProcessItems)
                 {
-                    requestQueue._waitForEmptyQ.Set();
                     if (!requestQueue.IsClosing)
                     {
+                        requestQueue._waitForEmptyQ.Set();
                         requestQueue._waitForNonEmptyQ.Reset();
                     }
                 }
