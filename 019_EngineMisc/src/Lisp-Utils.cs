@@ -89,14 +89,14 @@ namespace Engine.Misc {
         else if (ch.Equals(s_EscapeChar)) { ignore_next = true; }
         else if (ch.Equals(s_CommentChar)) {
           if (!skipLine(str, ref bpos)) { break; }
-          Dbg("stringList skipped comment; pos="+bpos+" str[pos]="+str[bpos]+" level="+level);
+          Dbg("stringList skipped comment; pos="+bpos+" str[pos]="+(bpos < str.Length ? str[bpos].ToString() : "")+" level="+level);
           // skipLine leaves bpos on the first character after the newline; the decrement undoes
           // the bpos++ at the bottom of the loop so that character is still examined.
           bpos--;
         }
         else if (ch.Equals(s_StringQuote)) {
           if (!skipString(str, ref bpos)) { break; }
-          Dbg("stringList skipped string; pos="+bpos+" str[pos]="+str[bpos]+" level="+level);
+          Dbg("stringList skipped string; pos="+bpos+" str[pos]="+(bpos < str.Length ? str[bpos].ToString() : "")+" level="+level);
           // skipString leaves bpos just past the closing quote; the decrement cancels the loop's
           // bpos++ so the next character is not skipped.
           bpos--;
@@ -156,7 +156,8 @@ namespace Engine.Misc {
 	char ch = str[pos];
         if (ch.Equals(s_CommentChar)) {
           if (!skipLine(str, ref pos)) { break; }
-          pos--;
+          // Step back so the newline itself is examined next.
+          pos -= 2;
         }
 	else {
           int wsi = whitespace.IndexOf(ch);
@@ -228,6 +229,7 @@ namespace Engine.Misc {
     public static Queue<string> scanExpressionLine(string s, ref int cursor, bool permitXML) {
 
       LispUtils.LinePartition lp = partitionExpressionLine(s, ref cursor, permitXML);
+      if (lp == null) { return null; }
       Queue<string> results = lp.Segments();
       return results;
     }
