@@ -1208,6 +1208,11 @@ namespace Engine.Misc
             while (scanpos < closeAngle)
             {
                 int tagendpos2;
+                SkipWhitespace(xml, ref scanpos);
+                if (scanpos >= closeAngle)
+                {
+                    break;
+                }
                 // ScanElement fails when it meets whitespace outside the XML set, or when only
                 // whitespace remains. That ends the collection early.
                 if( ! ScanElement(xml, ref scanpos, out tagendpos2) )
@@ -1215,9 +1220,16 @@ namespace Engine.Misc
                     break;
                 }
                 string element = xml.Substring(scanpos, tagendpos2 - scanpos);
-                // Each child's full text is its own key. SortedList.Add throws on a duplicate key,
-                // so two identical children cause an exception.
-                subElements.Add(element, element);
+                // Each child's full text is its own key. A repeat of an identical child is
+                // appended to the value already stored under that key.
+                if (subElements.ContainsKey(element))
+                {
+                    subElements[element] = (string)subElements[element] + element;
+                }
+                else
+                {
+                    subElements.Add(element, element);
+                }
                 scanpos = tagendpos2;
             }
 
@@ -1613,7 +1625,7 @@ namespace Engine.Misc
             /* Break lines into ordered collections, ignoring blank lines and surrounding whitespace. */
             List<string> str1lines = new List<string>();
             List<string> str2lines = new List<string>();
-            foreach (string line in str1.Split('\n'))
+            foreach (string line in str1.Substring(start1, end1 - start1).Split('\n'))
             {
                 string strippedline = line.Trim();
                 if (strippedline == "")
@@ -1623,7 +1635,7 @@ namespace Engine.Misc
                 str1lines.Add(strippedline);
             }
 
-            foreach (string line in str2.Split('\n'))
+            foreach (string line in str2.Substring(start2, end2 - start2).Split('\n'))
             {
                 string strippedline = line.Trim();
                 if (strippedline == "")
@@ -1694,7 +1706,7 @@ namespace Engine.Misc
         {
             StringBuilder rslt = new StringBuilder();
 
-            rslt.Append('"');
+            rslt.Append(quoter);
             foreach (char ch in str)
             {
                 if ((ch == quoter) || (ch == escaper))
@@ -1703,7 +1715,7 @@ namespace Engine.Misc
                 }
                 rslt.Append(ch);
             }
-            rslt.Append('"');
+            rslt.Append(quoter);
 
             return rslt.ToString();
         }
