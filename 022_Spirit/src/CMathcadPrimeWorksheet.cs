@@ -708,10 +708,8 @@ namespace Spirit
                     switch (optionName)
                     {
                         case WorksheetReadonlyOptionNames.FileLocationHistoryEnabled:
-                            // The returned value is the negation of the document's
-                            // FileLocationHistoryEnabled flag, not the flag itself. Callers
-                            // reading this option get true when history is disabled.
-                            result = !engineeringDocument.ReadonlyOptions.FileLocationHistoryEnabled;
+                            // The returned value is the document's FileLocationHistoryEnabled flag.
+                            result = engineeringDocument.ReadonlyOptions.FileLocationHistoryEnabled;
                             break;
 
                         case WorksheetReadonlyOptionNames.WorksheetOperations:
