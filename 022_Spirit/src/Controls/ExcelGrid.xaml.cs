@@ -19,8 +19,8 @@ namespace Spirit.Controls
         public static readonly DependencyProperty RowsProperty = RowsPropertyKey.DependencyProperty;
 
         /// <summary>
-        /// Null until a sheet arrives, so SelectCells must not run before OnDataContextChanged has
-        /// set it, or Columns.Last() throws.
+        /// Null until a sheet arrives; SelectCells returns before reading it while Rows is still
+        /// the empty default.
         /// </summary>
         public static readonly DependencyPropertyKey ColumnsPropertyKey = DependencyProperty.RegisterReadOnly("Columns", typeof(IEnumerable<string>), typeof(ExcelGrid), new FrameworkPropertyMetadata(null));
         public static readonly DependencyProperty ColumnsProperty = ColumnsPropertyKey.DependencyProperty;
@@ -238,6 +238,8 @@ namespace Spirit.Controls
         {
             if (_userSelection || string.IsNullOrEmpty(SelectedRows) || string.IsNullOrEmpty(SelectedColumns))
                 return;
+            if (Rows.Count() == 0)
+                return;
 
             string firstColumn, lastColumn;
             var columnsRule = new ColumnsValidationRule();
@@ -262,40 +264,45 @@ namespace Spirit.Controls
             // Unhooked so the clear and bulk add do not fire one change event per cell; the
             // summary is refreshed once afterwards.
             dataGrid1.SelectedCellsChanged -= OnSelectedCellsChanged;
-            dataGrid1.SelectedCells.Clear();
-
-            // use reflection to call internal AddRegion() method of datagrid.CellInfoCollection
             try
             {
-                // First() throws if no header matches, which sends control to the per-cell loop
-                // below.
-                var dataGridFirstColumn = dataGrid1.Columns.First(c => (string)c.Header == firstColumn);
-                var firstColumnIndex = dataGrid1.Columns.IndexOf(dataGridFirstColumn);
-                var dataGridLastColumn = dataGrid1.Columns.First(c => (string)c.Header == lastColumn);
-                var lastColumnIndex = dataGrid1.Columns.IndexOf(dataGridLastColumn);
+                dataGrid1.SelectedCells.Clear();
 
-                InvokeAddRegion(dataGrid1, firstRow, lastRow, firstColumnIndex, lastColumnIndex);
-            }
-            catch
-            {
-                // or do it slowly...
-
-                var excelRows = Rows.ToList();
-
-                // iRow is 1-based, hence the index iRow - 1 into the row list.
-                for (var iRow = firstRow; iRow <= lastRow; iRow++)
+                // use reflection to call internal AddRegion() method of datagrid.CellInfoCollection
+                try
                 {
-                    for (var column = firstColumn; ExcelReader.CompareColumn(column, lastColumn) <= 0; column = ExcelReader.GetNextColumn(column))
+                    // First() throws if no header matches, which sends control to the per-cell loop
+                    // below.
+                    var dataGridFirstColumn = dataGrid1.Columns.First(c => (string)c.Header == firstColumn);
+                    var firstColumnIndex = dataGrid1.Columns.IndexOf(dataGridFirstColumn);
+                    var dataGridLastColumn = dataGrid1.Columns.First(c => (string)c.Header == lastColumn);
+                    var lastColumnIndex = dataGrid1.Columns.IndexOf(dataGridLastColumn);
+
+                    InvokeAddRegion(dataGrid1, firstRow, lastRow, firstColumnIndex, lastColumnIndex);
+                }
+                catch
+                {
+                    // or do it slowly...
+
+                    var excelRows = Rows.ToList();
+
+                    // iRow is 1-based, hence the index iRow - 1 into the row list.
+                    for (var iRow = firstRow; iRow <= lastRow; iRow++)
                     {
-                        var col1 = column;
-                        var excelRow = excelRows[iRow - 1];
-                        var dataGridColumn = dataGrid1.Columns.First(c => (string)c.Header == col1);
-                        dataGrid1.SelectedCells.Add(new DataGridCellInfo(excelRow, dataGridColumn));
+                        for (var column = firstColumn; ExcelReader.CompareColumn(column, lastColumn) <= 0; column = ExcelReader.GetNextColumn(column))
+                        {
+                            var col1 = column;
+                            var excelRow = excelRows[iRow - 1];
+                            var dataGridColumn = dataGrid1.Columns.First(c => (string)c.Header == col1);
+                            dataGrid1.SelectedCells.Add(new DataGridCellInfo(excelRow, dataGridColumn));
+                        }
                     }
                 }
             }
-
-            dataGrid1.SelectedCellsChanged += OnSelectedCellsChanged;
+            finally
+            {
+                dataGrid1.SelectedCellsChanged += OnSelectedCellsChanged;
+            }
             // Queued so the range text is rebuilt from the final selection after the grid settles.
             Dispatcher.BeginInvoke(new Action(HandleSelectedCellsChanged));
         }
