@@ -188,7 +188,7 @@ namespace Spirit.Controls
 
 			var children = InternalChildren.Cast<UIElement>();
 
-			double strechLenght = GetStrechLenght(children, finalSize, isHorizontal);
+			double strechLenght = Math.Max(0, GetStrechLenght(children, finalSize, isHorizontal));
 
 			double rectSizePart = 0;
 
