@@ -132,6 +132,11 @@ namespace Spirit.Freemium
 		/// </summary>
 		public void Show(object commandParameter, Window owner)
 		{
+			var previousMainWindow = Owner as SpiritMainWindow;
+			if (previousMainWindow != null)
+			{
+				previousMainWindow.OptionsAboutDialogOpening -= OnOptionsWindowOpened;
+			}
 			Owner = owner;
 			var mainWindow = owner as SpiritMainWindow;
 			if (mainWindow != null)
