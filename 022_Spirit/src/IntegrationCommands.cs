@@ -141,7 +141,7 @@ namespace Spirit
 
             set
             {
-                WpfUtils.SetPropertyAndNotify(ref _wcEnable, value, this, PropertyChanged, "WCEnable"); 
+                WpfUtils.SetPropertyAndNotify(ref _wcEnable, value, this, PropertyChanged, "WcEnable"); 
             }
         }
 
