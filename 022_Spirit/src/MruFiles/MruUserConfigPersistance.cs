@@ -25,7 +25,7 @@ namespace Spirit.MruFiles
         public void Clear()
         {
             // This sets the value in memory only. Nothing is written until Save.
-            _settings.MyMRUItems = null;
+            _settings.MyMRUItems = new MruObservableCollection();
         }
 
         public void Save()
