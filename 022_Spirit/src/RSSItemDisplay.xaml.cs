@@ -146,7 +146,7 @@ namespace Spirit
 
             // view: http://www.microsoft.com/silverlight/resources/forums/thread_display.aspx?fm=utf-8&thrdid=137431&ref=can-hyperlink&b=1&g=0&t=1262304647
 
-            stringValue = System.Text.RegularExpressions.Regex.Replace(stringValue, "<(.)*/>", RemoveTagEvaluator);
+            stringValue = System.Text.RegularExpressions.Regex.Replace(stringValue, "<[^>]*>", RemoveTagEvaluator);
 
             // Only decimal entities like "&#65;" are decoded; named or hex entities stay as they
             // are.
