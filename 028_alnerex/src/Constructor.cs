@@ -41,6 +41,8 @@ namespace alnerex
             
             CodeGen.EmitLdargs(g, 0, arity, c[loc].GetParameters());
             g.Emit(OpCodes.Newobj, c[loc]);
+            if (m_type.IsValueType)
+                g.Emit(OpCodes.Box, m_type);
             g.Emit(OpCodes.Ret);
             return true;
         }
