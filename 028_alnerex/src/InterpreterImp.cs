@@ -244,14 +244,19 @@ namespace alnerex
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                Stream stream = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None);
-                formatter.Serialize(stream, this);
-                stream.Close();
+                string dir = Path.GetDirectoryName(path);
+                if (!String.IsNullOrEmpty(dir))
+                    Directory.CreateDirectory(dir);
+                using (Stream stream = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    formatter.Serialize(stream, this);
+                    stream.Close();
+                }
             }
             catch (Exception)
             {
                 Trace.Assert(false);
+                throw;
             }
         }
 
@@ -423,14 +428,21 @@ namespace alnerex
             // Each file starts in lisp with a fresh used-package stack; use-package or in-package
             // inside it do not leak to the caller.
             push_state();
-            m_used_packages = new Stack<Package>();
-            m_current_package = use_package(get_package("lisp"));
-            TextReader reader = File.OpenText(find_file(s));
-            load(reader);
-            reader.Close();
-            // The state is not restored if reading or evaluation throws, since there is no
-            // finally.
-            pop_state();
+            try
+            {
+                m_used_packages = new Stack<Package>();
+                m_current_package = use_package(get_package("lisp"));
+                using (TextReader reader = File.OpenText(find_file(s)))
+                {
+                    load(reader);
+                    reader.Close();
+                }
+            }
+            finally
+            {
+                // The state is restored even if reading or evaluation throws.
+                pop_state();
+            }
         }
 
         public Object _load(Object[] args)
