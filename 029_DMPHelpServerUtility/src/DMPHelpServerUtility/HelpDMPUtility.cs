@@ -148,6 +148,7 @@ namespace DMPHelpServerUtility
 			try
 			{
 				WebResponse response = SendRequestToDmp(xmlPortNum, requestXDocument);
+				response.Close();
 			}
 			catch (WebException)
 			{
