@@ -361,9 +361,8 @@ namespace Engine.Test {
             List<string> expectedLines = new List<string>();
             {
                 foreach (string aline in actualStr.Split('\n')) {
-                    // TrimStart with an empty array trims whitespace; only a trailing CR is
-                    // stripped, not other trailing spaces.
-                    string s = aline.TrimStart(new char[0]).TrimEnd('\r');
+                    // Trim removes leading and trailing whitespace, including a trailing CR.
+                    string s = aline.Trim();
                     if (s != "") {
                         actualLines.Add(s);
                     }
@@ -371,7 +370,7 @@ namespace Engine.Test {
             }
             {
                 foreach (string eline in expectedStr.Split('\n')) {
-                    string s = eline.TrimStart(new char[0]).TrimEnd('\r');
+                    string s = eline.Trim();
                     if (s != "") {
                         expectedLines.Add(s);
                     }
