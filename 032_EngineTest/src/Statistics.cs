@@ -423,7 +423,7 @@ namespace Engine.Test
             {
                 // Only required work decides the result. Optional failures and failed script
                 // creations still return 0.
-                return (requiredCommandsFailed == 0 && requiredAssertionsFailed == 0 && !Crashed) ? 0 : 1;
+                return (requiredCommandsFailed == 0 && requiredAssertionsFailed == 0 && requiredScriptsFailed == 0 && !Crashed) ? 0 : 1;
             }
         }
 
@@ -536,9 +536,8 @@ namespace Engine.Test
                 int nCommandsSuccessful = nCommandsExecuted - nCommandsFailed;
                 int nAssertionsSuccessful = nAssertionsTested - nAssertionsFailed;
                 console.WriteLine();
-                // An aborted script with no failed commands or assertions still prints PASSED
-                // here, though it is counted as failed below.
-                if (nAssertionsFailed == 0 && nCommandsFailed == 0)
+                // An aborted script counts as failed even with no failed commands or assertions.
+                if (nAssertionsFailed == 0 && nCommandsFailed == 0 && !script.Aborted)
                 {
                     console.WriteLine("{0}: PASSED", filename);
                 }
