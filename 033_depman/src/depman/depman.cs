@@ -164,6 +164,7 @@ public partial class Depman: IDepman
        {
           Module1.zg((MapBase*)m_node_to_pos);
           Module1.delete(m_node_to_pos);
+          m_node_to_pos = null;
        }
     }
     else
@@ -180,6 +181,7 @@ public partial class Depman: IDepman
        {
           Module1.zg((MapBase*)m_node_to_pos);
           Module1.delete(m_node_to_pos);
+          m_node_to_pos = null;
        }
     }
   }
