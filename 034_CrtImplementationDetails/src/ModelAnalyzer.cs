@@ -98,7 +98,7 @@ partial class ModelAnalyzer:IDisposable
         }
         // The offset scales with the digit count, e.g. 250 gives iter 3, and 0 becomes 0.001,
         // giving -2.
-        iter = (int)Math.Log10(factor_i) + 1;
+        iter = (int)Math.Log10(Math.Abs(factor_i)) + 1;
         if (dbj == 0.0)
         {
             factor_j = 0.001;
@@ -107,7 +107,7 @@ partial class ModelAnalyzer:IDisposable
         {
             factor_j = dbj;
         }
-        randn = (int)Math.Log10(factor_j) + 1;
+        randn = (int)Math.Log10(Math.Abs(factor_j)) + 1;
         // Redrawn until nonzero, so the added offset is never zero.
         do
         {
