@@ -623,11 +623,11 @@ class ModelEvaluator:IDisposable
         // n <= 0 copies nothing.
         if (0 < n)
         {
-            d = (int)a - (int)b;
+            d = (byte*)a - (byte*)b;
             i = n;
             for(;;)
             {
-            *b = *((double*)((int)d + (byte*)b));
+            *b = *((double*)(d + (byte*)b));
             b += 1;
             i -= 1;
             if (i == 0) 
