@@ -21,11 +21,11 @@ namespace EfiDebug
       int size = vector.Isize;
       Any accumulator = b;
 
-      // Walks from index 0 upward, passing the accumulator as the first argument; when size is
+      // Walks from the last index downward, passing the accumulator as the second argument; when size is
       // zero, b is returned unchanged.
-      for (int index = 0; index < size; index++)
+      for (int index = size - 1; index >= 0; index--)
       {
-        accumulator = ((Function)function).Call_2<Any, Any, Any>(accumulator, (Any)vector.iterator_get(index));
+        accumulator = ((Function)function).Call_2<Any, Any, Any>((Any)vector.iterator_get(index), accumulator);
       }
 
       return accumulator;
