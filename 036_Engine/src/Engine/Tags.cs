@@ -71,7 +71,7 @@ namespace Engine
 	    }
 	    // A tag with eight digits that starts with "0000" is cut to its last four, so "0000beef"
 	    // gives "beef".
-	    if (tag.Length > 3 && tag[0] == '0' && tag[1] == '0' && tag[2] == '0' && tag[3] == '0') {
+	    if (tag.Length == 8 && tag[0] == '0' && tag[1] == '0' && tag[2] == '0' && tag[3] == '0') {
 		tag = tag.Substring(4);
 	    }
 	    if (tag.Length != 4) {
