@@ -52,4 +52,38 @@ public class McdxConverterTests
         Assert.False(converter.AddRegion(ole));
         Assert.True(converter.AddRegionAsImage(ole, Path.Combine(Path.GetTempPath(), "ole.png")));
     }
+
+    [Fact]
+    public void AFileInputsColumnRangeAndAnImportWizardsStartingRowKeepTheirPlaceInTheReadCall()
+    {
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        string old = Path.Combine(dir, "old.xmcd"), mcdx = Path.Combine(dir, "new.mcdx");
+        File.WriteAllText(old, "<worksheet/>");
+        IMcdxConverter converter = new CMcdxConverter();
+        const string output = "<math " + Ws30 + "><ml:id>x</ml:id></math>";
+
+        var input = (FileInput)converter.CreateRegion(RegionType.FileInput, "<region region-id='1' left='0' top='0' " + Ws30 + "/>");
+        input.SetOutputExpression(output);
+        input.SetFileFormat(1);
+        input.SetFileName("d.txt");
+        input.StartAtRow = 1; input.StopAtRow = -1; input.StartAtColumn = 2; input.StopAtColumn = 3;
+        var wizard = (ImportWizard)converter.CreateRegion(RegionType.ImportWizard, "<region region-id='2' left='0' top='50' " + Ws30 + "/>");
+        wizard.SetOutputExpression(output);
+        wizard.SetFileName("d.txt");
+        wizard.StartingRow = 3;
+        Assert.True(converter.AddRegion(input));
+        Assert.True(converter.AddRegion(wizard));
+        converter.CreateMcdxFile(mcdx, old);
+
+        using (Package package = Package.Open(mcdx, FileMode.Open, FileAccess.Read))
+        {
+            XDocument worksheet;
+            using (Stream s = package.GetPart(new Uri("/mathcad/worksheet.xml", UriKind.Relative)).GetStream())
+                worksheet = XDocument.Load(s);
+            var calls = worksheet.Descendants().Where(e => e.Name.LocalName == "sequence")
+                .Select(e => e.Elements().Select(a => a.Name.LocalName + ":" + a.Value).ToList()).ToList();
+            Assert.Equal(new[] { "str:d.txt", "str:delimited", "real:1", "matrix:23" }, calls[0]);
+            Assert.Equal("str:3-", calls[1][3]);
+        }
+    }
 }
