@@ -28,6 +28,8 @@ public class PlotTests
         Assert.Equal(new double[] { 0, 0, 1, 1, 2, 4, 3, 9 }, ((MatVal)t[(int)QP_Trace_info.QP_Trace_coord]).PackReal());
         MatVal y = (MatVal)res[1];
         Assert.Equal(new double[] { 0, 0, 9 }, new[] { y.get_real(0), y.get_real(1), y.get_real(2) });
+        // The Y stats' own min and max come from the y values.
+        Assert.Equal(new double[] { 0, 9 }, new[] { y.get_real(5), y.get_real(6) });
         AppException e = Assert.Throws<AppException>(() => Plot.cplot(0, 0, 31, 31, 31, new[] { 0 }, new int[0],
             new[] { Plot.maketrace(1, new object[] { RngVal.IncrRange(-3, 1, -1, Dim.identity) }, Fn(x => x), Fn(Math.Log), 1, 2) }, new object[0], auto, auto, auto));
         Assert.Equal("NoPointsToPlot", e.Message);
@@ -52,6 +54,39 @@ public class PlotTests
         MatVal circle = (MatVal)fromFn[0];
         for (int k = 0; k < circle.Rows; k++)
             Assert.InRange(Math.Pow(circle.get_real(k, 0), 2) + Math.Pow(circle.get_real(k, 1), 2), 99, 101);
+    }
+
+    [Fact]
+    public void ContoursClippedGridsAndACornerSaddle()
+    {
+        // The lower x limit 2 drops the grid line x = 0, so contouring runs over x = 1..4.
+        MatVal x = new MatVal(5, 5), y = new MatVal(5, 5), z = new MatVal(5, 5);
+        for (int i = 0; i < 5; i++)
+            for (int j = 0; j < 5; j++)
+            {
+                x.set_real(i, j, i);
+                y.set_real(i, j, j);
+                z.set_real(i, j, (i - 2) * (i - 2) + (j - 2) * (j - 2));
+            }
+        MatVal clipped = (MatVal)Plot.contour(0, MatVal.Triple(x, y, z), null, null,
+            new MatVal(new double[] { 2, double.NaN, double.NaN, double.NaN }), new MatVal(new double[] { 2.5 }), null);
+        Assert.Equal(4, clipped.Rows);
+        // The top-right cell is a saddle whose two pieces lie on two different lines; each line
+        // comes out once.
+        MatVal s = new MatVal(3, 4);
+        s.set_real(1, 1, 1);
+        s.set_real(2, 1, 1);
+        s.set_real(1, 2, 1);
+        s.set_real(2, 3, 1);
+        Assert.Equal(2 + 3, ((MatVal)Plot.contour(0, s, null, null, Open(), new MatVal(new double[] { 0.4 }), null)).Rows);
+    }
+
+    [Fact]
+    public void ReducesCollinearPointsKeepingTheEnds()
+    {
+        MatVal r = (MatVal)Plot.ReduceData(new MatVal(new double[] { 0, 1, 2 }), new MatVal(new double[] { 0, 1, 2 }), new NumVal(0.01), new NumVal(1));
+        Assert.Equal(new double[] { 0, 2 }, ((MatVal)r[0]).PackReal());
+        Assert.Equal(new double[] { 0, 2 }, ((MatVal)r[1]).PackReal());
     }
 
     [Fact]
