@@ -36,6 +36,20 @@ public class PlotTests
     }
 
     [Fact]
+    public void WidensAutoLimitsThatDifferOnlyByRounding()
+    {
+        object[] auto = new object[4];
+        Func<Func<double, double>, MatVal> yStats = f => (MatVal)((MatVal)Plot.cplot(0, 0, 31, 31, 31, new[] { 0 }, new int[0],
+            new[] { Plot.maketrace(1, new object[] { RngVal.IncrRange(0, 1, 3, Dim.identity) }, Fn(x => x), Fn(f), 1, 2) }, new object[0], auto, auto, auto))[1];
+        MatVal y = yStats(x => x < 2 ? 0.3 : 0.1 * 3);
+        Assert.Equal(0.2997, y.get_real(1), 12);
+        Assert.Equal(0.3003, y.get_real(2), 12);
+        // A small range is a real range and stays as it is.
+        y = yStats(x => x * 1e-11);
+        Assert.Equal(new double[] { 0, 3e-11 }, new[] { y.get_real(1), y.get_real(2) });
+    }
+
+    [Fact]
     public void ContoursASmallSurface()
     {
         MatVal z = new MatVal(5, 5);
