@@ -60,6 +60,15 @@ public class ProgramTests
     }
 
     [Fact]
+    public void ScriptAbortedByExitFails()
+    {
+        string d = TempDir(), o;
+        File.WriteAllText(Path.Combine(d, "x.test"), "start\ninsert (define x 3)\nexit\n");
+        Assert.True(1 == Run("mcengtest.exe", "x.test", d, out o), o);
+        Assert.Contains("x.test: Some required tests FAILED.", o);
+    }
+
+    [Fact]
     public void ReformatPrintsAndTestsAWorksheet()
     {
         string d = TempDir(), o;
