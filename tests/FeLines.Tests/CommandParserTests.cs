@@ -13,6 +13,7 @@ public class CommandParserTests
         Assert.Equal("Load", load.Command);
         Assert.Equal("my tests/a.rbct", load.Argument);
         Assert.Equal(ConsoleCommands.Load, load.GetConsoleCommand());
+        Assert.Equal(@"C:\my tests\a.rbct", parser.Parse(@"load @""C:\my tests\a.rbct""").Argument);
 
         var exit = parser.Parse("exit");
         Assert.Equal(ConsoleCommands.Exit, exit.GetConsoleCommand());
