@@ -29,6 +29,7 @@ public class EngineTests
         Assert.Equal("s", l.tl.tl.tl.tl.hd);
         Assert.Equal("(a (b . c) 'd 12 \"s\")", l.ToString());
         Assert.Throws<ReaderException>(() => Read("(a (b"));
+        Assert.Throws<ReaderException>(() => Read(")"));
     }
 
     [Fact]
