@@ -66,6 +66,7 @@ public class EngineTests
         e["%errors"] = "bad";
         Assert.Same(e, d.MergeResult(e));
         Assert.Equal("0x001A00AB", Tags.EncodeRegionID(26, "0x00ab"));
+        Assert.Equal("0x001A0000", Tags.EncodeRegionID(26, "0x0000"));
     }
 
     [Fact]
