@@ -35,7 +35,8 @@ public class EfiDebugTests
             DelegateFunction.make(new F<object, object, object>(Plus), 2));
         object f = McdRun.values.builtin("Plus");
         object range = RngVal.mkRange3(new NumVal(1), new NumVal(2), new NumVal(3));
-        Assert.Equal(123.0, ((NumVal)EfiDebugValues.mc_foldr(f, new NumVal(0), range)).Data.rp);
+        // Plus(1, Plus(2, Plus(3, 0)))
+        Assert.Equal(60.0, ((NumVal)EfiDebugValues.mc_foldr(f, new NumVal(0), range)).Data.rp);
         Assert.Throws<AppException>(() => EfiDebugValues.mc_foldr(new NumVal(1), null, range));
     }
 }
