@@ -80,6 +80,16 @@ namespace AlnerexTests
         }
 
         [Fact]
+        public void LoadFileThatFailsRestoresTheCallersPackage()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "(in-package \"mine\")\n(setf loaded 42)\n(signal 'boom)\n");
+            Assert.Throws<Condition>(() => i.load_file(path));
+            File.Delete(path);
+            Assert.Throws<Condition>(() => i.eval("loaded"));
+        }
+
+        [Fact]
         public void DotNetMethodsFromLisp()
         {
             i.add_dotnet_assembly(typeof(Calc).Assembly);
