@@ -49,10 +49,10 @@ public class EngineCoreTests
         int hf = e.AddAfter(0, "(define (f y) (+ y y))", 0, 0);
         int hv = e.AddAfter(hf, "(eval (f 4))", 0, 0);
         Assert.Equal(8.0, Result(hv));
-        // handed to a built-in of the table: fold(f, 0, v) = f(f(f(0, 1), 2), 3)
+        // handed to a built-in of the table: fold(g, 0, v) = g(1, g(2, g(3, 0)))
         int hg = e.AddAfter(hv, "(define (g a b) (+ a (* b b)))", 0, 0);
         int hs = e.AddAfter(hg, "(eval (fold g 0 (op_matrix 3 1 1 2 3)))", 0, 0);
-        Assert.Equal(14.0, Result(hs));
+        Assert.Equal(122.0, Result(hs));
         // a worksheet definition comes before the built-in of the same name
         int hl = e.AddAfter(hs, "(define (ln y) (* y 2))", 0, 0);
         Assert.Equal(6.0, Result(e.AddAfter(hl, "(eval (ln 3))", 0, 0)));
