@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Xml;
 using ConverterLoader;
 using WorkSheetConverterControl;
@@ -70,6 +71,16 @@ public class ModelTests
             Assert.Equal(new[] { "a.xmcd Queued", "b.xmct Queued", "a.xmcd InProgress", "a.xmcd CompleteOK", "b.xmct InProgress", "b.xmct CompleteOK" }, seen);
             Assert.True(File.Exists(Path.Combine(dir, "b.mctx")));
         }
+    }
+
+    [Fact]
+    public void WaitingOnAClosedQueueEndsAfterItsClosingRequest()
+    {
+        var queue = new RequestQueue();
+        bool closed = false;
+        queue.Close(() => { Thread.Sleep(200); closed = true; });
+        Assert.True(queue.WaitForEmpty(20000));
+        Assert.True(closed);
     }
 
     [Fact]
