@@ -15,7 +15,7 @@ namespace Valbeza.PersistentDataObjects {
         
         private MC14presentationMathRenderingSymbolics symbolicsField;
         
-        private MC14resultFormatType MC14MC14resultsField;
+        private MC14resultFormatType resultsField;
         
         private string equationcolorField;
 
@@ -85,12 +85,12 @@ namespace Valbeza.PersistentDataObjects {
         
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute("results", Order=4)]
-        public MC14resultFormatType MC14MC14results {
+        public MC14resultFormatType results {
             get {
-                return this.MC14MC14resultsField;
+                return this.resultsField;
             }
             set {
-                this.MC14MC14resultsField = value;
+                this.resultsField = value;
             }
         }
         
