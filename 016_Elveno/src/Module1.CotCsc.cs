@@ -106,7 +106,7 @@ internal partial class Module1 {
        }
        // The column count is taken from m_cols, so an empty matrix, with zero rows or zero
        // columns, returns empty arrays.
-       return new MatVal(re, r, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(re, r, ((int)nr), x.Data.m_cols);
     }
            internal static MatVal pv(MatVal x) {
               int j;
@@ -140,7 +140,7 @@ internal partial class Module1 {
              }
           }
        }
-       return new MatVal(r, (double[])null, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(r, (double[])null, ((int)nr), x.Data.m_cols);
     }
         internal static void mccot(ref num_val res, ref num_val a) {
            double ya;
@@ -365,7 +365,7 @@ internal partial class Module1 {
              }
           }
        }
-       return new MatVal(re, r, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(re, r, ((int)nr), x.Data.m_cols);
     }
            internal static MatVal qb(MatVal x) {
               int j;
@@ -400,7 +400,7 @@ internal partial class Module1 {
              }
           }
        }
-       return new MatVal(r, (double[])null, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(r, (double[])null, ((int)nr), x.Data.m_cols);
     }
              internal static void mccoth(ref num_val res, ref num_val a) {
                 double i;
@@ -566,7 +566,7 @@ internal partial class Module1 {
              }
           }
        }
-       return new MatVal(re, r, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(re, r, ((int)nr), x.Data.m_cols);
     }
            internal static MatVal qh(MatVal x) {
               int j;
@@ -600,7 +600,7 @@ internal partial class Module1 {
              }
           }
        }
-       return new MatVal(r, (double[])null, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(r, (double[])null, ((int)nr), x.Data.m_cols);
     }
        internal static void mccsc(ref num_val res, ref num_val a) {
           double ii;
@@ -785,7 +785,7 @@ return 1.0/Math.Sin(y);
              }
           }
        }
-       return new MatVal(re, r, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(re, r, ((int)nr), x.Data.m_cols);
     }
            internal static MatVal qo(MatVal x) {
               int j;
@@ -819,7 +819,7 @@ return 1.0/Math.Sin(y);
              }
           }
        }
-       return new MatVal(r, (double[])null, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(r, (double[])null, ((int)nr), x.Data.m_cols);
     }
         internal static void mccsch(ref num_val res, ref num_val a) {
            double ari;
@@ -1012,7 +1012,7 @@ return 1.0/sinh(y);
              }
           }
        }
-       return new MatVal(re, r, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(re, r, ((int)nr), x.Data.m_cols);
     }
            internal static MatVal qv(MatVal x) {
               int j;
@@ -1046,7 +1046,7 @@ return 1.0/sinh(y);
              }
           }
        }
-       return new MatVal(r, (double[])null, ((int)nr), ((int)x.Data.m_cols));
+       return new MatVal(r, (double[])null, ((int)nr), x.Data.m_cols);
     }
        internal static void mccsign(ref num_val res, ref num_val a) {
           res.ip = 0.0;
