@@ -479,8 +479,8 @@ internal partial class Module1
 
 	internal static MatVal ia(MatVal matrix) {
 		int rows = matrix.Data.m_rows;
-		// The count is m_cols*rows; the final count/rows recovers the column count. It is only
-		// reached when count is nonzero, because count is 0 when rows is 0, and 0/0 would throw.
+		// The count is m_cols*rows; the result takes its column count from m_cols, so a matrix
+		// with no rows gives an empty result.
 		int count = matrix.Data.m_cols * rows;
 		double[] realParts = new double[count];
 		double[] imagParts = null;
@@ -539,7 +539,7 @@ internal partial class Module1
 				}
 			}
 		}
-		return new MatVal(realParts, imagParts, rows, count / rows);
+		return new MatVal(realParts, imagParts, rows, matrix.Data.m_cols);
 	}
 
 	internal static MatVal ib(MatVal matrix) {
@@ -596,7 +596,7 @@ internal partial class Module1
 				}
 			}
 		}
-		return new MatVal(realParts, imagParts, rows, count / rows);
+		return new MatVal(realParts, imagParts, rows, matrix.Data.m_cols);
 	}
 
 	internal static void mcasech(ref num_val result, ref num_val value) {
@@ -770,7 +770,7 @@ internal partial class Module1
 				}
 			}
 		}
-		return new MatVal(realParts, imagParts, rows, count / rows);
+		return new MatVal(realParts, imagParts, rows, matrix.Data.m_cols);
 	}
 
 	internal static MatVal ii(MatVal matrix) {
@@ -825,7 +825,7 @@ internal partial class Module1
 				}
 			}
 		}
-		return new MatVal(realParts, imagParts, rows, count / rows);
+		return new MatVal(realParts, imagParts, rows, matrix.Data.m_cols);
 	}
 
 	internal static void mcasin(ref num_val result, ref num_val value) {
@@ -1121,7 +1121,7 @@ internal partial class Module1
 				}
 			}
 		}
-		return new MatVal(realParts, imagParts, rows, count / rows);
+		return new MatVal(realParts, imagParts, rows, matrix.Data.m_cols);
 	}
 
 	internal static MatVal ir(MatVal matrix) {
@@ -1168,6 +1168,6 @@ internal partial class Module1
 				}
 			}
 		}
-		return new MatVal(realParts, imagParts, rows, count / rows);
+		return new MatVal(realParts, imagParts, rows, matrix.Data.m_cols);
 	}
 }

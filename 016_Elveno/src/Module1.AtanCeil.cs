@@ -547,7 +547,7 @@ internal partial class Module1
 				}
 			}
 		}
-		return new MatVal(realOut, imagOut, rows, count / rows);
+		return new MatVal(realOut, imagOut, rows, x.Data.m_cols);
 	}
 
 	internal static MatVal la(MatVal x)
@@ -596,7 +596,7 @@ internal partial class Module1
 				}
 			}
 		}
-		return new MatVal(realOut, imagOut, rows, count / rows);
+		return new MatVal(realOut, imagOut, rows, x.Data.m_cols);
 	}
 
 	internal static double mcceilFuzzy(double r)

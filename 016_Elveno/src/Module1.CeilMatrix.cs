@@ -115,10 +115,9 @@ internal partial class Module1 {
 				}
 			}
 		}
-		// Dividing count by rows rebuilds the column count. When count is zero this branch is
-		// reached with rows possibly zero as well, so the column count comes from integer division
-		// of zero.
-		return new Mcd.MatVal(realParts, imagParts, rows, count / rows);
+		// The column count is taken from m_cols, so an empty matrix, with zero rows or zero
+		// columns, returns empty arrays.
+		return new Mcd.MatVal(realParts, imagParts, rows, x.Data.m_cols);
 	}
 	internal static Mcd.MatVal mc(Mcd.MatVal a, Mcd.NumVal b) {
 		int rows = a.Data.m_rows;
@@ -327,7 +326,7 @@ internal partial class Module1 {
 				}
 			}
 		}
-		return new Mcd.MatVal(realParts, imagParts, rows, count / rows);
+		return new Mcd.MatVal(realParts, imagParts, rows, x.Data.m_cols);
 	}
 	internal static Mcd.MatVal mo(Mcd.MatVal a, Mcd.NumVal b) {
 		int rows = a.Data.m_rows;
@@ -492,7 +491,7 @@ internal partial class Module1 {
 			}
 		}
 		// The result is always real-only; this routine reads only the real array of the input.
-		return new Mcd.MatVal(values, (double[])null, rows, count / rows);
+		return new Mcd.MatVal(values, (double[])null, rows, x.Data.m_cols);
 	}
 	internal static Mcd.MatVal nc(Mcd.MatVal x) {
 		int rows = x.Data.m_rows;
@@ -546,7 +545,7 @@ internal partial class Module1 {
 				}
 			}
 		}
-		return new Mcd.MatVal(values, (double[])null, rows, count / rows);
+		return new Mcd.MatVal(values, (double[])null, rows, x.Data.m_cols);
 	}
 	internal static Mcd.NumVal nh(Mcd.NumVal a, Mcd.NumVal b) {
 		Mcd.NumVal result = new Mcd.NumVal();

@@ -368,7 +368,7 @@ internal partial class Module1
 		}
 		// @is stays null, so the result is always real-stored even though the input was
 		// complex-stored.
-		return new MatVal(r,@is,nr,nre/nr);
+		return new MatVal(r,@is,nr,x.Data.m_cols);
 	}
 
 	// Normal distribution of a real-stored vector
@@ -404,7 +404,7 @@ internal partial class Module1
 				nx = x.Data.m_anr - nr + nx;
 			}
 		}
-		return new MatVal(r,(double[])null,nr,nre/nr);
+		return new MatVal(r,(double[])null,nr,x.Data.m_cols);
 	}
 
 	// Complex conjugate of a scalar
@@ -493,7 +493,7 @@ internal partial class Module1
 				nx = x.Data.m_anr - nr0 + nx;
 			}
 		}
-		return new MatVal(r,@is,nr0,nre/nr0);
+		return new MatVal(r,@is,nr0,x.Data.m_cols);
 	}
 
 	// Complex conjugate of a real-stored array
@@ -525,7 +525,7 @@ internal partial class Module1
 				nx = x.Data.m_anr - nr + nx;
 			}
 		}
-		return new MatVal(r,(double[])null,nr,nre/nr);
+		return new MatVal(r,(double[])null,nr,x.Data.m_cols);
 	}
 
 	// Complex cosine
@@ -666,7 +666,7 @@ internal partial class Module1
 			}
 			while (true);
 		}
-		return new MatVal(r,@is,nr0,nre/nr0);
+		return new MatVal(r,@is,nr0,x.Data.m_cols);
 	}
 
 	// Cosine of a real-stored vector
@@ -700,7 +700,7 @@ internal partial class Module1
 				nx = x.Data.m_anr - nr + nx;
 			}
 		}
-		return new MatVal(r,(double[])null,nr,nre/nr);
+		return new MatVal(r,(double[])null,nr,x.Data.m_cols);
 	}
 
 	// Complex hyperbolic cosine

@@ -70,7 +70,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(v, vAImag, rows, n / rows);
+        return new Mcd.MatVal(v, vAImag, rows, x.Data.m_cols);
     }
 
     /// <summary>
@@ -117,7 +117,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(v, (double[])null, rows, n / rows);
+        return new Mcd.MatVal(v, (double[])null, rows, x.Data.m_cols);
     }
 
     /// <summary>

@@ -456,7 +456,7 @@ internal partial class Module1
           num5 = num7;
       }
     }
-    return new Mcd.MatVal(numArray1, numArray2, rows1, num1 / rows1);
+    return new Mcd.MatVal(numArray1, numArray2, rows1, x.Data.m_cols);
   }
 
   internal static Mcd.MatVal tg(Mcd.MatVal x)
@@ -521,7 +521,7 @@ internal partial class Module1
           num5 = num7;
       }
     }
-    return new Mcd.MatVal(numArray, (double[]) null, rows1, num1 / rows1);
+    return new Mcd.MatVal(numArray, (double[]) null, rows1, x.Data.m_cols);
   }
 
   internal static Mcd.MatVal tj(Mcd.MatVal x)
@@ -554,7 +554,7 @@ internal partial class Module1
           num5 = num7;
       }
     }
-    return new Mcd.MatVal(numArray, (double[]) null, rows1, num1 / rows1);
+    return new Mcd.MatVal(numArray, (double[]) null, rows1, x.Data.m_cols);
   }
 
   internal static void mcexp(ref Mcd.num_val res, ref Mcd.num_val a)
@@ -707,7 +707,7 @@ internal partial class Module1
           num5 = num7;
       }
     }
-    return new Mcd.MatVal(numArray1, numArray2, rows1, num1 / rows1);
+    return new Mcd.MatVal(numArray1, numArray2, rows1, x.Data.m_cols);
   }
 
   internal static Mcd.MatVal tq(Mcd.MatVal x)
@@ -741,7 +741,7 @@ internal partial class Module1
           num5 = num7;
       }
     }
-    return new Mcd.MatVal(numArray, (double[]) null, rows1, num1 / rows1);
+    return new Mcd.MatVal(numArray, (double[]) null, rows1, x.Data.m_cols);
   }
 
   /// <summary>
@@ -895,7 +895,7 @@ internal partial class Module1
           num5 = num7;
       }
     }
-    return new Mcd.MatVal(numArray1, numArray2, rows1, num1 / rows1);
+    return new Mcd.MatVal(numArray1, numArray2, rows1, x.Data.m_cols);
   }
 
   internal static Mcd.MatVal tx(Mcd.MatVal x)
@@ -929,7 +929,7 @@ internal partial class Module1
           num5 = num7;
       }
     }
-    return new Mcd.MatVal(numArray, (double[]) null, rows1, num1 / rows1);
+    return new Mcd.MatVal(numArray, (double[]) null, rows1, x.Data.m_cols);
   }
 
   /// <summary>

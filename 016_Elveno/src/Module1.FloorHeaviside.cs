@@ -991,9 +991,9 @@ internal partial class Module1 {
                 }
             } while ((true));
         }
-        // count / rows gives back the column count. An empty input yields a 0×cols result with no
+        // The column count is taken from m_cols, so an empty input yields a 0×cols result with no
         // elements written.
-        return (new Mcd.MatVal(real, imag, rows, (count / rows)));
+        return (new Mcd.MatVal(real, imag, rows, x.Data.m_cols));
     }
     
     /// <summary>
@@ -1048,7 +1048,7 @@ internal partial class Module1 {
                 }
             } while ((true));
         };
-        return (new Mcd.MatVal(real, (double[])null, rows, (count / rows)));
+        return (new Mcd.MatVal(real, (double[])null, rows, x.Data.m_cols));
     }
     
     /// <summary>

@@ -365,8 +365,8 @@ internal partial class Module1
                 }
             }
         }
-        // The output is dense, so its column count is count / rows.
-        return new Mcd.MatVal(real, imag, rows, count / rows);
+        // The output is dense, with the column count of the input.
+        return new Mcd.MatVal(real, imag, rows, x.Data.m_cols);
     }
     
     /// <summary>
@@ -462,7 +462,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(real, imag, rows, count / rows);
+        return new Mcd.MatVal(real, imag, rows, x.Data.m_cols);
     }
     
     /// <summary>
@@ -728,7 +728,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(real, imag, rows, count / rows);
+        return new Mcd.MatVal(real, imag, rows, x.Data.m_cols);
     }
     
     /// <summary>
@@ -783,7 +783,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(real, imag, rows, count / rows);
+        return new Mcd.MatVal(real, imag, rows, x.Data.m_cols);
     }
     
     /// <summary>

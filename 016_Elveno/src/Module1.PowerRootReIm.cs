@@ -61,7 +61,7 @@ inverting(Mcd.MatVal x)
 		}
 	    } while (true);
 	}
-        return new Mcd.MatVal(young, it, m, n/m);
+        return new Mcd.MatVal(young, it, m, x.Data.m_cols);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ real_inverting(Mcd.MatVal x)
 		}
 	    } while (true);
 	}
-        return new Mcd.MatVal(young, null, m, n/m);
+        return new Mcd.MatVal(young, null, m, x.Data.m_cols);
     }
 
     /// <summary>
@@ -725,7 +725,7 @@ realize_matrix_real_f(Mcd.MatVal x)
 		}
 	    } while (true);
 	}
-        return new Mcd.MatVal(young, it, m, n/m);
+        return new Mcd.MatVal(young, it, m, x.Data.m_cols);
     }
 
     internal static Mcd.MatVal
@@ -767,7 +767,7 @@ realize_matrix_imag_f(Mcd.MatVal x)
 		}
 	    } while (true);
 	}
-	return new Mcd.MatVal(young, it, m, n/m);
+	return new Mcd.MatVal(young, it, m, x.Data.m_cols);
     }
 
     /// <summary>
@@ -803,7 +803,7 @@ imag_matrix_real_f(Mcd.MatVal x)
 		}
 	    } while (true);
 	}
-	return new Mcd.MatVal(young, it, m, n/m);
+	return new Mcd.MatVal(young, it, m, x.Data.m_cols);
     }
 
     internal static Mcd.MatVal
@@ -845,6 +845,6 @@ imag_matrix_imag_f(Mcd.MatVal x)
 		}
 	    } while (true);
 	}
-	return new Mcd.MatVal(young, it, m, n/m);
+	return new Mcd.MatVal(young, it, m, x.Data.m_cols);
     }
 }

@@ -585,7 +585,7 @@ partial class Module1
           // An all-real outcome is therefore stored as a real-only matrix.
           im_r = ((double[])null);
           // An empty matrix skips the loop, because the first read would otherwise index outside
-          // the data. With zero rows, z / n divides by zero at the return.
+          // the data.
           if ((z != 0))
           {
              num_val arg = new num_val();
@@ -629,7 +629,7 @@ partial class Module1
                 }
              }
           }
-          return new MatVal(rp_r,im_r,n,z / n);
+          return new MatVal(rp_r,im_r,n,x.Data.m_cols);
        }
 
 
@@ -678,7 +678,7 @@ partial class Module1
                 }
              }
           }
-          return new MatVal(rp_r,((double[])null),m,j / m);
+          return new MatVal(rp_r,((double[])null),m,x.Data.m_cols);
        }
 
 
@@ -899,7 +899,7 @@ partial class Module1
                 }
              }
           }
-          return new MatVal(rp_r,im_r,n,z / n);
+          return new MatVal(rp_r,im_r,n,x.Data.m_cols);
        }
 
 
@@ -944,7 +944,7 @@ partial class Module1
                 }
              }
           }
-          return new MatVal(rp_r,((double[])null),m,j / m);
+          return new MatVal(rp_r,((double[])null),m,x.Data.m_cols);
        }
 
 
@@ -1129,7 +1129,7 @@ partial class Module1
                 }
              }
           }
-          return new MatVal(rp_r,im_r,n,z / n);
+          return new MatVal(rp_r,im_r,n,x.Data.m_cols);
        }
 
 
@@ -1190,7 +1190,7 @@ partial class Module1
                 }
              }
           }
-          return new MatVal(rp_r,((double[])null),j,m / j);
+          return new MatVal(rp_r,((double[])null),j,x.Data.m_cols);
        }
 
 

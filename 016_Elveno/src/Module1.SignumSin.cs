@@ -1114,7 +1114,7 @@ internal partial class Module1
         }
       } while (true);
     }
-    return new MatVal(realParts, imagParts, rows, count / rows);
+    return new MatVal(realParts, imagParts, rows, x.Data.m_cols);
   }
   /// <summary>
   /// Real counterpart of ain, using aii per element. The result is always real because no imaginary
@@ -1163,7 +1163,7 @@ internal partial class Module1
         }
       } while (true);
     }
-    return new MatVal(values,(double[])null,rows,count / rows);
+    return new MatVal(values,(double[])null,rows,x.Data.m_cols);
   }
   /// <summary>
   /// Complex sinc, sin(a)/a. mcsin's 1e12 limit on the real part applies here too, but only after
@@ -1387,6 +1387,6 @@ internal partial class Module1
         }
       } while (true);
     }
-    return new MatVal(realParts, imagParts, rows, count / rows);
+    return new MatVal(realParts, imagParts, rows, x.Data.m_cols);
   }
 }

@@ -41,9 +41,8 @@ internal partial class Module1 {
                 }
             }
         }
-        // The column count is recovered as (cols*rows)/rows. For example, 3 rows and 2 columns
-        // give 6/3 = 2.
-        return new Mcd.MatVal(temp, null, extent_r, ((extent_c * extent_r) / extent_r));
+        // The column count is taken from m_cols, so a matrix with no rows gives an empty result.
+        return new Mcd.MatVal(temp, null, extent_r, x.Data.m_cols);
     }
     
     /// <summary>
@@ -248,7 +247,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(temp, temp_, extent_r, ((extent_c * extent_r) / extent_r));
+        return new Mcd.MatVal(temp, temp_, extent_r, x.Data.m_cols);
     }
     
     // Takes an unpacked real matrix with minor increment equal to one and
@@ -287,7 +286,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(temp, null, extent_r, ((extent_c * extent_r) / extent_r));
+        return new Mcd.MatVal(temp, null, extent_r, x.Data.m_cols);
     }
     
     static internal Mcd.MatVal ajc(Mcd.MatVal a) {
@@ -450,7 +449,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(temp, temp_, extent_r, ((extent_c * extent_r) / extent_r));
+        return new Mcd.MatVal(temp, temp_, extent_r, x.Data.m_cols);
     }
     
     // Takes an unpacked real matrix with minor increment equal to one and
@@ -498,7 +497,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(temp, null, extent_r, ((extent_c * extent_r) / extent_r));
+        return new Mcd.MatVal(temp, null, extent_r, x.Data.m_cols);
     }
     
     /// <summary>
@@ -700,7 +699,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(temp, temp_, extent_r, ((extent_c * extent_r) / extent_r));
+        return new Mcd.MatVal(temp, temp_, extent_r, x.Data.m_cols);
     }
     
     // Takes an unpacked real matrix with minor increment equal to one and
@@ -754,7 +753,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(temp, iarr, extent_r, ((extent_c * extent_r) / extent_r));
+        return new Mcd.MatVal(temp, iarr, extent_r, x.Data.m_cols);
     }
     
     /// <summary>

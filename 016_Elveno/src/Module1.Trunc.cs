@@ -345,7 +345,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(realParts, imagParts, rows, count / rows);
+        return new Mcd.MatVal(realParts, imagParts, rows, matrix.Data.m_cols);
     }
     /// <summary>
     /// This is the element-wise stepped truncation for matrices with nested elements. It dispatches
@@ -554,7 +554,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(realParts, imagParts, rows, count / rows);
+        return new Mcd.MatVal(realParts, imagParts, rows, matrix.Data.m_cols);
     }
     /// <summary>
     /// This is the counterpart of amr that uses amd, amf, ame and amg.
@@ -725,7 +725,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(values, (double[])null, rows, count / rows);
+        return new Mcd.MatVal(values, (double[])null, rows, matrix.Data.m_cols);
     }
     /// <summary>
     /// This is the real-only tolerant truncation path. It matches ano except that each value goes
@@ -758,7 +758,7 @@ internal partial class Module1 {
                 }
             }
         }
-        return new Mcd.MatVal(values, (double[])null, rows, count / rows);
+        return new Mcd.MatVal(values, (double[])null, rows, matrix.Data.m_cols);
     }
     /// <summary>
     /// This mirrors a negative y so the called routine always receives a non-negative first

@@ -285,7 +285,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(v_resr, v_resi, v_rows, v_n / v_rows);
+        return new Mcd.MatVal(v_resr, v_resi, v_rows, x.Data.m_cols);
     }
  
     // element-wise abs for real matrices
@@ -327,7 +327,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(v_resr, null, v_rows, v_n / v_rows);
+        return new Mcd.MatVal(v_resr, null, v_rows, x.Data.m_cols);
     }
 
     // mcacos : acos (arccos)
@@ -502,7 +502,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(v_resr, v_resi, v_rows, v_n / v_rows);
+        return new Mcd.MatVal(v_resr, v_resi, v_rows, x.Data.m_cols);
     }
 
     // element-wise acos for real matrices
@@ -560,7 +560,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(v_resr, v_resi, v_rows, v_n / v_rows);
+        return new Mcd.MatVal(v_resr, v_resi, v_rows, x.Data.m_cols);
     }
 
     // mcacosh : acosh (complex arccosh)
@@ -882,7 +882,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(v_resr, v_resi, v_rows, v_n / v_rows);
+        return new Mcd.MatVal(v_resr, v_resi, v_rows, x.Data.m_cols);
     }
     
     // element-wise acosh for real matrices
@@ -938,7 +938,7 @@ internal partial class Module1
                 }
             }
         }
-        return new Mcd.MatVal(v_resr, v_resi, v_rows, v_n / v_rows);
+        return new Mcd.MatVal(v_resr, v_resi, v_rows, x.Data.m_cols);
     }
     
     /// <summary>

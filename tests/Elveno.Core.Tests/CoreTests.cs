@@ -61,6 +61,8 @@ public class CoreTests
         MatVal a2 = (MatVal)Core.atan2(nested, new NumVal(0.0));
         Assert.Equal(0.0, N(a2.get_mixed(0)).Data.rp);
         Assert.Throws<AppException>(() => Core.acoth(new MatVal(2, 2)));
+        MatVal empty = (MatVal)Core.sin(new MatVal(0, 1));
+        Assert.Equal(new[] { 0, 1 }, new[] { empty.Rows, empty.Cols });
     }
 
     [Fact]

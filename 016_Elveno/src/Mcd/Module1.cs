@@ -465,9 +465,8 @@ using Mcd;
           }
         }
       }
-      // n / c recovers the column count; this path only runs when n is nonzero, so c is nonzero
-      // here.
-      return new Mcd.MatVal(realz, imgs, c, (n / c));
+      // The column count is taken from m_cols, so a matrix with no rows gives an empty result.
+      return new Mcd.MatVal(realz, imgs, c, x.Data.m_cols);
     }
     static internal Mcd.MatVal alh(Mcd.MatVal x) {
       int ind1;
@@ -504,7 +503,7 @@ using Mcd;
         }
       }
       // The input has no imaginary part, and real tan stays real, so no imaginary array is built.
-      return new Mcd.MatVal(realz, (double[])null, c, (n / c));
+      return new Mcd.MatVal(realz, (double[])null, c, x.Data.m_cols);
     }
     static internal void mctanh(ref Mcd.num_val r, ref Mcd.num_val a) {
       double real;
@@ -674,7 +673,7 @@ using Mcd;
           }
         }
       }
-      return new Mcd.MatVal(realz, imgs, c, (n / c));
+      return new Mcd.MatVal(realz, imgs, c, x.Data.m_cols);
     }
     static internal Mcd.MatVal aln(Mcd.MatVal x) {
       int ind1;
@@ -707,7 +706,7 @@ using Mcd;
           }
         }
       }
-      return new Mcd.MatVal(realz, (double[])null, c, (n / c));
+      return new Mcd.MatVal(realz, (double[])null, c, x.Data.m_cols);
     }
     /// <summary>
     /// Truncates toward zero: ceil for negatives, floor otherwise. The result is then snapped to
