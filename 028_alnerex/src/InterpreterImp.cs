@@ -250,7 +250,6 @@ namespace alnerex
                 using (Stream stream = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None))
                 {
                     formatter.Serialize(stream, this);
-                    stream.Close();
                 }
             }
             catch (Exception)
@@ -435,7 +434,6 @@ namespace alnerex
                 using (TextReader reader = File.OpenText(find_file(s)))
                 {
                     load(reader);
-                    reader.Close();
                 }
             }
             finally
