@@ -121,8 +121,9 @@ namespace Engine {
     }
 
     /// <summary>
-    /// Called after n2 was linked before n1 (or before n1's first child). If n2 was this scope's
-    /// last member it is leaving that spot, so the last pointer moves back to the previous member.
+    /// Called when n2 goes before n1 (or before n1's first child); a member n2 of this scope is
+    /// still at its old spot. If n2 was this scope's last or first member it is leaving that spot,
+    /// so the pointer moves to the previous or next member.
     /// </summary>
     public void OnBefore(LLNode n1, LLNode n2) {
       n2.Value.m_scope = this;
@@ -131,14 +132,17 @@ namespace Engine {
       if (m_last == n2) {
 	m_last = FindPreviousInScope(n2);
       }
+      if (m_first == n2) {
+	m_first = FindNextInScope(n2);
+      }
       if (m_first == n1) {
 	m_first = n2;
       }
     }
 
     /// <summary>
-    /// Mirror of OnBefore: a node moved from the front of the scope hands the first pointer to the
-    /// next member.
+    /// Mirror of OnBefore: a node moved from the front or the back of the scope hands the first
+    /// pointer to the next member, or the last pointer to the previous one.
     /// </summary>
     public void OnAfter(LLNode n1, LLNode n2) {
       n2.Value.m_scope = this;
@@ -146,6 +150,9 @@ namespace Engine {
       //
       if (m_first == n2) {
 	m_first = FindNextInScope(n2);
+      }
+      if (m_last == n2) {
+	m_last = FindPreviousInScope(n2);
       }
       if (m_last == n1) {
 	m_last = n2;
@@ -739,10 +746,13 @@ namespace Engine {
 	next = next.Next;
 
 	if (first == n) {
+	  // With bChildrenOnly, n stays in the list, in its scope, and keeps its CE nodes; only its
+	  // descendants are removed, and with them its child scope.
+	  if (bChildrenOnly) {
+	    if (n.Value.m_child_scope != null) { n.Value.m_child_scope = null; ce_sync_child(n); }
+	    break;
+	  }
 	  scope_detach(first);
-	  // With bChildrenOnly, n stays in the list and keeps its CE nodes; only its descendants are
-	  // removed.
-	  if (bChildrenOnly) { break; }
 	}
 
 	// Delete ce nodes for first.

@@ -157,6 +157,39 @@ public class EngineCoreTests
     }
 
     [Fact]
+    public void ChildrenMovedWithinTheirScopeStayItsChildren()
+    {
+        int p = e.AddAfter(0, "(define p 0)", 0, 0);
+        int c1 = e.AddChild(p, "(define a 1)", 0, 0);
+        int c2 = e.AddChild(p, "(define b 2)", 0, 0);
+        int c3 = e.AddChild(p, "(define c 3)", 0, 0);
+        e.MoveBefore(c3, c1, 0);   // the first child goes before a later one
+        Assert.Equal(new object[] { c2, c1, c3 }, new ArrayList(e.Children(p)).ToArray());
+        e.MoveAfter(c2, c3, 0);    // the last child goes after an earlier one
+        e.Remove(c3, 0);
+        e.Remove(c2, 0);
+        Assert.Equal(new object[] { c1 }, new ArrayList(e.Children(p)).ToArray());
+        e.Dispose();
+    }
+
+    [Fact]
+    public void RemovingOnlyTheChildrenKeepsTheNodeInItsScope()
+    {
+        NodeMap m = new NodeMap(null, 0, NodeMap.NewScope());
+        m.InsertFrontNode(0, 1, IMode.AFTER);
+        m.InsertFrontNode(1, 2, IMode.CHILD);
+        m.InsertFrontNode(2, 3, IMode.CHILD);
+        m.InsertFrontNode(2, 4, IMode.AFTER);
+        m.RemoveFrontNode(2, true);
+        ArrayList l = new ArrayList();
+        m.GetChildren(1, l);
+        Assert.Equal(new object[] { 2, 4 }, l.ToArray());
+        m.InsertFrontNode(2, 5, IMode.CHILD);
+        Assert.Equal(5, m.GetChild(2, 0));
+        e.Dispose();
+    }
+
+    [Fact]
     public void ASolveBlockFindsItsUnknownsFromTheGuesses()
     {
         int hx = e.AddAfter(0, "(define x 1)", 0, 0);
