@@ -244,8 +244,7 @@ namespace Engine.Misc {
       int bpos = cursor;
       int epos = cursor;
 
-      // s[bpos] is read before any bounds check, so cursor must be less than s.Length.
-      Dbg(string.Format("* Looking at {0}", s[bpos]));
+      Dbg(string.Format("* Looking at {0}", bpos < s.Length ? s[bpos].ToString() : ""));
       if (!findExpressionStart(s, ref bpos)) { return null; }
 
       Dbg(string.Format("** Looking at {0}", s[bpos]));

@@ -33,4 +33,12 @@ public class MiscTests
 		Assert.Equal(new[] { "(a 1)" }, LispUtils.scanExpressionLine("(a 1) ; note\n(b 2)", ref cursor).ToArray());
 		Assert.Equal(new[] { "(b 2)" }, LispUtils.scanExpressionLine("(a 1) ; note\n(b 2)", ref cursor).ToArray());
 	}
+
+	[Fact]
+	public void APartitionedLineScanStopsAtTheEndOfTheText()
+	{
+		int cursor = 0;
+		Assert.Equal(1, LispUtils.partitionExpressionLine("(a 1)", ref cursor, true).Count);
+		Assert.Null(LispUtils.partitionExpressionLine("(a 1)", ref cursor, true));
+	}
 }
