@@ -171,22 +171,15 @@ namespace Spirit
         /// </summary>
         public CMathcadPrimeApplication()
         {
-            // The public constructor always disables UI interaction and always creates the
-            // subscription list. The internal constructor creates the list only when interaction
-            // is disabled.
+            // The public constructor always disables UI interaction; both constructors create the
+            // subscription list.
             _subscribedEvents2 = new List<MathcadPrimeEvents>();
             _isUiInteractiveModeDisabled = true;
         }
 
         internal CMathcadPrimeApplication(bool isUiInteractiveModeDisabled)
         {
-            if (isUiInteractiveModeDisabled)
-            {
-                // With interaction enabled the list stays null. InitializeEvents2 and
-                // SubscribeEvent then throw on it, the throw is caught, and they return 1, while
-                // the Fire...2 methods never reach it.
-                _subscribedEvents2 = new List<MathcadPrimeEvents>();
-            }
+            _subscribedEvents2 = new List<MathcadPrimeEvents>();
             _isUiInteractiveModeDisabled = isUiInteractiveModeDisabled;
         }
 
