@@ -1581,8 +1581,7 @@ namespace Spirit
                     WpfUtils.DoEvents(Dispatcher.CurrentDispatcher, DispatcherPriority.ContextIdle);
                 }
 
-                // Returns true whether or not SaveDocumentAsPDF reported success.
-                return true;
+                return pdfSaved;
             }
         }
 
