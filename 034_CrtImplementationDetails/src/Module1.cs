@@ -1388,7 +1388,7 @@ internal partial class Module1
                             var block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4u + 8u)));
                             end = (delegate*<void>*)((nint)block.ToPointer() - (nint)begin + (nint)end);
                             begin = (delegate*<void>*)block.ToPointer();
-                            *__pexit_list_size += 4;
+                            *__pexit_list_size += 2;
                         }
                     }
 
